@@ -25,7 +25,7 @@ namespace FenvoVel
         public static byte CALIB_CURRENT_NUM = 20;
 
         //21 点
-        public static byte CALIB_PRES_NUM = 21;
+        public const byte CALIB_PRES_NUM = 21;
 
         public static byte USER_TRIM_P_MAX_NUM = 15;
 
@@ -56,6 +56,24 @@ namespace FenvoVel
         public static byte CALIB_PROGRESS_WAIT = 1;
         public static byte CALIB_PROGRESS_DOING = 3;
         public static byte CALIB_PROGRESS_DONE = 2;
+
+        // Combo box indexes of the factory test page, in the order of its item lists.
+        public enum UnitTable { UNIT_PA, UNIT_KPA }
+        public enum FunctableTable { FUNCTION_LINEAR }
+        public enum DisplayTable { DISPLAY_ACUAL_VALUE }
+        public enum DotTable { DOT_0, DOT_1, DOT_2, DOT_3 }
+        public enum AlarmTable { ALARM_MODE_22DOT5MA }
+        public enum FuncTable { FUNC_DISABLE }
+        public enum FactoryTable { FACTORY_MAX_DEVITION_0035, FACTORY_MAX_DEVITION_005 }
+
+        // Valve pattern passed as presMode to CtrlBoard.SwitchValveMode; 0 closes the valves.
+        public enum ValveMode { calib = 0 }
+
+        // Status bar columns of UpdateStatusBar.
+        public static class STATUS_COLUMN
+        {
+            public const int UART_2 = 4;
+        }
 
         public static class HartUnit
         {
