@@ -9,9 +9,7 @@ using NPOI.HSSF.UserModel;
 using NPOI.XSSF.UserModel;
 using NPOI.SS.UserModel;
 
-using VLink.Common;
 
-using Util = VLink.Common.Util;
 
 namespace VLink
 {

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Data;
 using System.Windows.Forms;
 
-using VLink.Common;
 
 using DevExpress.LookAndFeel;
 using DevExpress.Skins;

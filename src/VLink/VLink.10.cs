@@ -11,7 +11,6 @@ using DevExpress.LookAndFeel;
 using DevExpress.XtraNavBar;
 using DevExpress.XtraBars.Navigation;
 
-using ExcelReports;
 using NationalInstruments.UI;
 using NationalInstruments.UI.WindowsForms;
 

@@ -1,6 +1,4 @@
-using VLinkAPI;
 using FenvoVel;
-using FenvoVel.UpgradeVltx;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.DXErrorProvider;
 using DevExpress.XtraEditors.Repository;

@@ -859,20 +859,20 @@ namespace VLink
                     // task ends.
                     switch (mRunningData.curTask)
                     {
-                        case (byte)PubData.Task.scan:
-                        case (byte)PubData.Task.wrParams:
-                        case (byte)PubData.Task.saveCalibData:
-                        case (byte)PubData.Task.backup: //切换通道后在该任务中处理
+                        case TASK_ENTER_CALIB:
+                        case TASK_WRITE_PARAM:
+                        case TASK_CALIB_SAVE:
+                        case TASK_DATA_BACKUP: //切换通道后在该任务中处理
                             UpdateTaskStep(bIsLastCh);
                             break;
 
-                        case (byte)PubData.Task.trimGain:
+                        case TASK_TRIM_PRES_GAIN:
                             TaskTrimGainSwChannelCB(bIsLastCh);
                             break;
-                        case (byte)PubData.Task.calib:
+                        case TASK_CALIBRATION:
                             TaskCalibrationSwChannelCB(bIsLastCh);
                             break;
-                        case (byte)PubData.Task.test:
+                        case TASK_DEVICE_TEST:
                             TaskTestSwChannelCB(bIsLastCh);
                             break;
                     }
@@ -891,13 +891,13 @@ namespace VLink
 
         public int CalcTaskTime(int curTask)
         {
-            // The order must match PubData.Task, because curTask indexes this array directly. Slot
+            // The order must match the TASK_* constants, because curTask indexes this array directly. Slot
             // 7 is counted as 0 seconds. The sum covers curTask up to, but not including,
             // complete. For example, with curTask at test (6) the sum is test + 0 + backToRoom,
             // assuming complete follows backToRoom.
-            int[] taskTime = { PubData.Seconds.scan, PubData.Seconds.wrParams, PubData.Seconds.trimGain, PubData.Seconds.calib, PubData.Seconds.saveCalibData, PubData.Seconds.backup, PubData.Seconds.test, 0, PubData.Seconds.backToRoom };
+            int[] taskTime = { PubData.Seconds.scan, PubData.Seconds.trimGain, PubData.Seconds.wrParams, PubData.Seconds.calib, PubData.Seconds.saveCalibData, PubData.Seconds.backup, PubData.Seconds.test, 0, PubData.Seconds.backToRoom };
             int theTime = 0;
-            for (int i = curTask; i < (int)PubData.Task.complete; i++)
+            for (int i = curTask; i < TASK_COMPLETE; i++)
             {
                 theTime += taskTime[i];
             }

@@ -6,7 +6,6 @@ using System.IO;
 using FenvoVel;
 using System.Data;
 using MathNet.Numerics.LinearAlgebra;
-using WPLTemp;
 using NPOI.HSSF.UserModel;
 using NPOI.POIFS.FileSystem;
 using NPOI.SS.UserModel;

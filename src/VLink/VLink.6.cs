@@ -18,21 +18,6 @@ namespace VLink
     public partial class VLink : DevExpress.XtraEditors.XtraForm, IMessageFilter
     {
         #region
-        FenvoVel.PubData.CalibData[] mCalibData;
-        public Calib mCalibInfo;
-        //数据缓冲区
-        private byte mParamLen;
-
-        private System.Windows.Forms.DataGridViewCheckBoxColumn select;
-        private System.Windows.Forms.DataGridViewTextBoxColumn SN;
-        private System.Windows.Forms.DataGridViewTextBoxColumn longAddr;
-        private System.Windows.Forms.DataGridViewTextBoxColumn boardSN;
-
-        //缓冲区
-        private static byte[] mParamBuf;
-        public static int[] senTempAdc;
-        public static int[] chipTemp;
-
         /// <summary>
         /// Evaluates a polynomial in normalized temperature and pressure ADC against test outputs
         /// at two temperatures. dfError is computed as a percent of an 80-unit span.

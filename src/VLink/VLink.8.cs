@@ -14,10 +14,7 @@ using System.Runtime;
 
 using System.Data;
 using System.Globalization;
-using VLink.VLinkData;
-using VLink.ExceData;
 using DevExpress.Utils;
-using VLinkProject;
 using System.Linq;
 
 namespace VLink

@@ -17,7 +17,7 @@ namespace VLink
         //--------实心数据迭代部分------
         private bool CurrentCalibStart()
         {
-            if (mRunningData.curState == FenvoVel.PubData.RunningData.RunningState.stopped)
+            if (mRunningData.curState == WORK_STATUS_STOP)
             {
                 //启动前准备工作
                 WaitDlg waitWindow = new WaitDlg("正在启动...");
@@ -93,7 +93,7 @@ namespace VLink
             mTaskError = false;
             logTitle.Text = "运行日志";
             logTitle.BackColor = SystemColors.ActiveCaption;
-            mRunningData.curState = FenvoVel.PubData.RunningData.RunningState.running;
+            mRunningData.curState = WORK_STATUS_START;
 
             //运行灯设为绿灯
             FenvoVel.CtrlBoard.SetAlarmLedStatus(FenvoVel.PubData.DevUart.ctrlBoard, FenvoVel.PubData.DevType.ctrlBoard, false, false, true, false);
@@ -142,11 +142,11 @@ namespace VLink
             if (colName == "aoCalib_Select" && FenvoVel.PubData.DeviceData.online[e.RowIndex])
             {
                 DataRow dr = mCurrentCalibDataTable.Rows[e.RowIndex];
-                if (mRunningData.curState == FenvoVel.PubData.RunningData.RunningState.stopped)
+                if (mRunningData.curState == WORK_STATUS_STOP)
                 {
                     FenvoVel.PubData.DeviceData.select[e.RowIndex] = !FenvoVel.PubData.DeviceData.select[e.RowIndex];
                 }
-                else if (mRunningData.curState == FenvoVel.PubData.RunningData.RunningState.paused && FenvoVel.PubData.DeviceData.select[e.RowIndex])
+                else if (mRunningData.curState == WORK_STATUS_PAUSE && FenvoVel.PubData.DeviceData.select[e.RowIndex])
                 {
                     // Channels can only be deselected while paused. Selection toggles only in the
                     // stopped state, so a dropped channel cannot return until the run stops.
@@ -158,7 +158,7 @@ namespace VLink
                 }
                 dr[colName] = FenvoVel.PubData.DeviceData.select[e.RowIndex];
             }
-            else if (colName == "aoCalib_Scan" && mRunningData.curState == FenvoVel.PubData.RunningData.RunningState.stopped)
+            else if (colName == "aoCalib_Scan" && mRunningData.curState == WORK_STATUS_STOP)
             {
                 WaitDlg waitWindow = new WaitDlg("扫描CH" + e.RowIndex + "...");
                 waitWindow.Wait_Start(waitWindow);
@@ -222,7 +222,7 @@ namespace VLink
                     hideSubWindows();
                     showSubWindow(mObjFactory.factoryTitle.Height + mObjFactory.factoryPanel.Height);
                     mObjFactory.Show();
-                    mObjFactory.SetSelectedPage((int)FactoryFormClass.SelectPage.CURRENT_CALIB);
+                    mObjFactory.SetSelectedPage((int)FactoryTest.SelectPage.CURRENT_CALIB);
                 }
             }
             catch
@@ -486,7 +486,7 @@ namespace VLink
             if (nextDevIdx == FenvoVel.PubData.deviceNum)
             {
                 mRunningData.errCount = 0;
-                mRunningData.curState = FenvoVel.PubData.RunningData.RunningState.paused;
+                mRunningData.curState = WORK_STATUS_PAUSE;
                 UpdateErrTip("！！！！没有可用通道，暂停！！！！");
                 workTimer.Stop();
                 return false;
@@ -533,7 +533,7 @@ namespace VLink
                             //所有通道校准数据保存完毕，结束
                             workTimer.Stop();
                             mRunningData.bScanned = false;
-                            mRunningData.curState = FenvoVel.PubData.RunningData.RunningState.stopped;
+                            mRunningData.curState = WORK_STATUS_STOP;
                             mLeftSeconds = 0;
                             Log_AppendLog("-------------------完成, 用时: " + (mUsedSeconds / 3600) + " 时 " + (mUsedSeconds % 3600) / 60 + " 分-------------------", true);
                             UpdateErrTip("完成");
@@ -637,7 +637,7 @@ namespace VLink
                     continue;
                 }
 
-                if (mRunningData.curState == FenvoVel.PubData.RunningData.RunningState.running)
+                if (mRunningData.curState == WORK_STATUS_START)
                 {
                     //切通道
                     if (!CurrentCalibSwitchChannel())
@@ -731,7 +731,7 @@ namespace VLink
                             {
                                 // A pause or stop leaves the loop with bSwNextChannel false, so
                                 // the next loop retries the same index without switching.
-                                if (mRunningData.curState != FenvoVel.PubData.RunningData.RunningState.running)
+                                if (mRunningData.curState != WORK_STATUS_START)
                                 {
                                     mRunningData.bSwNextChannel = false;
                                     break;
@@ -763,7 +763,7 @@ namespace VLink
                 else
                 {
                     // The alarm light and beep repeat only while paused after a task error.
-                    if (mTaskError && mRunningData.curState == FenvoVel.PubData.RunningData.RunningState.paused)
+                    if (mTaskError && mRunningData.curState == WORK_STATUS_PAUSE)
                     {
                         FenvoVel.CtrlBoard.SetAlarmLedStatus(FenvoVel.PubData.DevUart.ctrlBoard, FenvoVel.PubData.DevType.ctrlBoard, true, false, false, true);
                         Thread.Sleep(500);
@@ -783,7 +783,7 @@ namespace VLink
             {
                 // With Continus the setting stays in force until the next call, and Continus alone
                 // clears it again.
-                SetThreadExecutionState(ExecutionFlag.Continus | ExecutionFlag.System | ExecutionFlag.RequireDisplay);//保持不进入睡眠状态,保证显示器处于运行状态
+                SetThreadExecutionState(ExecutionFlag.Continus | ExecutionFlag.System | ExecutionFlag.Display);//保持不进入睡眠状态,保证显示器处于运行状态
             }
             else
             {
@@ -802,7 +802,7 @@ namespace VLink
             if (includeDisplay)
             {
                 // Without Continus this only restarts the idle timer once.
-                SetThreadExecutionState(ExecutionFlag.System | ExecutionFlag.RequireDisplay);//重置休眠计时器
+                SetThreadExecutionState(ExecutionFlag.System | ExecutionFlag.Display);//重置休眠计时器
             }
             else
             {

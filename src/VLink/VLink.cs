@@ -21,7 +21,7 @@ namespace VLink
 
             // Waiting for a run to resume: Start and Stop stay usable so the operator can resume
             // or abort, and the log is brought forward with a salmon title to show the message.
-            if (mRunningData.curState == MainState.STATE_RUNWAIT)
+            if (mRunningData.curState == WORK_STATUS_PAUSE)
             {
                 this.barBtnPause.Enabled = false;
                 this.barBtnStart.Enabled = true;
@@ -97,7 +97,7 @@ namespace VLink
             // The Param button is only enabled in calibration mode and the Factory button only in
             // factory-test mode. In every other case, and whenever bStatus is false, they are
             // disabled.
-            if (mWorkType == FenvoVel.PubData.WorkType.calibration && bStatus == true)
+            if (mWorkType == WORK_TYPE_CALIB && bStatus == true)
             {
                 this.barBtnParam.Enabled = bStatus;
             }
@@ -107,7 +107,7 @@ namespace VLink
             }
             this.barBtnSave.Enabled = bStatus;
             this.barBtnOption.Enabled = bStatus;
-            if (mWorkType == FenvoVel.PubData.WorkType.factoryTest && bStatus == true)
+            if (mWorkType == WORK_TYPE_TEST && bStatus == true)
             {
                 this.barBtnFactory.Enabled = bStatus;
             }
@@ -185,7 +185,7 @@ namespace VLink
             this.errorCtrl.Visible = true;
             // Skip Wait and Generate Report only apply to calibration. The progress bar stays
             // hidden in both branches.
-            if (mWorkType == FenvoVel.PubData.WorkType.calibration)
+            if (mWorkType == WORK_TYPE_CALIB)
             {
                 this.btnSkipWait.Visible = true;
                 this.btnGenReport.Visible = true;
@@ -329,7 +329,7 @@ namespace VLink
             this.mObjDetails.DetailsSetDeviceId(devIdx);
             // When idle, the details table is built fresh. During a run it is refreshed from the
             // live calibration data instead.
-            if (mRunningData.curState == MainState.STATE_IDLE)
+            if (mRunningData.curState == WORK_STATUS_STOP)
             {
                 mObjDetails.DetailsBuildDataTable(false);
             }
@@ -459,7 +459,7 @@ namespace VLink
                 TaskScanDevice(devIdx);
                 mObjDetails.DetailsCleanData(devIdx);
                 FenvoVel.Common.COM_Sleep(50);
-                if (mRunningData.curState == MainState.STATE_IDLE)
+                if (mRunningData.curState == WORK_STATUS_STOP)
                 {
                     //用户中断
                     ret = false;
@@ -496,7 +496,7 @@ namespace VLink
             {
                 FTestScanDevice(devIdx);
                 FenvoVel.Common.COM_Sleep(50);
-                if (mRunningData.curState == MainState.STATE_IDLE)
+                if (mRunningData.curState == WORK_STATUS_STOP)
                 {
                     //用户中断
                     ret = false;
@@ -525,7 +525,7 @@ namespace VLink
             {
                 CurrentCalibScanDevice(devIdx);
                 FenvoVel.Common.COM_Sleep(50);
-                if (mRunningData.curState == MainState.STATE_IDLE)
+                if (mRunningData.curState == WORK_STATUS_STOP)
                 {
                     //用户中断
                     ret = false;
@@ -549,7 +549,7 @@ namespace VLink
         {
             // Scanning is refused unless idle, so a running or paused job cannot have its device
             // table rebuilt.
-            if (mRunningData.curState != MainState.STATE_IDLE)
+            if (mRunningData.curState != WORK_STATUS_STOP)
             {
                 return;
             }
@@ -565,7 +565,7 @@ namespace VLink
 
             hideSubWindows();
             this.spliCtrl.PanelVisibility = DevExpress.XtraEditors.SplitPanelVisibility.Panel1;
-            mRunningData.curState = MainState.STATE_RUNSCAN;
+            mRunningData.curState = WORK_STATUS_SCAN;
             // DEVICE_MAX_NUM is never a valid index, because indexes are always below deviceNum.
             // So WaitUserChangeCh always prompts for the first device of a new scan.
             mLastDevIdx = FenvoVel.PubData.DEVICE_MAX_NUM;
@@ -579,7 +579,7 @@ namespace VLink
             mRunningData.bScanned = false;
 
             //扫描变送器
-            if (mWorkType == FenvoVel.PubData.WorkType.calibration)
+            if (mWorkType == WORK_TYPE_CALIB)
             {
                 mRunningData.bScanned = CalibScanDevice(FenvoVel.PubData.deviceNum);
                 //校准时允许修改这4项
@@ -588,7 +588,7 @@ namespace VLink
                 calibData.Columns["paramID"].ReadOnly = false;
                 calibData.Columns["tag"].ReadOnly = false;
             }
-            else if (mWorkType == FenvoVel.PubData.WorkType.factoryTest)
+            else if (mWorkType == WORK_TYPE_TEST)
             {
                 mRunningData.bScanned = FTestScanDevice(FenvoVel.PubData.deviceNum);
                 //生产测试时允许修改SN
@@ -607,7 +607,7 @@ namespace VLink
 
             // The state goes back to idle whether the scan finished or was interrupted. A fresh
             // scan replaces any data that was loaded from a file.
-            mRunningData.curState = MainState.STATE_IDLE;
+            mRunningData.curState = WORK_STATUS_STOP;
             mRunningData.bLoadFromFile = false;
         }
         #endregion 扫描变送器
@@ -635,22 +635,22 @@ namespace VLink
 
             // Start during a busy run is ignored. Start during a pause skips all the setup below
             // and goes straight to resuming the task.
-            if (mRunningData.curState == MainState.STATE_BUSY)
+            if (mRunningData.curState == WORK_STATUS_START)
             {
                 return;
             }
 
             //仅开始工作时，执行如下操作
-            if (mRunningData.curState == MainState.STATE_IDLE)
+            if (mRunningData.curState == WORK_STATUS_STOP)
             {
                 //根据当前状态确定变送器数量
-                if (mWorkType == FenvoVel.PubData.WorkType.calibration)
+                if (mWorkType == WORK_TYPE_CALIB)
                 {
                     // The device count comes from the active mode's table rows, not from the
                     // device view, so it matches the data the run will use.
                     FenvoVel.PubData.deviceNum = mCalibDataTable.Rows.Count;
                 }
-                else if (mWorkType == FenvoVel.PubData.WorkType.factoryTest)
+                else if (mWorkType == WORK_TYPE_TEST)
                 {
                     FenvoVel.PubData.deviceNum = mTestDataTable.Rows.Count;
                 }
@@ -666,7 +666,7 @@ namespace VLink
                     return;
                 }
 
-                if (mWorkType == FenvoVel.PubData.WorkType.calibration)
+                if (mWorkType == WORK_TYPE_CALIB)
                 {
                     //扫描过变送器
                     if (mRunningData.bScanned == false)
@@ -748,7 +748,7 @@ namespace VLink
                     //更新按钮
                     mObjParam.ChangeControlsStatus(false);
                 }
-                else if (mWorkType == FenvoVel.PubData.WorkType.factoryTest)
+                else if (mWorkType == WORK_TYPE_TEST)
                 {
                     //扫描过变送器
                     if (mRunningData.bScanned == false)
@@ -798,7 +798,7 @@ namespace VLink
             }
 
             //开始工作
-            if (mWorkType == FenvoVel.PubData.WorkType.calibration)
+            if (mWorkType == WORK_TYPE_CALIB)
             {
                 ret = TaskStart();
                 if (ret == true)
@@ -811,7 +811,7 @@ namespace VLink
                 }
                 this.progressBarControl1.Visible = false;
             }
-            else if (mWorkType == FenvoVel.PubData.WorkType.factoryTest)
+            else if (mWorkType == WORK_TYPE_TEST)
             {
                 ret = FactoryTestStart();
                 if (ret == true)
@@ -870,7 +870,7 @@ namespace VLink
         {
             // Pause only acts during a busy run. The timer stops first, so elapsed time does not
             // grow while paused.
-            if (mRunningData.curState == MainState.STATE_BUSY)
+            if (mRunningData.curState == WORK_STATUS_START)
             {
                 workTimer.Stop();
 
@@ -887,7 +887,7 @@ namespace VLink
         /*停止被按下*/
         private void barOptStop_ItemClick(object sender, DevExpress.XtraBars.ItemClickEventArgs e)
         {
-            if (mRunningData.curState == MainState.STATE_IDLE)
+            if (mRunningData.curState == WORK_STATUS_STOP)
             {
                 return;
             }
@@ -897,7 +897,7 @@ namespace VLink
             }
             // The state goes to idle before TaskStop, so scan and wait loops that check it stop at
             // their next check.
-            mRunningData.curState = MainState.STATE_IDLE;
+            mRunningData.curState = WORK_STATUS_STOP;
 
             //停止后插状态
             workTimer.Stop();
@@ -945,7 +945,7 @@ namespace VLink
             }
             int useHour = usedMinute / 60;
             int usedMin = usedMinute % 60;
-            if (mRunningData.curState == MainState.STATE_IDLE)
+            if (mRunningData.curState == WORK_STATUS_STOP)
             {
                 // Once idle, the bar shows 100% no matter what the estimate was.
                 progressBarControl1.Position = 100;
@@ -1007,7 +1007,7 @@ namespace VLink
         {
             // With no switch board the operator has to move the channel by hand. No prompt is
             // needed for a single device, or when the channel is already on this device.
-            if (FenvoVel.PubData.DevType.ctrlBoard == FenvoVel.PubData.CTRLTYPE.no_ctrl
+            if (FenvoVel.PubData.DevType.ctrlBoard == FenvoVel.CtrlBoard.CTRL_BOX_NONE
                 && FenvoVel.PubData.deviceNum > 1 && devIdx != mLastDevIdx)
             {
                 //当使用软发压气源的时候，需要等待人为切换
@@ -1044,7 +1044,7 @@ namespace VLink
         private void tabPane1_SelectedPageChanging(object sender, DevExpress.XtraBars.Navigation.SelectedPageChangingEventArgs e)
         {
             //工作过程切换页面取消
-            if (mRunningData.curState != MainState.STATE_IDLE)
+            if (mRunningData.curState != WORK_STATUS_STOP)
             {
                 e.Cancel = true;
             }

@@ -15,7 +15,7 @@ using NPOI.XSSF.UserModel;
 using Spire.Xls;
 
 
-namespace ZentaNia
+namespace VLink
 {
     public class FactoryTest : DevExpress.XtraEditors.XtraForm
     {
@@ -606,6 +606,8 @@ namespace ZentaNia
         /// Page indexes follow the order the pages were added: 0 factory parameters, 1 test
         /// options, 2 report template.
         /// </summary>
+        public enum SelectPage { FACTORY_PARAM, CURRENT_CALIB, REPORT_TEMPLATE }
+
         public void SetSelectedPage(int page)
         {
             factoryTabpage.SelectedPageIndex = page;

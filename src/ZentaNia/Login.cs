@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
-namespace ZentaNia
+namespace VLink
 {
     public class Login : XtraForm
     {

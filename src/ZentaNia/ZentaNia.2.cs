@@ -9,9 +9,9 @@ using NationalInstruments.UI;
 using MathNet.Numerics.LinearAlgebra.Double;
 
 
-namespace ZentaNia
+namespace VLink
 {
-    public partial class ZentaNia : DevExpress.XtraEditors.XtraForm, System.Windows.Forms.IMessageFilter
+    public partial class VLink : DevExpress.XtraEditors.XtraForm, System.Windows.Forms.IMessageFilter
     {
         /// <summary>
         /// Worker loop that walks the calibration task sequence (0 enter calibration, 1 trim gain,

@@ -9,8 +9,8 @@ using System.Management;
 using System.Windows.Forms;
 using System;
 
-namespace ZentaNia {
-	public partial class ZentaNia {
+namespace VLink {
+	public partial class VLink {
 		bool CalibCollectCurrent() {
 			bool ret = false;
 			long delta;

@@ -18,9 +18,9 @@ using static FenvoVel.HartCmd;
 using FluentFTP;
 
 
-namespace ZentaNia
+namespace VLink
 {
-    public partial class ZentaNia : DevExpress.XtraEditors.XtraForm, IMessageFilter
+    public partial class VLink : DevExpress.XtraEditors.XtraForm, IMessageFilter
     {
         //自动测试-电流采样
         bool TestCollectCurrent()
@@ -139,7 +139,7 @@ namespace ZentaNia
                 {
                     byte planIdx = DeviceData.planID[mRunningData.devIdx];
                     //负压/正压标定, 正压用气泵模拟负压, 不需切换气阀
-                    if (Param.ctrlType[planIdx] == CtrlType.ZeroValve)
+                    if (Param.ctrlType[planIdx] == FenvoVel.ControlValve.CT_FA)
                     {
                         valveState = -1; //负压
                         setPressure = Math.Abs(setPressure);
@@ -256,7 +256,7 @@ namespace ZentaNia
                 float param;
 
                 //负压时CPC压力显示-XXX kpa
-                if ((Param.ctrlType[planIdx] == CtrlType.ZeroValve) && mRunningData.lastValveState == -1)
+                if ((Param.ctrlType[planIdx] == FenvoVel.ControlValve.CT_FA) && mRunningData.lastValveState == -1)
                 {
                     // With the zero valve in the negative-pressure state the generator was driven
                     // with the absolute value, so the CPC reading is negated here to get the
@@ -307,7 +307,7 @@ namespace ZentaNia
                 mRunningData.lastLogTimestamp = GetTimeStampSeconds();
 
                 //负压/正压标定, 使用CPC原始压力值, 正压使用+值
-                if (Param.ctrlType[planIdx] == CtrlType.ZeroValve)
+                if (Param.ctrlType[planIdx] == FenvoVel.ControlValve.CT_FA)
                 {
                     // For zero-valve plans the generator setpoint was sent as an absolute value,
                     // so the target is compared in that same positive form or fDiff would never

@@ -14,14 +14,12 @@ using NationalInstruments.UI.WindowsForms;
 using NationalInstruments.UI;
 
 using FenvoVel;
-using FenvoVel.Convert;
-using FenvoVel.Equipment;
 
 using DevExpress.XtraEditors.Repository;
 
-namespace ZentaNia
+namespace VLink
 {
-    public partial class ZentaNia : DevExpress.XtraEditors.XtraForm, IMessageFilter
+    public partial class VLink : DevExpress.XtraEditors.XtraForm, IMessageFilter
     {
         #region Device Respond Log
         /************************************************************
@@ -77,7 +75,7 @@ namespace ZentaNia
                         // The pre-test backs up the device range and writes the test range. It is
                         // tied to pressTest, because the backed-up range is only restored by
                         // FTestWriteBack under the same flag.
-                        case PubData.TEST_Task.TESET_PRETEST_WRITE:
+                        case FTEST_PRE_WRITE:
                             //预测试
                             if (FenvoVel.PubData.FactoryParam.pressTest)
                             {
@@ -98,7 +96,7 @@ namespace ZentaNia
                                 mRunningData.curTask++;
                             }
                             break;
-                        case PubData.TEST_Task.TEST_4ma_TRIM://自动微调
+                        case FTEST_4mA_TRIM://自动微调
                             if (FenvoVel.PubData.FactoryParam.trim4mA)
                             {
                                 if (FTest4mATrim(mRunningData.devIdx))
@@ -116,7 +114,7 @@ namespace ZentaNia
                                 Log_AppendLog("[4mA微调]-----------------未选择-----------------");
                             }
                             break;
-                        case PubData.TEST_Task.TEST_20mA_TRIM://自动微调
+                        case FTEST_20mA_TRIM://自动微调
                             if (FenvoVel.PubData.FactoryParam.trim20mA)
                             {
                                 if (FTest20mATrim(mRunningData.devIdx))
@@ -134,7 +132,7 @@ namespace ZentaNia
                                 Log_AppendLog("[20mA微调]-----------------未选择-----------------");
                             }
                             break;
-                        case PubData.TEST_Task.TEST_UPPER_TRIM:
+                        case FTEST_UPPER_TRIM:
                             // Either the upper trim or the URL trim option enables this step; both
                             // go through FTestUpperTrim.
                             if (FenvoVel.PubData.FactoryParam.trimUpper || FenvoVel.PubData.FactoryParam.trimURL)
@@ -154,7 +152,7 @@ namespace ZentaNia
                                 Log_AppendLog("[上限微调]-----------------未选择-----------------");
                             }
                             break;
-                        case PubData.TEST_Task.TEST_LOWER_TRIM:
+                        case FTEST_LOWER_TRIM:
                             if (FenvoVel.PubData.FactoryParam.trimLower || FenvoVel.PubData.FactoryParam.trimLRL)
                             {
                                 if (FTestLowerTrim(mRunningData.devIdx))
@@ -172,7 +170,7 @@ namespace ZentaNia
                                 Log_AppendLog("[下限微调]-----------------未选择-----------------");
                             }
                             break;
-                        case PubData.TEST_Task.TEST_PV_ZERO:
+                        case FTEST_PV_ZERO:
                             //PV调零
                             if (FenvoVel.PubData.FactoryParam.pvZero)
                             {
@@ -191,7 +189,7 @@ namespace ZentaNia
                                 Log_AppendLog("[PV调零]-----------------未选择-----------------");
                             }
                             break;
-                        case PubData.TEST_Task.TEST_PRESSURE_TEST:
+                        case FTEST_FACTORY_TEST:
                             if (FenvoVel.PubData.FactoryParam.pressTest)
                             {
                                 // Unlike the other steps, the pressure test sets neither
@@ -205,7 +203,7 @@ namespace ZentaNia
                                 Log_AppendLog("[压力测试]-----------------未选择-----------------");
                             }
                             break;
-                        case PubData.TEST_Task.TEST_WRITE_PARAM:
+                        case FTEST_WRITE_PARAM:
                             // When writeParam is on, FTestWriteBack is not called. The range comes
                             // from the Cmd127 block in FTestWriteParam, and the range backed up in
                             // the pre-test is not written back.
@@ -238,7 +236,7 @@ namespace ZentaNia
                             break;
                         // The backup has no option flag and always runs for each channel that
                         // reaches this task.
-                        case PubData.TEST_Task.TEST_BACKUP:
+                        case FTEST_DATA_BACKUP:
                             if (FTestBackUp(mRunningData.devIdx))
                             {
                                 mRunningData.bSwNextChannel = true;
@@ -248,7 +246,7 @@ namespace ZentaNia
                                 mRunningData.bSwNextChannel = false;
                             }
                             break;
-                        case PubData.TEST_Task.TEST_COMPLETE:
+                        case FTEST_COMPLETE:
                             FTestComplete();
                             break;
                         default:

@@ -6,12 +6,12 @@ using FenvoVel;
 using NationalInstruments.UI;
 using NationalInstruments.UI.WindowsForms;
 
-namespace ZentaNia
+namespace VLink
 {
     /// <summary>
     /// 主程序类
     /// </summary>
-    public partial class ZentaNia : XtraForm, System.Windows.Forms.IMessageFilter
+    public partial class VLink : XtraForm, System.Windows.Forms.IMessageFilter
     {
         /// <summary>
         /// This is a step machine that runs one step per call. It returns true when the channel is

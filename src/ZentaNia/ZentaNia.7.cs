@@ -5,9 +5,9 @@ using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using FenvoVel;
 
-namespace ZentaNia
+namespace VLink
 {
-    public partial class ZentaNia : XtraForm, IMessageFilter
+    public partial class VLink : XtraForm, IMessageFilter
     {
         // start upger exe
         private void StartUpgradeProcess()

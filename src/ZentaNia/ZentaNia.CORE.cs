@@ -5,9 +5,9 @@ using System.Windows.Forms;
 using FenvoVel;
 using static FenvoVel.PubData;
 
-namespace ZentaNia
+namespace VLink
 {
-    public partial class ZentaNia : XtraForm, IMessageFilter
+    public partial class VLink : XtraForm, IMessageFilter
     {
         /// <summary>
         /// Runs one step of the per-channel test state machine each call; it returns after every

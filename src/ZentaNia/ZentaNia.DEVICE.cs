@@ -3,9 +3,9 @@ using System.Windows.Forms;
 using FenvoVel;
 using static FenvoVel.PubData;
 
-namespace ZentaNia
+namespace VLink
 {
-    public partial class ZentaNia : XtraForm, IMessageFilter
+    public partial class VLink : XtraForm, IMessageFilter
     {
         #region Device
 

@@ -5,9 +5,9 @@ using MathNet.Numerics.LinearAlgebra;
 using FenvoVel;
 using static FenvoVel.PubData;
 
-namespace ZentaNia
+namespace VLink
 {
-    public partial class ZentaNia : XtraForm, IMessageFilter
+    public partial class VLink : XtraForm, IMessageFilter
     {
         /// <summary>
         /// Lagrange quadratic through three points; the x values must all differ or a division by

@@ -14,9 +14,9 @@ using Spire.Xls.Charts;
 using NPOI.XSSF.UserModel;
 using DevExpress.XtraBars.Docking.Helpers;
 using FenvoVel;
-namespace ZentaNia
+namespace VLink
 {
-    public partial class ZentaNia : DevExpress.XtraEditors.XtraForm, IMessageFilter
+    public partial class VLink : DevExpress.XtraEditors.XtraForm, IMessageFilter
     {
         #region  =========== 全局变量 ===========
         private const uint WM_SYSCOMMAND = 0x0112;
@@ -92,12 +92,8 @@ namespace ZentaNia
         private int mUsedSeconds = 0;
         private int mLeftSeconds = 0;
         private Project mObjProject;
-        private Device mObjDevice;
-        private Parameter mObjParam;
         private Curve mObjCurve;
-        private Progress mObjProgress;
         private FactoryTest mObjFactory;
-        private Details mObjDetails;
         private Register mRegister;
 
         private Thread mTaskThread = null;
@@ -161,11 +157,8 @@ namespace ZentaNia
         private const int STEP_SET_PRESSURE = 7;
         private const int STEP_COLLECT_PRESSURE = 8;
         private const int STEP_COMPLETE = 9;
-        private FenvoVel.PubData.RunningData mRunningData;
-        private FenvoVel.PubData.CalibData[] mCalibData;
         private bool mTaskEnd;
         private bool mTaskError;
-        private DataTable mCalibDataTable;
         public FenvoVel.Calib mCalibInfo;
         private byte mParamLen;
         private NPOI.SS.UserModel.IWorkbook mCalibDataBase;
@@ -176,7 +169,7 @@ namespace ZentaNia
         /// bSimulation is also overwritten below when the user declines registration, so the value
         /// passed in is only the starting point for mbSimulation.
         /// </summary>
-        public ZentaNia(byte roleType, bool bSimulation = false)
+        public VLink(byte roleType, bool bSimulation = false)
         {
             // Form-level double buffering together with WS_EX_COMPOSITED in CreateParams;
             // UpdateStyles must follow SetStyle for the new flags to take effect on the existing
@@ -356,7 +349,7 @@ namespace ZentaNia
         }
 
         /// <summary>
-        /// isUpgrade is stored before Close so that ZentaNia_FormClosing skips the exit
+        /// isUpgrade is stored before Close so that VLink_FormClosing skips the exit
         /// confirmation; mTaskEnd is set so worker loops that watch it can stop.
         /// </summary>
         private void Application_Exit(bool isUpgrade)
@@ -381,7 +374,7 @@ namespace ZentaNia
             this.Dispose(true);
             System.Windows.Forms.Application.Exit();
         }
-        private void ZentaNia_FormClosing(object sender, FormClosingEventArgs e)
+        private void VLink_FormClosing(object sender, FormClosingEventArgs e)
         {
             // A pending upgrade closes without asking; otherwise answering No cancels the close
             // and leaves everything running.
@@ -404,7 +397,7 @@ namespace ZentaNia
         /// becomes 400 + 200 = 600 wide, and at 1300 it becomes 400 - 200 = 200. Below 1100 the
         /// width turns negative.
         /// </summary>
-        private void ZentaNia_Resize(object sender, EventArgs e)
+        private void VLink_Resize(object sender, EventArgs e)
         {
             System.Drawing.Size ctlSize = new System.Drawing.Size(0, 0);
             if (this.Width > WINDOW_WIDTH_DEF)
