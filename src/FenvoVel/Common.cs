@@ -102,10 +102,6 @@ namespace FenvoVel
         /// </summary>
         public static double COMM_Linear(int x, int[] xs, int[] ys, int n)
         {
-            if (n < 2)
-            {
-                return n == 1 ? ys[0] : 0;
-            }
             int i = 0;
             while (i < n - 2 && x >= xs[i + 1])
             {
@@ -116,10 +112,6 @@ namespace FenvoVel
 
         public static double COMM_LinearInterp(int x1, int y1, int x2, int y2, int x)
         {
-            if (x1 == x2)
-            {
-                return y1;
-            }
             return y1 + (double)(y2 - y1) * (x - x1) / (x2 - x1);
         }
     }

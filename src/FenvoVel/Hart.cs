@@ -426,8 +426,8 @@ namespace FenvoVel
         */
         public static bool HART_ParseFrame(HartFrame frame, byte[] data, int dataLen)
         {
-            // chk is initialised once, so a frame that fails partway still feeds its bytes into
-            // the next attempt's checksum in the same buffer.
+            // chk restarts at each delimiter, so a frame that fails partway does not spoil the
+            // checksum of a later frame in the same buffer.
             byte state = 0;
             byte lenData = 0;
             // index is a byte and frame.data holds 255 bytes, so byteCount may not exceed 255.
@@ -478,7 +478,7 @@ namespace FenvoVel
                                     state = HART_WAIT_ADDRESS;
                                     frame.delimeter = s;
                                     index = 0;
-                                    chk ^= s;
+                                    chk = s;
                                 }
                                 else
                                 {

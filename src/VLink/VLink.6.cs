@@ -453,7 +453,7 @@ namespace VLink
                 if (startIdx > 0) startIdx--;
                 for (Loop = startIdx; Loop < mCalibInfo.pressNum && Loop < endIdx + 3; Loop++)
                 {
-                    s32Temp[pts_num] = (int)Common.COMM_ParabInterp(mCalibInfo.mCalibData[ch].senTempAdc[s32TempPos],
+                    s32Temp[pts_num] = (int)_calibParabInterp(mCalibInfo.mCalibData[ch].senTempAdc[s32TempPos],
                         mCalibInfo.mCalibData[ch].senPressAdc[s32TempPos, Loop], mCalibInfo.mCalibData[ch].senTempAdc[s32TempPos + 1],
                         mCalibInfo.mCalibData[ch].senPressAdc[s32TempPos + 1, Loop], mCalibInfo.mCalibData[ch].senTempAdc[s32TempPos + 2],
                         mCalibInfo.mCalibData[ch].senPressAdc[s32TempPos + 2, Loop], s32TAd);
@@ -470,14 +470,14 @@ namespace VLink
             }
             else
             {
-                pressure1 = Common.COMM_ParabInterp(s32Temp[0], s32Press[0], s32Temp[1], s32Press[1], s32Temp[2], s32Press[2], s32PAd);
+                pressure1 = _calibParabInterp(s32Temp[0], s32Press[0], s32Temp[1], s32Press[1], s32Temp[2], s32Press[2], s32PAd);
                 if (pts_num == 3)
                 {
                     dfPress = pressure1 / Calib.CALIB_P_COEFF;
                 }
                 else
                 {
-                    pressure2 = Common.COMM_ParabInterp(s32Temp[1], s32Press[1], s32Temp[2], s32Press[2], s32Temp[3], s32Press[3], s32PAd);
+                    pressure2 = _calibParabInterp(s32Temp[1], s32Press[1], s32Temp[2], s32Press[2], s32Temp[3], s32Press[3], s32PAd);
                     dfPress = (pressure1 + pressure2) / 2 / Calib.CALIB_P_COEFF;
                 }
             }
