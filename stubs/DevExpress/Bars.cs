@@ -103,13 +103,13 @@ namespace DevExpress.XtraBars
         public bool Enabled { get { return mEnabled; } set { mEnabled = value; Refresh(); } }
         public Image Glyph { get { return mGlyph; } set { mGlyph = value; Refresh(); } }
 
-        internal ToolStripItem CreateView(bool inMenu)
+        internal void AddView(ToolStripItemCollection items, bool inMenu)
         {
             ToolStripItem v = NewView(inMenu);
             v.Click += (s, e) => ItemClick?.Invoke(this, new ItemClickEventArgs(this));
             mViews.Add(v);
+            items.Add(v);
             Apply(v);
-            return v;
         }
 
         protected void Refresh()
@@ -236,7 +236,7 @@ namespace DevExpress.XtraBars
         protected override ToolStripItem NewView(bool inMenu)
         {
             ToolStripDropDownItem menu = inMenu ? (ToolStripDropDownItem)new ToolStripMenuItem() : new ToolStripDropDownButton();
-            foreach (LinkPersistInfo link in LinksPersistInfo) menu.DropDownItems.Add(link.Item.CreateView(true));
+            foreach (LinkPersistInfo link in LinksPersistInfo) link.Item.AddView(menu.DropDownItems, true);
             return menu;
         }
     }
@@ -303,7 +303,7 @@ namespace DevExpress.XtraBars
                     strip.BackColor = bar.BarAppearance.Normal.BackColor;
                     strip.Renderer = new BackColorRenderer();
                 }
-                foreach (LinkPersistInfo link in bar.LinksPersistInfo) strip.Items.Add(link.Item.CreateView(bar == MainMenu));
+                foreach (LinkPersistInfo link in bar.LinksPersistInfo) link.Item.AddView(strip.Items, bar == MainMenu);
                 if (bar != MainMenu)
                 {
                     // Mono's ToolStrip does not grow with its items (large glyphs): its height is set here.
