@@ -105,10 +105,6 @@ namespace VLink
         private TextBox paramFilter;
         private TextBox paramJump;
         private TextBox paramSNPrefix;
-        private static string[] mParamFieldHead;
-        private static string[] mCfgFieldHead;
-        private static string mOldFileName;
-        private static string mFileName;
         private System.ComponentModel.IContainer components = null;
 
         public Parameter()
