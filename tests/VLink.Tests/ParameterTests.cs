@@ -118,5 +118,8 @@ public class ParameterTests
             Assert.False(f.SaveDataToWorkbook(wb));
             Assert.Null(wb.GetSheet("配置"));
         }
+        string log = Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "Log", System.DateTime.Now.ToString("yyyy-MM-dd") + ".log");
+        using (StreamReader r = new StreamReader(new FileStream(log, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+            Assert.Contains("save param to workbook fail", r.ReadToEnd());
     }
 }
