@@ -394,7 +394,7 @@ namespace VLink
 
             try
             {
-                sheet = workbook.GetSheet("任务项");
+                sheet = workbook.GetSheet("校准任务");
                 rowSheet = sheet.GetRow(0);
                 for (int i=0; i< rowSheet.Cells.Count; i++)
                 {
