@@ -194,7 +194,7 @@ namespace VLink
         /// Ends in a backslash so file names can be appended to it directly.
         /// </summary>
         private static string mRunDir = Application.StartupPath + "\\";
-        private static string mURL = "http://upgrade-tool.example/";
+        private static string mURL = System.Configuration.ConfigurationManager.AppSettings["UpgradeUrl"] ?? "http://upgrade-tool.example/";
         /// <summary>
         /// Update paths are built by joining strings onto mURL, so each must end in a slash.
         /// </summary>
