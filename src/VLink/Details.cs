@@ -333,7 +333,6 @@ namespace VLink
             this.detailsPanel.Name = "detailsPanel";
             this.detailsPanel.Size = new Size(1000, 400);
 
-            this.AutoScroll = true;
             this.ClientSize = new Size(1000, 425);
             this.Controls.Add(this.detailsPanel);
             this.Controls.Add(this.detailsTitle);

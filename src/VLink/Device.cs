@@ -408,7 +408,6 @@ namespace VLink
             AddLabel("通道B上限", 655, 130);
             devChBURV = AddText("devChBURV", 780, 130);
 
-            this.AutoScroll = true;
             this.ClientSize = new System.Drawing.Size(900, 215);
             this.Controls.Add(this.devPanel);
             this.Controls.Add(this.deviceTitle);

@@ -144,7 +144,6 @@ namespace VLink
             this.progressPanel.Name = "progressPanel";
             this.progressPanel.Size = new Size(700, 400);
 
-            this.AutoScroll = true;
             this.ClientSize = new Size(700, 425);
             this.Controls.Add(this.progressPanel);
             this.Controls.Add(this.progressTitle);
