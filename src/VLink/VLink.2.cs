@@ -701,8 +701,9 @@ namespace VLink
 
             // fileDir ends in "<project folder>\Calib_Start_<stamp>". The last two path parts
             // become the remote folder, for example "PrjA\Calib_Start_x". A fileDir with fewer
-            // than two backslash-separated parts would break the index arithmetic.
-            string[] strArray = mRunningData.fileDir.Split('\\');
+            // than two parts would break the index arithmetic; a folder picked in a file dialog
+            // under Mono is '/'-separated, so both separators split.
+            string[] strArray = mRunningData.fileDir.Split('\\', '/');
             string brotherFolderName = strArray[strArray.Length - 2];
 
             #region 内网过程

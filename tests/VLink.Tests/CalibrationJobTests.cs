@@ -65,7 +65,6 @@ namespace VLink.Tests
             PubData.Check.chipTempCheckNum = PubData.Check.currentCheckNum = PubData.Check.presCheckNum = PubData.Check.presAdcCheckNum = 1;
             PubData.Check.chipTempInterval = PubData.Check.currentInterval = PubData.Check.presInterval = PubData.Check.presAdcInterval = 0;
             PubData.Check.currentDelay = PubData.Check.presAdcDelay = PubData.Check.senPressDelay = PubData.Check.senTempDelay = 0;
-            PubData.Check.pressDeviation = 0.5f;
         }
 
         public void Dispose()
@@ -77,19 +76,28 @@ namespace VLink.Tests
             mForm.Dispose();
         }
 
-        /// <summary>Start as the operator does it: the start prompt is answered with its 开始 button.</summary>
-        void Start()
+        /// <summary>Runs a handler while its modal forms (other than message boxes) get answered.</summary>
+        static void Answering(Action handler, Action<Form> answer)
         {
-            Timer prompt = new Timer { Interval = 100 };
-            prompt.Tick += (s, e) =>
+            using (Timer t = new Timer { Interval = 100 })
             {
-                foreach (Prompt p in Application.OpenForms.OfType<Prompt>().ToArray())
-                    ((Button)p.Controls.Find("btnPromptOk", true)[0]).PerformClick();
-            };
-            prompt.Start();
-            Click("barOptStart_ItemClick");
-            prompt.Dispose();
+                t.Tick += (s, e) => Array.ForEach(Application.OpenForms.Cast<Form>().ToArray(), answer);
+                t.Start();
+                handler();
+            }
         }
+
+        static void Press(Form f, string button) => f.Controls.OfType<Button>().First(b => b.Text == button).PerformClick();
+
+        void Start() => Answering(() => Click("barOptStart_ItemClick"), f => { if (f is Prompt) Press(f, "开始"); });
+
+        /// <summary>Load data as the operator does it: the file dialog gets the database's name, '/'-separated as Mono's dialog returns it.</summary>
+        void Load(string file) => Answering(() => { using (new Dialogs()) Click("barBtnLoad_ItemClick"); }, f =>
+        {
+            if (f.GetType().Name != "DialogForm") return;
+            f.Controls.OfType<ComboBox>().Last(c => c.GetType() == typeof(ComboBox)).Text = file.Replace('\\', '/');
+            Press(f, "Open");
+        });
 
         [Theory]
         [InlineData(0, "mCalibDataTable")]
@@ -118,10 +126,18 @@ namespace VLink.Tests
             DataTable grid = (DataTable)Get("mCalibDataTable");
             Assert.Equal("T1P2已完成", grid.Rows[1]["calibPres"]);
 
+            string sn = PubData.DeviceData.deviceSN[1];
             grid.Rows.Clear();
-            Assert.True((bool)Call("CalibDataLoadFromFile", Run.databasePath));
+            Load(Run.databasePath);
+            Assert.True(Run.bLoadFromFile);
             Assert.Equal(2, grid.Rows.Count);
-            Assert.Equal(PubData.DeviceData.deviceSN[1], grid.Rows[1]["SN"]);
+            Assert.Equal(sn, grid.Rows[1]["SN"]);
+
+            // A run started on the loaded data has every step done, so it goes straight to complete.
+            Start();
+            Assert.Equal(1, Run.curState);
+            Dialogs.Pump(() => Run.curState == 0, 30000);
+            Assert.Equal(0, Run.curState);
         }
 
         [Fact]
@@ -130,11 +146,13 @@ namespace VLink.Tests
             Click("barBtnScan_ItemClick");
             Start();
             Dialogs.Pump(() => Run.curTask >= 3, 20000);
+            Assert.Equal(1, Run.curState);
             using (new Dialogs("确定停止吗", "Yes"))
                 Click("barOptStop_ItemClick");
 
             Assert.Equal(0, Run.curState);
             Assert.False(Run.bScanned);
+            Dialogs.Pump(() => false, 1000);
             int task = Run.curTask, step = Run.curStep;
             Dialogs.Pump(() => false, 2000);
             Assert.Equal(task, Run.curTask);
