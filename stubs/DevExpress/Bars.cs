@@ -66,16 +66,20 @@ namespace DevExpress.XtraBars
         public string Text { get; set; }
     }
 
-    // Holds the strips of one side of the form and takes their total height.
+    // Holds the strips of one side of the form and takes their total height before docking them:
+    // Mono does not lay the strips out again for a height set during the layout, so a bottom
+    // strip docked first in a lower height stays above the dock control, out of sight.
     public class BarDockControl : Control
     {
         protected override void OnLayout(LayoutEventArgs e)
         {
+            if (Dock == DockStyle.Top || Dock == DockStyle.Bottom)
+            {
+                int h = 0;
+                foreach (Control c in Controls) h += c.Height;
+                if (Height != h) Height = h;
+            }
             base.OnLayout(e);
-            if (Dock != DockStyle.Top && Dock != DockStyle.Bottom) return;
-            int h = 0;
-            foreach (Control c in Controls) h += c.Height;
-            if (Height != h) Height = h;
         }
     }
 
