@@ -1,5 +1,6 @@
 using System.IO;
 using System.Reflection;
+using System.Windows.Forms;
 using FenvoVel;
 using NPOI.SS.UserModel;
 using NPOI.XSSF.UserModel;
@@ -11,6 +12,28 @@ public class MainFormReportTests
 
     static object Call(object o, string name, params object[] args) => o.GetType().GetMethod(name, Any).Invoke(o, args);
     static object Get(object o, string name) => o.GetType().GetField(name, Any).GetValue(o);
+
+    /// <summary>
+    /// Created as Program does. On this unregistered machine the form asks whether to register;
+    /// the answer is 否, the demo version.
+    /// </summary>
+    static global::VLink.VLink NewForm()
+    {
+        using (Timer timer = new Timer { Interval = 200 })
+        {
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form f in Application.OpenForms)
+                    if (f.GetType().Name == "MessageBoxForm")
+                    {
+                        f.DialogResult = DialogResult.No;
+                        return;
+                    }
+            };
+            timer.Start();
+            return new global::VLink.VLink(1, true);
+        }
+    }
 
     /// <summary>
     /// Two devices, the first selected, 2 temperatures x 2 currents x 3 pressures, written into a
@@ -80,7 +103,7 @@ public class MainFormReportTests
     [Fact]
     public void DatabaseIsReadBackByProgressLoaderAndCalculation()
     {
-        using (global::VLink.VLink form = new global::VLink.VLink(1, true))
+        using (global::VLink.VLink form = NewForm())
         {
             string path = WriteDatabase(form);
 
@@ -110,32 +133,35 @@ public class MainFormReportTests
     }
 
     [Fact]
-    public void DeviceReportIsReadAsOneChannelByReportForm()
+    public void LoadingTheDatabaseRestoresResultsAndRebuildsAMissingDeviceReport()
     {
-        using (global::VLink.VLink form = new global::VLink.VLink(1, true))
-        using (global::VLink.Report report = new global::VLink.Report(Path.GetTempPath()))
+        using (global::VLink.VLink form = NewForm())
         {
             string path = WriteDatabase(form);
             string devReport = ((PubData.RunningData)Get(form, "mRunningData")).reportPath[0];
+            Assert.True(File.Exists(devReport));
             Assert.False(File.Exists(Path.Combine(Path.GetDirectoryName(path), "CH02.xlsx")));
+            File.Delete(devReport);
+            PubData.CalibData data = ((PubData.CalibData[])Get(form, "mCalibData"))[0];
+            data.calibChipTemp[0] = 0;
 
-            Call(report, "loadReportData", devReport);
-            PubData.CalibReportData rd = (PubData.CalibReportData)Get(report, "mReportData");
-            Assert.Equal(1, rd.mDeviceNum);
-            Assert.True(rd.bChSelect[0]);
-            Assert.True(rd.bPressCalib);
-            Assert.True(rd.bPressTest);
-            Assert.False(rd.bCurrentTest);
-            Assert.Equal(1501000, rd.mCalibPAD[0, 1, 2]);
-            Assert.Equal(0.02f, rd.mPressDeviation[0, 0, 0], 3);
-            Assert.Equal(0.12f, rd.mDeviation[0, 0, 0], 3);
+            ((global::VLink.Parameter)Get(form, "mObjParam")).mbChanged = false;
+            Assert.True((bool)Call(form, "CalibDataLoadFromFile", path));
+
+            Assert.Equal(2000, data.calibChipTemp[0]);
+            System.Data.DataTable table = (System.Data.DataTable)Get(form, "mCalibDataTable");
+            Assert.Equal(true, table.Rows[0]["select"]);
+            Assert.Equal(2, table.Rows[1]["devCh"]);
+            Assert.True(File.Exists(devReport));
+            System.Data.DataTable[] details = (System.Data.DataTable[])Get(Get(form, "mObjDetails"), "mPressTable");
+            Assert.Equal("0.12", details[0].Rows[0]["精度(%)"].ToString());
         }
     }
 
     [Fact]
     public void PressureAdBufferCarriesIndexCountAndAds()
     {
-        using (global::VLink.VLink form = new global::VLink.VLink(1, true))
+        using (global::VLink.VLink form = NewForm())
         {
             PubData.RunningData run = (PubData.RunningData)Get(form, "mRunningData");
             run.devIdx = 3;
