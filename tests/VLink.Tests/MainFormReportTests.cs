@@ -1,6 +1,5 @@
 using System.IO;
 using System.Reflection;
-using System.Windows.Forms;
 using FenvoVel;
 using NPOI.SS.UserModel;
 using NPOI.XSSF.UserModel;
@@ -13,27 +12,7 @@ public class MainFormReportTests
     static object Call(object o, string name, params object[] args) => o.GetType().GetMethod(name, Any).Invoke(o, args);
     static object Get(object o, string name) => o.GetType().GetField(name, Any).GetValue(o);
 
-    /// <summary>
-    /// Created as Program does. On this unregistered machine the form asks whether to register;
-    /// the answer is 否, the demo version.
-    /// </summary>
-    static global::VLink.VLink NewForm()
-    {
-        using (Timer timer = new Timer { Interval = 200 })
-        {
-            timer.Tick += (s, e) =>
-            {
-                foreach (Form f in Application.OpenForms)
-                    if (f.GetType().Name == "MessageBoxForm")
-                    {
-                        f.DialogResult = DialogResult.No;
-                        return;
-                    }
-            };
-            timer.Start();
-            return new global::VLink.VLink(1, true);
-        }
-    }
+    static global::VLink.VLink NewForm() => global::VLink.Tests.Dialogs.StartDemo();
 
     /// <summary>
     /// Two devices, the first selected, 2 temperatures x 2 currents x 3 pressures, written into a
