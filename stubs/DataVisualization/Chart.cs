@@ -1,6 +1,7 @@
 // Stand-in for the .NET Framework's System.Windows.Forms.DataVisualization chart, which Mono does not
 // implement: a WinForms chart drawn with GDI+. It shows every series against the first chart area's
 // axes, with the first legend (docked right as a column, or along the top as a row).
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Drawing;
@@ -65,11 +66,7 @@ namespace System.Windows.Forms.DataVisualization.Charting
 			double x0, x1, xStep, y0, y1, yStep;
 			this.Scale(axisX, true, out x0, out x1, out xStep);
 			this.Scale(axisY, false, out y0, out y1, out yStep);
-			int labelWidth = 0;
-			for (int i = FirstTick(y0, yStep); i * yStep <= y1 + yStep * 1e-9; i++)
-			{
-				labelWidth = Math.Max(labelWidth, (int)g.MeasureString((i * yStep).ToString(axisY.LabelStyle.Format), this.Font).Width);
-			}
+			int labelWidth = (int)Ticks(y0, y1, yStep).Max((double v) => g.MeasureString(v.ToString(axisY.LabelStyle.Format), this.Font).Width);
 			int fontHeight = this.Font.Height;
 			plot = Rectangle.FromLTRB(plot.Left + labelWidth + 6, plot.Top + fontHeight / 2, plot.Right - 10, plot.Bottom - fontHeight - 6);
 			if (plot.Width <= 0 || plot.Height <= 0)
@@ -83,29 +80,21 @@ namespace System.Windows.Forms.DataVisualization.Charting
 			using (Brush text = new SolidBrush(this.ForeColor))
 			using (Pen gridPen = new Pen(Color.LightGray))
 			{
-				for (int i = FirstTick(y0, yStep); i * yStep <= y1 + yStep * 1e-9; i++)
+				foreach (double v in Ticks(y0, y1, yStep))
 				{
-					g.DrawString((i * yStep).ToString(axisY.LabelStyle.Format), this.Font, text, plot.Left - 3, py(i * yStep), right);
+					g.DrawString(v.ToString(axisY.LabelStyle.Format), this.Font, text, plot.Left - 3, py(v), right);
 				}
-				for (int i = FirstTick(x0, xStep); i * xStep <= x1 + xStep * 1e-9; i++)
+				foreach (double v in Ticks(x0, x1, xStep))
 				{
-					g.DrawString((i * xStep).ToString(axisX.LabelStyle.Format), this.Font, text, px(i * xStep), plot.Bottom + 3, below);
+					g.DrawString(v.ToString(axisX.LabelStyle.Format), this.Font, text, px(v), plot.Bottom + 3, below);
 				}
-				if (axisX.MajorGrid.Enabled)
+				foreach (double v in axisX.MajorGrid.Enabled ? Ticks(x0, x1, GridStep(axisX, xStep)) : new double[0])
 				{
-					double step = GridStep(axisX, xStep);
-					for (int i = FirstTick(x0, step); i * step <= x1 + step * 1e-9; i++)
-					{
-						g.DrawLine(gridPen, px(i * step), plot.Top, px(i * step), plot.Bottom);
-					}
+					g.DrawLine(gridPen, px(v), plot.Top, px(v), plot.Bottom);
 				}
-				if (axisY.MajorGrid.Enabled)
+				foreach (double v in axisY.MajorGrid.Enabled ? Ticks(y0, y1, GridStep(axisY, yStep)) : new double[0])
 				{
-					double step = GridStep(axisY, yStep);
-					for (int i = FirstTick(y0, step); i * step <= y1 + step * 1e-9; i++)
-					{
-						g.DrawLine(gridPen, plot.Left, py(i * step), plot.Right, py(i * step));
-					}
+					g.DrawLine(gridPen, plot.Left, py(v), plot.Right, py(v));
 				}
 				g.DrawLine(Pens.Black, plot.Left, plot.Top, plot.Left, plot.Bottom);
 				g.DrawLine(Pens.Black, plot.Left, plot.Bottom, plot.Right, plot.Bottom);
@@ -228,9 +217,13 @@ namespace System.Windows.Forms.DataVisualization.Charting
 			return (double.IsNaN(interval) || interval <= 0.0) ? labelStep : interval;
 		}
 
-		private static int FirstTick(double min, double step)
+		// Whole multiples of step from min to max.
+		private static IEnumerable<double> Ticks(double min, double max, double step)
 		{
-			return (int)Math.Ceiling(min / step - 1e-9);
+			for (int i = (int)Math.Ceiling(min / step - 1e-9); i * step <= max + step * 1e-9; i++)
+			{
+				yield return i * step;
+			}
 		}
 	}
 }
