@@ -74,6 +74,7 @@ namespace VLink
             this.paramFilter = Field(pageParam, new TextBox(), "paramFilter", "滤波个数", 2, 2);
             this.paramJump = Field(pageParam, new TextBox(), "paramJump", "快速反应门限", 3, 2);
             this.paramLongAddr = Field(pageParam, new TextBox(), "paramLongAddr", "长地址(HEX)", 0, 3);
+            this.paramLongAddr.Text = "0";
             this.paramSNPrefix = Field(pageParam, new TextBox(), "paramSNPrefix", "序列号前缀", 1, 3);
             this.paramSN2 = Field(pageParam, new TextBox(), "paramSN2", "序列号起始", 2, 3);
             this.paramGenerateSN = Put(pageParam, new CheckBox(), "paramGenerateSN", "生成序列号", 745, 108, 120);
