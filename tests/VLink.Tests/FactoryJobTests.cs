@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using FenvoVel;
@@ -14,9 +15,19 @@ namespace VLink.Tests
     /// The main form's current calibration and factory test jobs, run in the demo through the
     /// form's own handlers, with the settle waits shrunk through the settings the code reads.
     /// </summary>
-    public class FactoryJobTests
+    public class FactoryJobTests : IDisposable
     {
         const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+
+        // The waits are shared settings: each test leaves them as it found them for other tests.
+        readonly object[] mChecks = typeof(PubData.Check).GetFields().Select(f => f.GetValue(null)).ToArray();
+
+        public void Dispose()
+        {
+            FieldInfo[] fields = typeof(PubData.Check).GetFields();
+            for (int i = 0; i < fields.Length; i++)
+                fields[i].SetValue(null, mChecks[i]);
+        }
 
         static object Call(object o, string name, params object[] args) => o.GetType().GetMethod(name, Any).Invoke(o, args);
         static T Get<T>(object o, string name) => (T)o.GetType().GetField(name, Any).GetValue(o);
@@ -29,8 +40,8 @@ namespace VLink.Tests
         }
 
         /// <summary>
-        /// The demo main form on a temp project, one transmitter, a pressure
-        /// controller and an ammeter (all simulated), on the given work page, with short waits.
+        /// The demo main form on a temp project with two transmitters behind a switch board, a
+        /// pressure controller and an ammeter (all simulated), on the given page, with short waits.
         /// </summary>
         static global::VLink.VLink StartOnPage(int page, string prj)
         {
@@ -39,6 +50,9 @@ namespace VLink.Tests
             Device dev = Get<Device>(form, "mObjDevice");
             Get<ComboBox>(dev, "devPresGenType").SelectedIndex = 1;
             Get<ComboBox>(dev, "devAmmeterType").SelectedIndex = 1;
+            Get<ComboBox>(dev, "devCtrlBoardType").SelectedIndex = 1;
+            Get<ComboBox>(dev, "devNum").Text = "2";
+            dev.SaveData(prj);
             PubData.Check.currentDelay = PubData.Check.currentInterval = 0;
             PubData.Check.currentCheckNum = PubData.Check.presCheckNum = PubData.Check.presAdcCheckNum = 1;
             PubData.Check.presInterval = PubData.Check.presAdcInterval = PubData.Check.presAdcDelay = PubData.Check.senPressDelay = 0;
@@ -55,16 +69,17 @@ namespace VLink.Tests
             try
             {
                 Call(form, "barBtnScan_ItemClick", null, null);
-                DataRow row = Get<DataTable>(form, "mCurrentCalibDataTable").Rows[0];
-                Assert.Equal("在线", row["aoCalib_Status"]);
-                Assert.True((bool)row["aoCalib_Select"]);
+                DataTable table = Get<DataTable>(form, "mCurrentCalibDataTable");
+                Assert.Equal(2, table.Rows.Count);
+                Assert.All(table.Rows.Cast<DataRow>(), r => Assert.Equal("在线", r["aoCalib_Status"]));
 
                 Call(form, "barOptStart_ItemClick", null, null);
                 Dialogs.Pump(() => Run(form).curTask == 3, 30000);
 
                 Assert.Equal(0, Run(form).curState);
-                for (int i = 1; i <= PubData.USER_TRIM_A_MAX_NUM; i++)
-                    Assert.True(float.TryParse(row["aoCalib_rA" + i].ToString(), out _), "point " + i);
+                foreach (DataRow r in table.Rows)
+                    for (int i = 1; i <= PubData.USER_TRIM_A_MAX_NUM; i++)
+                        Assert.True(float.TryParse(r["aoCalib_rA" + i].ToString(), out _), "CH" + r["aoCalib_Ch"] + " point " + i);
             }
             finally
             {
@@ -88,8 +103,10 @@ namespace VLink.Tests
 
                 Call(form, "barBtnScan_ItemClick", null, null);
                 Call(form, "barOptStart_ItemClick", null, null);
-                Dialogs.Pump(() => Run(form).curState == 0, 60000);
+                // The end of the run hands the closed results file to the report page.
+                Dialogs.Pump(() => Get<string>(ft, "mTestReportPath") != null, 60000);
 
+                Assert.Equal(0, Run(form).curState);
                 string[] files = Directory.GetFiles(prj + DateTime.Now.ToString("yyyy-MM-dd") + "_Test", "Test-*-(0.000~100.000).xlsx");
                 Assert.Single(files);
                 ISheet sheet;
@@ -101,6 +118,7 @@ namespace VLink.Tests
                 Assert.Equal("4.000", saved.GetCell(table.Columns.IndexOf("U_A1")).StringCellValue);
                 Assert.Equal("4.000", saved.GetCell(table.Columns.IndexOf("D_A5")).StringCellValue);
                 Assert.Equal("NG", saved.GetCell(table.Columns.IndexOf("result")).StringCellValue);
+                Assert.Equal("4.000", sheet.GetRow(2).GetCell(table.Columns.IndexOf("U_A5")).StringCellValue);
             }
             finally
             {
