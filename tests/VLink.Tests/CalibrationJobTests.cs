@@ -18,6 +18,9 @@ namespace VLink.Tests
         const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
         readonly global::VLink.VLink mForm;
         readonly string mPrj;
+        // The shared wait settings, put back as found when the test ends.
+        static readonly FieldInfo[] CheckFields = typeof(PubData.Check).GetFields();
+        readonly object[] mCheck = CheckFields.Select(f => f.GetValue(null)).ToArray();
 
         object Get(string name) => typeof(global::VLink.VLink).GetField(name, Any).GetValue(mForm);
         object Call(string name, params object[] args) => typeof(global::VLink.VLink).GetMethod(name, Any).Invoke(mForm, args);
@@ -74,6 +77,8 @@ namespace VLink.Tests
                     Click("barOptStop_ItemClick");
             typeof(global::VLink.VLink).GetField("mTaskEnd", Any).SetValue(mForm, true);
             mForm.Dispose();
+            for (int i = 0; i < CheckFields.Length; i++)
+                CheckFields[i].SetValue(null, mCheck[i]);
         }
 
         /// <summary>Runs a handler while its modal forms (other than message boxes) get answered.</summary>
