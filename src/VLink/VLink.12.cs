@@ -356,7 +356,15 @@ namespace VLink
         /// </summary>
         private byte buildACalibTData(byte tempNum)
         {
-            PubData.CalibData data = mCalibData[mRunningData.devIdx];
+            return buildTempPoints(tempNum, mCalibData[mRunningData.devIdx].calibChipTemp);
+        }
+
+        /// <summary>
+        /// Shared by Cmd201 and Cmd211: count, then per temperature the set point (float) and the
+        /// device's raw value at it (int32).
+        /// </summary>
+        private byte buildTempPoints(byte tempNum, int[] raw)
+        {
             byte len = 0;
 
             mCalibDataBuf[len++] = tempNum;
@@ -364,7 +372,7 @@ namespace VLink
             {
                 Hart.HART_PutFloat(mCalibDataBuf, len, PubData.Calib.temp[t]);
                 len += 4;
-                Hart.HART_PutInt32(mCalibDataBuf, len, data.calibChipTemp[t]);
+                Hart.HART_PutInt32(mCalibDataBuf, len, raw[t]);
                 len += 4;
             }
             return len;
@@ -411,18 +419,7 @@ namespace VLink
         /// </summary>
         private byte buildTCalibData(byte tempNum)
         {
-            PubData.CalibData data = mCalibData[mRunningData.devIdx];
-            byte len = 0;
-
-            mCalibDataBuf[len++] = tempNum;
-            for (int t = 0; t < tempNum; t++)
-            {
-                Hart.HART_PutFloat(mCalibDataBuf, len, PubData.Calib.temp[t]);
-                len += 4;
-                Hart.HART_PutInt32(mCalibDataBuf, len, data.calibSenTempAdc[t]);
-                len += 4;
-            }
-            return len;
+            return buildTempPoints(tempNum, mCalibData[mRunningData.devIdx].calibSenTempAdc);
         }
 
         /// <summary>
