@@ -279,13 +279,14 @@ namespace VLink
 
             projectList.Refresh();
 
-            // If the current project was deleted, the first remaining row becomes current.
-            // mCurPrjPath is left as it was.
+            // If the current project was deleted, the first remaining row becomes current,
+            // folder included.
             if (prjName.Equals(mCurPrjName))
             {
                 var row = mProjects.Rows[0];
                 mCurPrjName = row["项目名称"].ToString();
                 mCurPrjDesc = row["描述"].ToString();
+                mCurPrjPath = mRunDir + mCurPrjName + "\\";
             }
         }
 

@@ -365,14 +365,10 @@ namespace VLink
         }
         private void Application_Exit()
         {
-            // Unlike the upgrade overload, this one restores the sleep setting first and does not
-            // set mTaskEnd or bUpgrade, so the close still asks for confirmation.
-            ResotreSleep();
-            this.Hide();
-            FenvoVel.Log.Dispose();
+            // Unlike the upgrade overload, this one does not set bUpgrade, so the close asks for
+            // confirmation as the close box does; only a confirmed close restores the sleep setting.
             this.Close();
-            this.Dispose(true);
-            System.Windows.Forms.Application.Exit();
+            if (this.IsDisposed) ResotreSleep();
         }
         private void VLink_FormClosing(object sender, FormClosingEventArgs e)
         {

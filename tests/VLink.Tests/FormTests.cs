@@ -30,7 +30,10 @@ namespace VLink.Tests
         {
             Directory.SetCurrentDirectory(mOldDir);
             Directory.Delete(mDir, true);
-            if (Directory.Exists(PrjDir)) Directory.Delete(PrjDir, true);
+            foreach (string dir in new[] { PrjDir, PrjDir + "B" })
+            {
+                if (Directory.Exists(dir)) Directory.Delete(dir, true);
+            }
         }
 
         private string PrjDir => Path.Combine(Application.StartupPath, mPrjName);
@@ -127,8 +130,8 @@ namespace VLink.Tests
             }
         }
 
-        [Fact]
-        public void SaveWritesDeviceAndParameterFilesIntoTheCurrentProject()
+        // A project list holding only this test's project, which is then the current one.
+        private void WriteProjectList()
         {
             IWorkbook wb = new XSSFWorkbook();
             IRow row = wb.CreateSheet("项目").CreateRow(1);
@@ -141,6 +144,31 @@ namespace VLink.Tests
                 wb.Write(fs);
             }
             Directory.CreateDirectory(PrjDir);
+        }
+
+        [Fact]
+        public void DeletingTheCurrentProjectMakesTheFirstRemainingOneCurrentWithItsFolder()
+        {
+            WriteProjectList();
+            using (Dialogs d = new Dialogs("确定删除", "Yes"))
+            using (Project prj = new Project())
+            {
+                prj.Show();
+                Find<TextBox>(prj, "prjName").Text = mPrjName + "B";
+                Find<Button>(prj, "btnCreate").PerformClick();
+                DataGridView list = Find<DataGridView>(prj, "projectList");
+                list.CurrentCell = list.Rows[0].Cells[0];
+                Find<Button>(prj, "btnDelete").PerformClick();
+
+                Assert.Equal(mPrjName + "B", prj.mCurPrjName);
+                Assert.Equal(Application.StartupPath + "\\" + mPrjName + "B\\", prj.mCurPrjPath);
+            }
+        }
+
+        [Fact]
+        public void SaveWritesDeviceAndParameterFilesIntoTheCurrentProject()
+        {
+            WriteProjectList();
 
             global::VLink.VLink form = Dialogs.StartDemo();
             try
