@@ -106,7 +106,6 @@ namespace VLink
 
             this.AcceptButton = this.btnPromptOk;
             this.CancelButton = this.btnPromptCancel;
-            this.ClientSize = new Size(390, 250);
             this.FormBorderStyle = FormBorderStyle.FixedDialog;
             this.MaximizeBox = false;
             this.MinimizeBox = false;
@@ -114,6 +113,8 @@ namespace VLink
             this.ShowInTaskbar = false;
             this.StartPosition = FormStartPosition.CenterParent;
             this.Text = "开始校准";
+            // Sized after the border and title, as Mono takes a caption set later out of the client area.
+            this.ClientSize = new Size(390, 250);
             this.ResumeLayout(false);
         }
     }

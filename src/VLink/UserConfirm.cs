@@ -21,9 +21,11 @@ namespace VLink
 
         public UserConfirm(int type, string msg)
         {
+            // The title comes before the layout: under Mono a caption added after ClientSize is set
+            // takes its height out of the client area and cuts off the OK button.
+            Text = type < mTitle.Length ? mTitle[type] : "确认";
             InitializeComponent();
             mType = type;
-            Text = type < mTitle.Length ? mTitle[type] : "确认";
             confirmMsg.Text = msg;
             confirmCurrent.Visible = type == 2;
             confirmUnit.Visible = type == 2;

@@ -179,8 +179,10 @@ namespace Spire.Xls
             float width = e.PageBounds.Width * 0.72f - left - (float)mSheet.GetMargin(MarginType.RightMargin) * 72f;
             float height = e.PageBounds.Height * 0.72f - top - (float)mSheet.GetMargin(MarginType.BottomMargin) * 72f;
             float scale = mSheet.FitToPage ? Math.Min(1f, Math.Min(width / x[x.Length - 1], height / y[y.Length - 1])) : 1f;
-            // Page units are hundredths of an inch; the drawing below is in points.
-            g.ScaleTransform(100f / 72f, 100f / 72f);
+            // The drawing below is in points. The page unit says so, rather than a scale from the
+            // printer's hundredths of an inch: Mono's print graphics applied such a scale twice to
+            // the place of each string, and the text landed off its cells and off the page.
+            g.PageUnit = GraphicsUnit.Point;
             g.TranslateTransform(left, top);
             g.ScaleTransform(scale, scale);
 
