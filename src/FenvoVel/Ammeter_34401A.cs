@@ -96,16 +96,18 @@ namespace FenvoVel
                     // "+1.2E-02" becomes 12 mA.
                     if (rlen > 0)
                     {
-                        string str = Encoding.Default.GetString(mRespBuf).Trim('\0');
+                        string str = Encoding.Default.GetString(mRespBuf, 0, rlen).Trim('\0');
                         string dispStr = "[" + DateTime.Now.ToString("MM/dd HH:mm:ss.fff", DateTimeFormatInfo.InvariantInfo) + "]: " + str + "\r\n";
                         Log.Write(dispStr, MsgType.Information);
                         string[] items = str.Split(new Char[] { ',' });
                         if (items.Count() >= 1)
                         {
                             Log.Write(items[0], MsgType.Information);
-                            float.TryParse(items[0], out current);
-                            current *= 1000;
-                            ret = true;
+                            if (float.TryParse(items[0], NumberStyles.Float, CultureInfo.InvariantCulture, out current))
+                            {
+                                current *= 1000;
+                                ret = true;
+                            }
                             break;
                         }
                     }
