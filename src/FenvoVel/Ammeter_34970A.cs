@@ -91,7 +91,7 @@ namespace FenvoVel
                     rlen = uart.Receive(mRespBuf, mRespBuf.Length);
                     if (rlen > 0)
                     {
-                        string str = Encoding.Default.GetString(mRespBuf).Trim('\0');
+                        string str = Encoding.Default.GetString(mRespBuf, 0, rlen).Trim('\0');
                         string dispStr = "[" + DateTime.Now.ToString("MM/dd HH:mm:ss.fff", DateTimeFormatInfo.InvariantInfo) + "]: " + str + "\r\n";
                         Log.Write(dispStr, MsgType.Information);
                         if (str.Contains("\n"))
@@ -101,9 +101,11 @@ namespace FenvoVel
                             // reply with one field fails; "a,0.02\n" gives 20 mA.
                             if (items.Count() >= 2)
                             {
-                                float.TryParse(items[1], out current);
-                                current *= 1000;
-                                ret = true;
+                                if (float.TryParse(items[1], NumberStyles.Float, CultureInfo.InvariantCulture, out current))
+                                {
+                                    current *= 1000;
+                                    ret = true;
+                                }
                                 break;
                             }
                         }
