@@ -63,15 +63,14 @@ namespace FenvoVel
                 rlen = uart.Receive(mRespBuf, mRespBuf.Length);
                 if(rlen > 4)
                 {
-                    string str = Encoding.Default.GetString(mRespBuf).Trim('\0');
+                    string str = Encoding.Default.GetString(mRespBuf, 0, rlen).Trim('\0');
                     string dispStr = "[" + DateTime.Now.ToString("MM/dd HH:mm:ss.fff", DateTimeFormatInfo.InvariantInfo) + "]: " + str + "\r\n";
                     Log.Write(dispStr, MsgType.Information);
                     if (str.Contains("\r\n"))
                     {
                         // The whole reply including the trailing CRLF is parsed and not scaled, so
                         // the value is taken as already in milliamps.
-                        float.TryParse(str, out current);
-                        ret = true;
+                        ret = float.TryParse(str, NumberStyles.Float, CultureInfo.InvariantCulture, out current);
                     }
                 }
                 else
