@@ -32,6 +32,7 @@ namespace FenvoVel
             catch (Exception e)
             {
                 Log.Write("8246B init fail: " + e.Message, MsgType.Information);
+                ret = false;
             }
             uart.Close();
             return ret; 
@@ -69,8 +70,7 @@ namespace FenvoVel
                         // parsed as the value, with no scaling, so it is taken as already in
                         // milliamps.
                         string str0 = str.Substring(5, 6);
-                        float.TryParse(str0, out current);
-                        ret = true;
+                        ret = float.TryParse(str0, NumberStyles.Float, CultureInfo.InvariantCulture, out current);
                     }
                 }
                 else
