@@ -43,6 +43,7 @@ namespace FenvoVel
             catch (Exception e)
             {
                 Log.Write("8808A init fail: " + e.Message, MsgType.Information);
+                ret = false;
             }
             uart.Close();
             return ret; 
@@ -83,11 +84,13 @@ namespace FenvoVel
                         if (items.Count() >= 1)
                         {
                             Log.Write(items[0], MsgType.Information);
-                            // A failed parse leaves current 0 but ret still becomes true.
-                            float.TryParse(items[0], out current);
-                            // The meter reports amps; 0.0123 A becomes 12.3 mA.
-                            current *= 1000;
-                            ret = true;
+                            // A failed parse leaves current 0 and ret false.
+                            if (float.TryParse(items[0], NumberStyles.Float, CultureInfo.InvariantCulture, out current))
+                            {
+                                // The meter reports amps; 0.0123 A becomes 12.3 mA.
+                                current *= 1000;
+                                ret = true;
+                            }
                         }
                     }
                 }
