@@ -37,6 +37,7 @@ namespace FenvoVel
             catch (Exception e)
             {
                 Log.Write("DM3058 init fail: " + e.Message, MsgType.Information);
+                ret = false;
             }
             uart.Close();
             return ret;
@@ -68,7 +69,7 @@ namespace FenvoVel
                     rlen = uart.Receive(mRespBuf, mRespBuf.Length);
                     if (rlen > 6)
                     {
-                        string str = Encoding.Default.GetString(mRespBuf).Trim('\0');
+                        string str = Encoding.Default.GetString(mRespBuf, 0, rlen).Trim('\0');
                         string dispStr = "[" + DateTime.Now.ToString("MM/dd HH:mm:ss.fff", DateTimeFormatInfo.InvariantInfo) + "]: " + str + "\r\n";
                         Log.Write(dispStr, MsgType.Information);
                         if (str.Contains("\n"))
@@ -77,10 +78,12 @@ namespace FenvoVel
                             if (items.Count() >= 1)
                             {
                                 // A reply of "1.234000e-02\n" gives 0.01234 A, stored as 12.34 mA.
-                                float.TryParse(items[0], out current);
-                                current *= 1000;
-                                ret = true;
-                                break;
+                                if (float.TryParse(items[0], NumberStyles.Float, CultureInfo.InvariantCulture, out current))
+                                {
+                                    current *= 1000;
+                                    ret = true;
+                                    break;
+                                }
                             }
                         }
                     }
