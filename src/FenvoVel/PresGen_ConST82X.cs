@@ -194,7 +194,7 @@ namespace FenvoVel
 
             try
             {
-                var pressStr = pressure.ToString("F5");
+                var pressStr = pressure.ToString("F5", System.Globalization.CultureInfo.InvariantCulture);
                 
                 uart.mSerialPort.ReadTimeout = 500;
 
@@ -221,7 +221,7 @@ namespace FenvoVel
                         {
                             // A field that will not parse leaves press at 0, so the check passes
                             // only if the target is within tolerance of zero.
-                            float.TryParse(values[0], out press);
+                            float.TryParse(values[0], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out press);
                             // Zero tolerance is taken as unset; the 0.02 default is stored into
                             // the shared setting, so every later call sees it too.
                             if (PubData.Check.pressDeviation == 0)
@@ -272,9 +272,8 @@ namespace FenvoVel
                         var values = resp.Split(',');
                         if (values.Length > 1)
                         {
-                            // A field that fails to parse still returns true, with pressure 0.
-                            float.TryParse(values[0], out pressure);
-                            ret = true;
+                            // A field that fails to parse returns false, with pressure 0.
+                            ret = float.TryParse(values[0], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out pressure);
                         }
                     }
                 }
