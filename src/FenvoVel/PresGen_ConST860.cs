@@ -209,7 +209,7 @@ namespace FenvoVel
 
             try
             {
-                var pressStr = pressure.ToString("F5");
+                var pressStr = pressure.ToString("F5", System.Globalization.CultureInfo.InvariantCulture);
 
                 uart.mSerialPort.ReadTimeout = 500;
 
@@ -234,7 +234,7 @@ namespace FenvoVel
                         var values = resp.Split(',');
                         if (values.Length > 1)
                         {
-                            float.TryParse(values[0], out press);
+                            float.TryParse(values[0], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out press);
                             // Zero tolerance means unset; the 0.02 default is written into shared
                             // PubData.Check and stays for later calls.
                             if (PubData.Check.pressDeviation == 0)
@@ -285,8 +285,7 @@ namespace FenvoVel
                         var values = resp.Split(',');
                         if (values.Length > 1)
                         {
-                            float.TryParse(values[0], out pressure);
-                            ret = true;
+                            ret = float.TryParse(values[0], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out pressure);
                         }
                     }
                 }
