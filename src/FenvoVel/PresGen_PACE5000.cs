@@ -159,7 +159,7 @@ namespace FenvoVel
 
             try
             {
-                var pressStr = pressure.ToString("F5");
+                var pressStr = pressure.ToString("F5", System.Globalization.CultureInfo.InvariantCulture);
                 uart.mSerialPort.ReadTimeout = 500;
 
                 // Venting is turned off and the output enabled before the setpoint is written;
@@ -186,7 +186,7 @@ namespace FenvoVel
 
                     if (values.Length > 1)
                     {
-                        float.TryParse(values[1], out press);
+                        float.TryParse(values[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out press);
                         // A tolerance of zero is taken as unset: a 0.02 default is written back
                         // into the shared PubData.Check.pressDeviation, so it lasts for later
                         // calls.
@@ -232,10 +232,8 @@ namespace FenvoVel
 
                     if (values.Length > 1)
                     {
-                        // A second field that does not parse still reports success, with pressure
-                        // 0.
-                        float.TryParse(values[1], out pressure);
-                        ret = true;
+                        // A second field that does not parse reports failure, with pressure 0.
+                        ret = float.TryParse(values[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out pressure);
                     }
                 }
             }
