@@ -675,10 +675,10 @@ namespace FenvoVel
             {
 
                 string[] cmdList = new string[5];
-                cmdList[0] = "Leak_Pre_Dwell " + fLeakDelay.ToString("F1") + "\r\n"; ;
-                cmdList[1] = "Leak_Dwell " + fLeakTime.ToString("F1") + "\r\n";
-                cmdList[2] = "Leak_Delta_Limit " + fLeakDiff.ToString("F3") + "\r\n";
-                cmdList[3] = "Leak_Setpt " + fLeakVal.ToString("F3") + "\r\n";
+                cmdList[0] = "Leak_Pre_Dwell " + fLeakDelay.ToString("F1", CultureInfo.InvariantCulture) + "\r\n"; ;
+                cmdList[1] = "Leak_Dwell " + fLeakTime.ToString("F1", CultureInfo.InvariantCulture) + "\r\n";
+                cmdList[2] = "Leak_Delta_Limit " + fLeakDiff.ToString("F3", CultureInfo.InvariantCulture) + "\r\n";
+                cmdList[3] = "Leak_Setpt " + fLeakVal.ToString("F3", CultureInfo.InvariantCulture) + "\r\n";
                 cmdList[4] = "Leak_Start\r\n";
                 for (int i = 0; i < cmdList.Count(); i++)
                 {
@@ -715,9 +715,9 @@ namespace FenvoVel
                 // reply returns true, and result is true only when the text contains YES.
                 if (recvLen > 2)
                 {
-                     // The whole 50-byte buffer is decoded and trailing NULs are trimmed. The
-                     // match is a substring test, so any YES anywhere in the buffer counts.
-                     string strRx = Encoding.Default.GetString(mRespBuf).Trim('\0');
+                     // Only the received bytes are decoded and trailing NULs are trimmed. The
+                     // match is a substring test, so any YES anywhere in the reply counts.
+                     string strRx = Encoding.Default.GetString(mRespBuf, 0, recvLen).Trim('\0');
                      if (strRx.Contains("YES"))
                     {
                         result = true;
@@ -866,9 +866,8 @@ namespace FenvoVel
 
             try
             {
-                // F5 sends five decimals, so 12.3 goes out as "12.30000". The decimal separator
-                // comes from the current culture.
-                string strSetPress = pressure.ToString("F5");
+                // F5 sends five decimals, so 12.3 goes out as "12.30000", always with a dot.
+                string strSetPress = pressure.ToString("F5", CultureInfo.InvariantCulture);
                 uart.mSerialPort.ReadTimeout = 500;
                 uart.Send("Autorange ON\r\n");
                 Common.COM_Sleep(300);
@@ -892,7 +891,7 @@ namespace FenvoVel
                         {
                             // If parsing fails, pressureRead stays 0, so the comparison below only
                             // passes when the request itself is within the tolerance of 0.
-                            float.TryParse(singleData[0], out pressureRead);
+                            float.TryParse(singleData[0], NumberStyles.Float, CultureInfo.InvariantCulture, out pressureRead);
                             // A zero tolerance is treated as unset and replaced with 0.02, and
                             // that value is written back into the shared setting. For example,
                             // request 10.00000 with readback 10.015 gives a difference of 0.015,
@@ -948,11 +947,9 @@ namespace FenvoVel
 
                         if (singleData.Count() > 1)
                         {
-                            // A reply that has a CR but no parsable number still returns true,
-                            // with pressure left at 0.
-                            float.TryParse(singleData[0], out pressure);
-                        
-                            ret = true;
+                            // A reply that has a CR but no parsable number returns false, with
+                            // pressure left at 0.
+                            ret = float.TryParse(singleData[0], NumberStyles.Float, CultureInfo.InvariantCulture, out pressure);
                         }
                     }
                 }
@@ -1169,11 +1166,11 @@ namespace FenvoVel
                 {
                     if (pressure >= PubData.Check.chALRV && pressure <= PubData.Check.chAURV)
                     {
-                        viewType = 1;
+                        viewType = 0;
                     }
                     else
                     {
-                        viewType = 0;
+                        viewType = 1;
                     }
                 }
                 
@@ -1199,6 +1196,8 @@ namespace FenvoVel
                     Common.COM_Sleep(200);
 
                 }
+
+                ret = true;
             }
             catch
             { }
@@ -1386,7 +1385,7 @@ namespace FenvoVel
 
             try
             {
-                string strSetPress = pressure.ToString("F5");
+                string strSetPress = pressure.ToString("F5", CultureInfo.InvariantCulture);
                 uart.mSerialPort.ReadTimeout = 500;
                 uart.Send("Autorange ON\r\n");
                 Common.COM_Sleep(300);
@@ -1405,7 +1404,7 @@ namespace FenvoVel
 
                         if (singleData.Count() > 1)
                         {
-                            float.TryParse(singleData[0], out pressureRead);
+                            float.TryParse(singleData[0], NumberStyles.Float, CultureInfo.InvariantCulture, out pressureRead);
                             if (PubData.Check.pressDeviation == 0)
                             {
                                 PubData.Check.pressDeviation = 0.02f;
@@ -1457,9 +1456,7 @@ namespace FenvoVel
 
                         if (singleData.Count() > 1)
                         {
-                            float.TryParse(singleData[0], out pressure);
-
-                            ret = true;
+                            ret = float.TryParse(singleData[0], NumberStyles.Float, CultureInfo.InvariantCulture, out pressure);
                         }
                     }
                 }
