@@ -425,13 +425,14 @@ namespace FenvoVel
             }
             try
             {
-                // Scales to tenths of a degree with a small nudge so float error does not truncate
-                // one step low: 25.3 becomes 25300000.1, divided by 100000 gives 253.
+                // Scales to tenths of a degree with a small nudge away from zero so float error does
+                // not truncate one step toward zero: 25.3 becomes 25300000.1, divided by 100000
+                // gives 253.
                 temp *= 1000000f;
-                temp += 0.1f;
-                // A negative temp gives a negative quotient, and the cast to ushort does not give
-                // the register value for a sub-zero setpoint.
-                ushort tempUint = (ushort)(temp / 100000);
+                temp += (temp < 0.0f) ? -0.1f : 0.1f;
+                // A negative temp gives a negative quotient, so it is cast through short to give
+                // the signed register value for a sub-zero setpoint.
+                ushort tempUint = (ushort)(short)(temp / 100000);
 
                 mRtuMaster.WriteSingleRegister(SLAVE_ADDRESS, TEMP_SET_ADDR, tempUint);
                 // Reads back the setpoint up to four times at 200 ms intervals until it matches
