@@ -99,8 +99,8 @@ namespace FenvoVel
             {
                 uart.mSerialPort.ReadTimeout = 500;
 
-                // The setpoint is sent with one decimal in the current culture's format.
-                uart.Send("01,TEMP,S" + temp.ToString("F1") + "\r\n");
+                // The setpoint is sent with one decimal in the invariant culture's format.
+                uart.Send("01,TEMP,S" + temp.ToString("F1", System.Globalization.CultureInfo.InvariantCulture) + "\r\n");
                 string str;
 
                 int iLen = uart.Receive(TempBox_ESPEC.mRecvBuf, TempBox_ESPEC.mRecvBuf.Length);
@@ -141,15 +141,14 @@ namespace FenvoVel
 
                 int iLen = uart.Receive(TempBox_ESPEC.mRecvBuf, TempBox_ESPEC.mRecvBuf.Length);
                 // Needs more than 16 bytes and at least three comma fields; field 1 is read as the
-                // current temperature. A parse failure still returns true with 0.
+                // current temperature. A parse failure returns false with 0.
                 if (iLen > 16)
                 {
                     str = System.Text.Encoding.Default.GetString(TempBox_ESPEC.mRecvBuf).Trim('\0');
                     string[] strList = str.Split(',');
                     if (strList.Length > 2)
                     {
-                        float.TryParse(strList[1], out temp);
-                        bRet = true;
+                        bRet = float.TryParse(strList[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out temp);
                     }
                 }
             }
