@@ -141,11 +141,11 @@ namespace FenvoVel
             try
             {
                 // Scaled to tenths of a degree. Example: 25.3 becomes 25300000 plus 0.1, then
-                // divided by 100000 and truncated to 253. The cast to ushort wraps for negative
-                // setpoints.
+                // divided by 100000 and truncated to 253. Negative setpoints are nudged the other
+                // way and stored as signed tenths.
                 temp *= 1000000.0f;
-                temp += 0.1f;
-                ushort usTemp = (ushort)(temp / 100000.0f);
+                temp += (temp < 0.0f) ? -0.1f : 0.1f;
+                ushort usTemp = (ushort)(short)(temp / 100000.0f);
                 mRtuMaster.WriteSingleRegister(SLAVE_ADDRESS, TEMP_SET_ADDR, usTemp);
 
                 // Written once, then read back up to four times 200 ms apart; true only when the
