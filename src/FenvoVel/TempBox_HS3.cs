@@ -132,8 +132,8 @@ namespace FenvoVel
                 // Same tenths encoding as HS2: 25.3 becomes 253. Here the write itself is repeated
                 // in each of up to four rounds, 300 ms before each read-back.
                 temp *= 1000000.0f;
-                temp += 0.1f;
-                ushort usTemp = (ushort)(temp / 100000.0f);
+                temp += (temp < 0.0f) ? -0.1f : 0.1f;
+                ushort usTemp = (ushort)(short)(temp / 100000.0f);
 
                 for (int i = 0; i < 4; i++)
                 {
