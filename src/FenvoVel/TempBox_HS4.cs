@@ -128,9 +128,9 @@ namespace FenvoVel
                 temp *= 1000000.0f;
                 temp += 0.1f;
                 // Divides by 10000, not 100000, so the register holds hundredths. Example: 25.3
-                // gives 2530. Anything above 655.35 degrees or below zero wraps in the ushort
-                // cast.
-                ushort usTemp = (ushort)(temp / 10000.0f);
+                // gives 2530. Values are rounded and stored as signed hundredths, so -1.0 gives
+                // 0xFF9C; anything outside -327.68 to 327.67 degrees wraps in the cast.
+                ushort usTemp = (ushort)(short)Math.Round(temp / 10000.0f);
 
                 for (int i = 0; i < 4; i++)
                 {
