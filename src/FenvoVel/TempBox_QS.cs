@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Text;
 
 namespace FenvoVel
@@ -45,9 +46,8 @@ namespace FenvoVel
                 int iLen = uart.Receive(TempBox_QS.mRecvBuf, TempBox_QS.mRecvBuf.Length);
                 if (iLen >= 13)
                 {
-                    // The whole buffer is decoded and only trailing NULs trimmed, so stale bytes
-                    // after the reply remain in the string.
-                    str = System.Text.Encoding.Default.GetString(TempBox_QS.mRecvBuf).Trim('\0');
+                    // Only the received bytes are decoded and trailing NULs trimmed.
+                    str = System.Text.Encoding.Default.GetString(TempBox_QS.mRecvBuf, 0, iLen).Trim('\0');
                     // Spaces are stripped before matching because the reply may contain them; D,
                     // J, L, N, T, S and W checks do not strip spaces.
                     if (str.Replace(" ", "").Contains("STX,1,0,G,END"))
@@ -85,14 +85,16 @@ namespace FenvoVel
                 // Requires more than 13 bytes here while the other commands accept 13 or more.
                 if (iLen > 13)
                 {
-                    str = System.Text.Encoding.Default.GetString(TempBox_QS.mRecvBuf).Trim('\0');
+                    str = System.Text.Encoding.Default.GetString(TempBox_QS.mRecvBuf, 0, iLen).Trim('\0');
                     string[] strList = str.Split(',');
                     if (strList.Length >= 13)
                     {
                         // Field 6 of the comma-separated reply is the current temperature. A parse
-                        // failure still returns true with temp left at 0.
-                        float.TryParse(strList[6], out temp);
-                        bRet = true;
+                        // failure returns false.
+                        if (float.TryParse(strList[6], NumberStyles.Float, CultureInfo.InvariantCulture, out temp))
+                        {
+                            bRet = true;
+                        }
                     }
                 }
             }
@@ -124,7 +126,7 @@ namespace FenvoVel
                 int iLen = uart.Receive(TempBox_QS.mRecvBuf, TempBox_QS.mRecvBuf.Length);
                 if (iLen >= 13)
                 {
-                    str = System.Text.Encoding.Default.GetString(TempBox_QS.mRecvBuf).Trim('\0');
+                    str = System.Text.Encoding.Default.GetString(TempBox_QS.mRecvBuf, 0, iLen).Trim('\0');
                     if (str.Contains("STX,1,0,D,END"))
                     {
                         bRet = true;
@@ -158,7 +160,7 @@ namespace FenvoVel
                 int iLen = uart.Receive(TempBox_QS.mRecvBuf, TempBox_QS.mRecvBuf.Length);
                 if (iLen >= 13)
                 {
-                    str = System.Text.Encoding.Default.GetString(TempBox_QS.mRecvBuf).Trim('\0');
+                    str = System.Text.Encoding.Default.GetString(TempBox_QS.mRecvBuf, 0, iLen).Trim('\0');
                     if (str.Replace(" ", "").Contains("STX,1,0,E,END"))
                     {
                         bRet = true;
@@ -187,14 +189,14 @@ namespace FenvoVel
 
             try
             {
-                // "F1" formats with the current culture, so a comma decimal separator would split
+                // "F1" formats with the invariant culture, so a comma decimal separator cannot split
                 // the value into two fields.
-                uart.Send("STX,0,1,G," + temp.ToString("F1") + ",0,0,0,3,0,0,0,0,0,END");
+                uart.Send("STX,0,1,G," + temp.ToString("F1", CultureInfo.InvariantCulture) + ",0,0,0,3,0,0,0,0,0,END");
                 string str;
                 int iLen = uart.Receive(TempBox_QS.mRecvBuf, TempBox_QS.mRecvBuf.Length);
                 if (iLen >= 13)
                 {
-                    str = System.Text.Encoding.Default.GetString(TempBox_QS.mRecvBuf).Trim('\0');
+                    str = System.Text.Encoding.Default.GetString(TempBox_QS.mRecvBuf, 0, iLen).Trim('\0');
                     if (str.Replace(" ", "").Contains("STX,1,0,G,END"))
                     {
                         bRet = true;
@@ -228,7 +230,7 @@ namespace FenvoVel
                 int iLen = uart.Receive(TempBox_QS.mRecvBuf, TempBox_QS.mRecvBuf.Length);
                 if (iLen >= 13)
                 {
-                    str = System.Text.Encoding.Default.GetString(TempBox_QS.mRecvBuf).Trim('\0');
+                    str = System.Text.Encoding.Default.GetString(TempBox_QS.mRecvBuf, 0, iLen).Trim('\0');
                     if (str.Contains("STX,1,0,J,END"))
                     {
                         bRet = true;
@@ -262,7 +264,7 @@ namespace FenvoVel
                 int iLen = uart.Receive(TempBox_QS.mRecvBuf, TempBox_QS.mRecvBuf.Length);
                 if (iLen >= 13)
                 {
-                    str = System.Text.Encoding.Default.GetString(TempBox_QS.mRecvBuf).Trim('\0');
+                    str = System.Text.Encoding.Default.GetString(TempBox_QS.mRecvBuf, 0, iLen).Trim('\0');
                     if (str.Contains("STX,1,0,L,END"))
                     {
                         bRet = true;
@@ -292,7 +294,7 @@ namespace FenvoVel
             int iLen = uart.Receive(TempBox_QS.mRecvBuf, TempBox_QS.mRecvBuf.Length);
             if (iLen >= 13)
             {
-                str = System.Text.Encoding.Default.GetString(TempBox_QS.mRecvBuf).Trim('\0');
+                str = System.Text.Encoding.Default.GetString(TempBox_QS.mRecvBuf, 0, iLen).Trim('\0');
                 if (str.Contains("STX,1,0,N,END"))
                 {
                     bRet = true;
@@ -350,7 +352,7 @@ namespace FenvoVel
             int iLen = uart.Receive(TempBox_QS.mRecvBuf, TempBox_QS.mRecvBuf.Length);
             if (iLen >= 13)
             {
-                str = System.Text.Encoding.Default.GetString(TempBox_QS.mRecvBuf).Trim('\0');
+                str = System.Text.Encoding.Default.GetString(TempBox_QS.mRecvBuf, 0, iLen).Trim('\0');
                 if (str.Contains("STX,1,0,T,END"))
                 {
                     bRet = true;
@@ -372,7 +374,7 @@ namespace FenvoVel
             int iLen = uart.Receive(TempBox_QS.mRecvBuf, TempBox_QS.mRecvBuf.Length);
             if (iLen >= 13)
             {
-                str = System.Text.Encoding.Default.GetString(TempBox_QS.mRecvBuf).Trim('\0');
+                str = System.Text.Encoding.Default.GetString(TempBox_QS.mRecvBuf, 0, iLen).Trim('\0');
                 if (str.Contains("STX,1,0,S,END"))
                 {
                     bRet = true;
@@ -399,7 +401,7 @@ namespace FenvoVel
             int iLen = uart.Receive(TempBox_QS.mRecvBuf, TempBox_QS.mRecvBuf.Length);
             if (iLen >= 13)
             {
-                str = System.Text.Encoding.Default.GetString(TempBox_QS.mRecvBuf).Trim('\0');
+                str = System.Text.Encoding.Default.GetString(TempBox_QS.mRecvBuf, 0, iLen).Trim('\0');
                 if (str.Contains("STX,1,0,W,END"))
                 {
                     bRet = true;
