@@ -113,9 +113,9 @@ namespace VLink
         private void Curve_Resize(object sender, EventArgs e)
         {
             this.curvePanel.Left = 0;
-            this.curvePanel.Width = base.Width;
+            this.curvePanel.Width = base.ClientSize.Width;
             this.curvePanel.Top = this.curveTitle.Height;
-            this.curvePanel.Height = base.Height - this.curveTitle.Height;
+            this.curvePanel.Height = base.ClientSize.Height - this.curveTitle.Height;
         }
 
         /// <summary>
