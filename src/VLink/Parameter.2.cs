@@ -272,6 +272,7 @@ namespace VLink
             catch (Exception ex)
             {
                 Log.Write("save param fail: " + ex.Message, MsgType.Information);
+                success = false;
             }
             return success;
         }
