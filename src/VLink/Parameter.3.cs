@@ -542,12 +542,13 @@ namespace VLink
                         }
                     }
                     // Calibration current is set only when the row was read. Any exception, such
-                    // as a missing cell, is swallowed, so the fields may be left partly filled.
+                    // as a missing cell, is logged, so the fields may be left partly filled.
                     PubData.Param.calibCurrent[mPlan1] = true;
                 }
             }
-            catch
+            catch (Exception exception)
             {
+                Log.Write("load plan1 data fail: " + exception.Message, MsgType.Information);
             }
         }
     }
