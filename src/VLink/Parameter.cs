@@ -179,11 +179,17 @@ namespace VLink
             testAoNum.Text = Test.currentNum.ToString(); ;
         }
 
+        private static string CellText(NPOI.SS.UserModel.IRow row, int index)
+        {
+            NPOI.SS.UserModel.ICell cell = row.GetCell(index);
+            return cell == null ? string.Empty : cell.ToString();
+        }
+
         /// <summary>
         /// Fills the form from an Excel workbook: the "参数" sheet's second row gives the device,
         /// calibration, test and option values in a fixed column order, and the "配置" sheet gives
-        /// the five plan rows. Any exception stops loading at that point and is only logged, so
-        /// controls already filled keep their new values.
+        /// the five plan rows. Any exception stops loading at that point, is logged and cancels the
+        /// rewrite of an old-layout file; controls already filled keep their new values.
         /// </summary>
         public void LoadDataFromWorkbook(NPOI.SS.UserModel.IWorkbook workbook)
         {
@@ -217,7 +223,7 @@ namespace VLink
                     // A row with at least as many cells as mParamFieldHead has is treated as the
                     // older layout, which carries extra columns; it is marked for rewriting, and
                     // the same test below decides which of those columns to step over.
-                    if (!(row1.Cells.Count < mParamFieldHead.Length))
+                    if (!(row1.LastCellNum < mParamFieldHead.Length))
                     {
                         mbRebuildFile = true;
                     }
@@ -228,17 +234,17 @@ namespace VLink
                     // Clearing SelectedItem first lets Text take a value from the file even when
                     // it is not one of the list items.
                     paramSensorType.SelectedItem = null;
-                    paramSensorType.Text = row1.Cells[offset++].ToString();
+                    paramSensorType.Text = CellText(row1, offset++);
 
                     paramDisplayMode.SelectedItem = null;
-                    paramDisplayMode.Text = row1.Cells[offset++].ToString();
+                    paramDisplayMode.Text = CellText(row1, offset++);
 
                     paramDisplayDot.SelectedItem = null;
-                    paramDisplayDot.Text = row1.Cells[offset++].ToString();
+                    paramDisplayDot.Text = CellText(row1, offset++);
 
                     // Alarm values stored as currents are mapped to the alarm names the combo box
                     // uses; any other text passes through unchanged.
-                    str_temp = row1.Cells[offset++].ToString();
+                    str_temp = CellText(row1, offset++);
                     paramAlarm.SelectedItem = null;
                     if (str_temp == "22.5mA")
                         str_temp = "高报";
@@ -247,21 +253,21 @@ namespace VLink
                     paramAlarm.Text = str_temp;
 
                     paramFun.SelectedItem = null;
-                    paramFun.Text = row1.Cells[offset++].ToString();
+                    paramFun.Text = CellText(row1, offset++);
 
-                    paramLowCut.Text = row1.Cells[offset++].ToString();
-                    paramDamp.Text = row1.Cells[offset++].ToString();
-                    paramDensity.Text = row1.Cells[offset++].ToString();
-                    paramHeight.Text = row1.Cells[offset++].ToString();
-                    paramFilter.Text = row1.Cells[offset++].ToString();
-                    paramJump.Text = row1.Cells[offset++].ToString();
+                    paramLowCut.Text = CellText(row1, offset++);
+                    paramDamp.Text = CellText(row1, offset++);
+                    paramDensity.Text = CellText(row1, offset++);
+                    paramHeight.Text = CellText(row1, offset++);
+                    paramFilter.Text = CellText(row1, offset++);
+                    paramJump.Text = CellText(row1, offset++);
 
-                    paramLongAddr.Text = row1.Cells[offset++].ToString();
-                    paramSNPrefix.Text = row1.Cells[offset++].ToString();
-                    paramSN2.Text = row1.Cells[offset++].ToString();
+                    paramLongAddr.Text = CellText(row1, offset++);
+                    paramSNPrefix.Text = CellText(row1, offset++);
+                    paramSN2.Text = CellText(row1, offset++);
 
                     // 临时增加if
-                    if (!(row1.Cells.Count < mParamFieldHead.Length))
+                    if (!(row1.LastCellNum < mParamFieldHead.Length))
                     {
                         offset++;// long1
                         offset++;// long2
@@ -272,45 +278,45 @@ namespace VLink
                     // at least that many boxes (seven here) and the row must hold the cells, or an
                     // exception ends the load.
                     for (i = 0; i < CALIB_TEMP_NUM; ++i)
-                        pTemp[i].Text = row1.Cells[offset++].ToString();
+                        pTemp[i].Text = CellText(row1, offset++);
 
-                    if (!(row1.Cells.Count < mParamFieldHead.Length))
+                    if (!(row1.LastCellNum < mParamFieldHead.Length))
                     {
                         offset++;// numOfFac
                     }
 
                     calibAoNum.SelectedItem = null;
-                    calibAoNum.Text = row1.Cells[offset++].ToString();
-                    calibAoLo.Text = row1.Cells[offset++].ToString();
-                    calibAoUp.Text = row1.Cells[offset++].ToString();
+                    calibAoNum.Text = CellText(row1, offset++);
+                    calibAoLo.Text = CellText(row1, offset++);
+                    calibAoUp.Text = CellText(row1, offset++);
 
                     // Same rule for the current points: CALIB_CURRENT_NUM must not exceed the
                     // twenty boxes in pAO and pTestAO.
                     for (i = 0; i < CALIB_CURRENT_NUM; ++i)
-                        pAO[i].Text = row1.Cells[offset++].ToString();
+                        pAO[i].Text = CellText(row1, offset++);
 
                     testTempNum.SelectedItem = null;
-                    testTempNum.Text = row1.Cells[offset++].ToString();
-                    testTempLo.Text = row1.Cells[offset++].ToString();
-                    testTempUp.Text = row1.Cells[offset++].ToString();
+                    testTempNum.Text = CellText(row1, offset++);
+                    testTempLo.Text = CellText(row1, offset++);
+                    testTempUp.Text = CellText(row1, offset++);
                     for (i = 0; i < CALIB_TEMP_NUM; ++i)
-                        pTestTemp[i].Text = row1.Cells[offset++].ToString();
+                        pTestTemp[i].Text = CellText(row1, offset++);
 
-                    if (!(row1.Cells.Count < mParamFieldHead.Length))
+                    if (!(row1.LastCellNum < mParamFieldHead.Length))
                     {
                         offset++;// numOfFac
                     }
 
                     testAoNum.SelectedItem = null;
-                    testAoNum.Text = row1.Cells[offset++].ToString();
-                    testAoLo.Text = row1.Cells[offset++].ToString();
-                    testAoUp.Text = row1.Cells[offset++].ToString();
+                    testAoNum.Text = CellText(row1, offset++);
+                    testAoLo.Text = CellText(row1, offset++);
+                    testAoUp.Text = CellText(row1, offset++);
                     for (i = 0; i < CALIB_CURRENT_NUM; ++i)
-                        pTestAO[i].Text = row1.Cells[offset++].ToString();
+                        pTestAO[i].Text = CellText(row1, offset++);
 
 
                     // 临时增加if
-                    if (!(row1.Cells.Count < mParamFieldHead.Length))
+                    if (!(row1.LastCellNum < mParamFieldHead.Length))
                     {
                         offset++;// LeftTrend
                         offset++;// RightTrend
@@ -325,13 +331,13 @@ namespace VLink
 
                     // The option flags are read as booleans, so a cell holding text or a number
                     // instead of TRUE/FALSE throws and ends the load here.
-                    ckOptTrimGain.Checked = row1.Cells[offset++].BooleanCellValue;
-                    ckOptWrParams.Checked = row1.Cells[offset++].BooleanCellValue;
-                    ckOptCalibCurrent.Checked = row1.Cells[offset++].BooleanCellValue;
-                    ckOptCalibPres.Checked = row1.Cells[offset++].BooleanCellValue;
-                    ckOptDataBackup.Checked = row1.Cells[offset++].BooleanCellValue;
-                    ckOptTestCurrent.Checked = row1.Cells[offset++].BooleanCellValue;
-                    ckOptTestPres.Checked = row1.Cells[offset++].BooleanCellValue;
+                    ckOptTrimGain.Checked = row1.GetCell(offset++).BooleanCellValue;
+                    ckOptWrParams.Checked = row1.GetCell(offset++).BooleanCellValue;
+                    ckOptCalibCurrent.Checked = row1.GetCell(offset++).BooleanCellValue;
+                    ckOptCalibPres.Checked = row1.GetCell(offset++).BooleanCellValue;
+                    ckOptDataBackup.Checked = row1.GetCell(offset++).BooleanCellValue;
+                    ckOptTestCurrent.Checked = row1.GetCell(offset++).BooleanCellValue;
+                    ckOptTestPres.Checked = row1.GetCell(offset++).BooleanCellValue;
                 }
           
                 for (i = 0; i < 5; ++i)
@@ -371,10 +377,9 @@ namespace VLink
                         }
 
                         cfgFields = cfgInfoSheet[k].GetRow(1);
-                        // i starts at 0 or 2, but the loop still stops at the source cell count,
-                        // so when two defaults were inserted the last two source cells are not
-                        // copied.
-                        for (; i < cfgFields.Cells.Count; ++i)
+                        // i starts at 0 or 2, and the loop runs until every source cell has
+                        // been copied.
+                        for (; offset < cfgFields.Cells.Count; ++i)
                         {
                             row1.CreateCell(i).SetCellValue(cfgFields.Cells[offset++].ToString());
                         }
@@ -414,6 +419,7 @@ namespace VLink
             }
             catch (Exception ex)
             {
+                mbRebuildFile = false;
                 FenvoVel.Log.Write("load param from workbook fail: " + ex.Message, FenvoVel.MsgType.Information);
             }
         }

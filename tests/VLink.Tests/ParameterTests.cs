@@ -87,7 +87,7 @@ public class ParameterTests
             plan.CreateRow(0).CreateCell(0).SetCellValue("传感器上限");
             IRow r = plan.CreateRow(1);
             for (int i = 0; i < 54; i++)
-                r.CreateCell(i).SetCellValue(i == 0 ? "10" : "0");
+                r.CreateCell(i).SetCellValue(i == 0 ? "10" : i == 53 ? "7" : "0");
         }
         using (FileStream fs = File.Create(dir + "calib_param.xlsx"))
             old.Write(fs);
@@ -106,6 +106,7 @@ public class ParameterTests
         Assert.Equal("Model", plan1.GetCell(0).ToString());
         Assert.Equal("0.075", plan1.GetCell(1).ToString());
         Assert.Equal("10", plan1.GetCell(2).ToString());
+        Assert.Equal("7", plan1.GetCell(55).ToString());
     }
 
     [Fact]
