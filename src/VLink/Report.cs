@@ -1074,6 +1074,10 @@ namespace VLink
 					axisX.Maximum = axisX.Maximum + 1.0;
 				}
 			}
+			if (num2 > num3)
+			{
+				num2 = num3;
+			}
 			this.Curve1.ChartAreas[0].AxisY.Minimum = (double)num2;
 			this.Curve1.ChartAreas[0].AxisY.Maximum = (double)num3;
 			if (this.Curve1.ChartAreas[0].AxisY.Minimum == this.Curve1.ChartAreas[0].AxisY.Maximum)
