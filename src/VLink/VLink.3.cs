@@ -554,6 +554,11 @@ namespace VLink
             bool bRtn = false;
             Int32 presAdc = mRunningData.presAdc;
             float senPressure = mRunningData.cpcPres;
+            Byte planID = PubData.DeviceData.planID[mRunningData.devIdx];
+            if (PubData.Param.ctrlType[planID] == 0)
+            {
+                dstPressure = Math.Abs(dstPressure);
+            }
             float deviation = senPressure - dstPressure;
 
             // Stability needs presCheckNum consecutive readings within pressDeviation, and any
