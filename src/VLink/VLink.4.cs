@@ -349,12 +349,14 @@ namespace VLink
                                     else
                                     {
                                         // HART error type 2 is only logged. devIdx is not
-                                        // advanced, so the same channel is attempted again.
+                                        // advanced, so the next call attempts the same channel again.
                                         if (FenvoVel.Hart.mHartErrorType != 2)
                                         {
                                             TaskError(mTaskName[mRunningData.curTask], "HART串口操作异常");
                                         }
                                         Log_AppendLog("[写入增益]->失败", true);
+                                        mRunningData.bSwNextChannel = false;
+                                        break;
                                     }
                                 }
                                 else
