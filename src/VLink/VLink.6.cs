@@ -39,7 +39,7 @@ namespace VLink
             float[] param3 = Calc_Coeff(tempNum, s32TAdc21, TVal);
             float[] param4 = Calc_Coeff(tempNum, s32TAdc19, TVal);
 
-            float[] param = new float[5];
+            float[] param = new float[aoNum * tempNum];
 
             param[0] = (float)_calibParabInterp(0.23030340671539307, param1[0], 0.18840384483337402, param3[0], 0.16790950298309326, param4[0], 0.20964038372039795);
             param[1] = (float)_calibParabInterp(0.23030340671539307, param1[1], 0.18840384483337402, param3[1], 0.16790950298309326, param4[1], 0.20964038372039795);
@@ -400,7 +400,7 @@ namespace VLink
                     s32Temp[p] = mCalibInfo.mCalibData[ch].senPressAdc[0, p];
                 }
                 pressure1 = Common.COMM_Linear(s32PAd, s32Temp, mCalibInfo.calibPressVal, mCalibInfo.pressNum);
-                return pressure1;
+                return pressure1 / Calib.CALIB_P_COEFF;
             }
 
             // With two temperatures each pressure column is corrected linearly in temperature.
