@@ -93,7 +93,7 @@ namespace VLink
                     FenvoVel.Common.COM_Sleep(200);
                 }
 
-                if (PubData.Option.calibPres && PubData.Calib.presNum[PubData.DeviceData.planID[mRunningData.devIdx]] > 0)
+                if (PubData.Option.calibPres && PubData.Calib.presNum[PubData.DeviceData.planID[devIdx]] > 0)
                 {
                     ret = FenvoVel.HartCmd.Cmd163_CancelTrim(PubData.DeviceData.longAddr[devIdx]);
                     if (!ret)
@@ -369,7 +369,7 @@ namespace VLink
         private void testDataList_CellClick(object sender, DataGridViewCellEventArgs e)
         {
             String filed = testDataList.Columns[e.ColumnIndex].Name;
-            if (filed == "t_select" && PubData.DeviceData.online[e.RowIndex])
+            if (filed == "t_select" && e.RowIndex >= 0 && PubData.DeviceData.online[e.RowIndex])
             {
                 DataRow row = mTestDataTable.Rows[e.RowIndex];
                 if (mRunningData.curState == 0)

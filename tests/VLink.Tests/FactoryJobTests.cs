@@ -102,6 +102,9 @@ namespace VLink.Tests
                 Get<CheckBox>(ft, "factoryPressTest").Checked = true;
 
                 Call(form, "barBtnScan_ItemClick", null, null);
+                // A click on the select column's header selects nothing.
+                DataGridView grid = Get<DataGridView>(form, "testDataList");
+                Call(form, "testDataList_CellClick", grid, new DataGridViewCellEventArgs(grid.Columns["t_select"].Index, -1));
                 Call(form, "barOptStart_ItemClick", null, null);
                 // The end of the run hands the closed results file to the report page.
                 Dialogs.Pump(() => Get<string>(ft, "mTestReportPath") != null, 60000);
