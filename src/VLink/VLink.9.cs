@@ -500,13 +500,17 @@ namespace VLink
                 mRunningData.devIdx = nextDevIdx;
                 CurrentCalibUpdateDataTable(mRunningData.devIdx, null, null);
 
-                // Case 0 only moves power, at start or resume. In case 1, first means every
+                // Case 0 moves power and restarts the point index, at start or resume. In case 1, first means every
                 // channel is measured, so the save pass starts from index 0. In case 2, first
                 // means every channel is saved. curTask then becomes 3, which the thread's switch
                 // does not handle.
                 switch (mRunningData.curTask)
                 {
                     case 0:
+                        mRunningData.currentIdx = 0;
+                        mRunningData.steadyCnt = 0;
+                        mRunningData.lastValue = 0;
+                        mRunningData.totalCnt = 0;
                         break;
 
                     case 1:
