@@ -93,6 +93,7 @@ namespace VLink
                 {
                     break;
                 }
+                System.Windows.Forms.Application.DoEvents();
                 System.Threading.Thread.Sleep(100);
             }
 
