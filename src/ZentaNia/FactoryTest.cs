@@ -418,9 +418,9 @@ namespace VLink
 
             try
             {
-                // mWorkbookParam is created by LoadConfigData, so that must run first. Row 0 and
-                // row 1 must already hold a cell for every column written below, because GetCell
-                // is used, not CreateCell.
+                // mWorkbookParam is created by LoadConfigData, so that must run first. Cells that
+                // row 0 or row 1 lacks are created first, because GetCell is used below, not
+                // CreateCell.
                 sheet = mWorkbookParam.GetSheetAt(0);
                 headRow = sheet.GetRow(0);
                 if (!(sheet.LastRowNum < 1))
@@ -433,7 +433,11 @@ namespace VLink
                 }
                 for (i = 0; i < mFieldHead.Length; i++)
                 {
-                    headRow.GetCell(i).SetCellValue(mFieldHead[i]);
+                    (headRow.GetCell(i) ?? headRow.CreateCell(i)).SetCellValue(mFieldHead[i]);
+                    if (dataRow.GetCell(i) == null)
+                    {
+                        dataRow.CreateCell(i);
+                    }
                 }
                 // Combo boxes are stored by their display text and reloaded by matching that text.
                 // Renaming a list entry stops older files from restoring it. The live parameter
@@ -740,7 +744,7 @@ namespace VLink
 
         /// <summary>
         /// This returns the column step for a scan. It is 1 for a cell outside any merge. For a
-        /// merge one row high it is the number of columns spanned; A1:C1 gives 3.
+        /// merge it is the number of columns spanned; A1:C1 gives 3.
         /// </summary>
         int excelColumnsCount(Spire.Xls.CellRange mergeArea)
         {
@@ -748,7 +752,7 @@ namespace VLink
 
             if (mergeArea != null)
             {
-                columns = mergeArea.Count;
+                columns = mergeArea.Columns.Length;
             }
             return columns;
         }

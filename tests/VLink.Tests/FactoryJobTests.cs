@@ -212,6 +212,23 @@ namespace VLink.Tests
                 Assert.False(Get<CheckBox>(loaded, "factoryPVzero").Checked);
                 Assert.Equal("3", Get<ComboBox>(loaded, "factoryRetryNum").Text);
             }
+
+            // An older file, whose rows lack the last three columns, still loads and saves.
+            XSSFWorkbook older;
+            using (FileStream fs = File.OpenRead(prj + "factory_test_param.xlsx"))
+                older = new XSSFWorkbook(fs);
+            foreach (IRow row in new[] { older.GetSheetAt(0).GetRow(0), older.GetSheetAt(0).GetRow(1) })
+                for (int k = 0; k < 3; k++)
+                    row.RemoveCell(row.GetCell(row.LastCellNum - 1));
+            using (FileStream fs = File.Create(prj + "factory_test_param.xlsx"))
+                older.Write(fs);
+            using (new Dialogs())
+            using (FactoryTest loaded = new FactoryTest(new DataGridView(), new DataTable()))
+            {
+                loaded.LoadConfigData(prj);
+                Assert.Equal("200", Get<TextBox>(loaded, "factoryTestURV").Text);
+                Assert.True(loaded.SaveConfigData(prj));
+            }
         }
     }
 }
