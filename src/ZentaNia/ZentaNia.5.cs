@@ -204,9 +204,9 @@ namespace VLink
                             }
                             break;
                         case FTEST_WRITE_PARAM:
-                            // When writeParam is on, FTestWriteBack is not called. The range comes
-                            // from the Cmd127 block in FTestWriteParam, and the range backed up in
-                            // the pre-test is not written back.
+                            // When writeParam is on, the range of this manufacturer's devices comes
+                            // from the Cmd127 block in FTestWriteParam; for other devices
+                            // FTestWriteParam writes back the range backed up in the pre-test.
                             if (FenvoVel.PubData.FactoryParam.writeParam)
                             {
                                 if (FTestWriteParam(mRunningData.devIdx))
@@ -556,6 +556,13 @@ namespace VLink
                 else
                 {
                     Log_AppendLog("通道[" + (devIdx + 1).ToString() + "]->写[单位、量程]失败");
+                    return (false);
+                }
+            }
+            else if (FenvoVel.PubData.FactoryParam.pressTest)
+            {
+                if (!FTestWriteBack(devIdx))
+                {
                     return (false);
                 }
             }
