@@ -472,7 +472,7 @@ namespace VLink
                             // The valve branch sends the generator the magnitude of a negative set
                             // point. The averaged reading is negated so the transmitter is trimmed
                             // to the signed value.
-                            mRunningData.pressAvg = (-1) * mRunningData.pressAvg;
+                            mRunningData.pressAvg = -Math.Abs(mRunningData.pressAvg);
                         }
 
                         Log_AppendLog("通道[" + (devIdx + 1) + "]->[低点微调]->" + mRunningData.pressAvg.ToString("F3"), true);
