@@ -70,9 +70,11 @@ namespace FenvoVel
                         string[] items = str.Split(new Char[] { ',' });
                         if (items.Count() >= 1)
                         {
-                            float.TryParse(items[0], out current);
-                            current *= 1000;
-                            ret = true;
+                            if (float.TryParse(items[0], NumberStyles.Float, CultureInfo.InvariantCulture, out current))
+                            {
+                                current *= 1000;
+                                ret = true;
+                            }
                         }
                     }
                 }
