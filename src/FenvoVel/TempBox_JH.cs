@@ -245,7 +245,7 @@ namespace FenvoVel
                 uart.mSerialPort.ReadTimeout = 500;
 
                 // Sends two decimals; the device reports hundredths so the echo can be compared.
-                uart.Send("E01#62#01#02#" + fTemp.ToString("F2") + "#A");
+                uart.Send("E01#62#01#02#" + fTemp.ToString("F2", System.Globalization.CultureInfo.InvariantCulture) + "#A");
 
 
                 bRet = GetRunData(uart);
