@@ -50,19 +50,21 @@ namespace VLink
                 {
                     row1 = sheet.GetRow(1);
                 }
-                // Older workbooks may have fewer columns than the current header list; the missing
-                // header and value cells are appended here so the positional writes below never
-                // index past row1.Cells.
+                // Older workbooks may have fewer columns than the current header list, and a blank
+                // cell may be missing from the row; the missing header and value cells are created
+                // here so the positional writes below land in their own columns.
                 if (row1.Cells.Count < mParamFieldHead_New.Length)
                 {
                     row0 = sheet.GetRow(0);
-                    // Starting at the existing cell count extends the row without touching cells
-                    // already present, e.g. 40 existing cells and 55 headers creates cells 40 to
-                    // 54.
-                    for (index = row1.Cells.Count; index < mParamFieldHead_New.Length; index++)
+                    // Only columns without a value cell are created, so cells already present are
+                    // not touched; e.g. 40 existing cells and 55 headers creates cells 40 to 54.
+                    for (index = 0; index < mParamFieldHead_New.Length; index++)
                     {
-                        row0.CreateCell(index).SetCellValue(mParamFieldHead_New[index]);
-                        row1.CreateCell(index);
+                        if (row1.GetCell(index) == null)
+                        {
+                            row0.CreateCell(index).SetCellValue(mParamFieldHead_New[index]);
+                            row1.CreateCell(index);
+                        }
                     }
                 }
 

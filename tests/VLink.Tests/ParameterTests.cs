@@ -66,6 +66,37 @@ public class ParameterTests
     }
 
     [Fact]
+    public void ABlankCellKeepsTheLaterFieldsInTheirColumnsThroughLoadAndSave()
+    {
+        string dir = NewProjectDir();
+        using (Parameter f = new Parameter())
+        {
+            C(f, "paramLongAddr").Text = "1F";
+            C(f, "paramSNPrefix").Text = "SN";
+            C(f, "paramSN2").Text = "0042";
+            Assert.True(f.SaveData(dir));
+        }
+        XSSFWorkbook wb;
+        using (FileStream fs = File.OpenRead(dir + "calib_param.xlsx"))
+            wb = new XSSFWorkbook(fs);
+        IRow row = wb.GetSheet("参数").GetRow(1);
+        row.RemoveCell(row.GetCell(12));
+        using (FileStream fs = File.Create(dir + "calib_param.xlsx"))
+            wb.Write(fs);
+
+        using (Parameter g = new Parameter())
+        {
+            g.LoadData(dir);
+            Assert.Equal("", C(g, "paramSNPrefix").Text);
+            Assert.Equal("0042", C(g, "paramSN2").Text);
+            Assert.True(g.SaveData(dir));
+        }
+        using (FileStream fs = File.OpenRead(dir + "calib_param.xlsx"))
+            wb = new XSSFWorkbook(fs);
+        Assert.Equal("0042", wb.GetSheet("参数").GetRow(1).GetCell(13).ToString());
+    }
+
+    [Fact]
     public void LoadMigratesOldLayout()
     {
         string dir = NewProjectDir();
