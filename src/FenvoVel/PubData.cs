@@ -105,7 +105,7 @@ namespace FenvoVel
         public static byte GetUnitValue(int selectIdx)
         {
             // Same 23 HART unit codes, in the same order, as the tables in GetUnitSelectIdx and
-            // GetUintString; the position is the unit selector index. Reordering one table without
+            // GetUnitString; the position is the unit selector index. Reordering one table without
             // the others breaks the round trip from index to code and back.
             byte[] unitVal = new byte[]{
                 (byte)HartUnit.UNIT_Pa, (byte)HartUnit.UNIT_kPa, (byte)HartUnit.UNIT_MPa, (byte)HartUnit.UNIT_psi, (byte)HartUnit.UNIT_bar,
@@ -150,7 +150,7 @@ namespace FenvoVel
             return idx;
         }
 
-        public static string GetUintString(byte unitVal)
+        public static string GetUnitString(byte unitVal)
         {
             byte[] u8Unit = new byte[]{
                 (byte)HartUnit.UNIT_Pa, (byte)HartUnit.UNIT_kPa, (byte)HartUnit.UNIT_MPa, (byte)HartUnit.UNIT_psi, (byte)HartUnit.UNIT_bar,
@@ -166,16 +166,16 @@ namespace FenvoVel
                 "g/cm2","kg/cm2","m","cm","mm","g/cm3","kg/m3","m3/h"
             };
             // An unknown code returns an empty string.
-            string mUintString = "";
+            string unitString = "";
             for (int i = 0; i < u8Unit.Length; i++)
             {
                 if (u8Unit[i] == unitVal)
                 {
-                    mUintString = unitStr[i];
+                    unitString = unitStr[i];
                     break;
                 }
             }
-            return mUintString;
+            return unitString;
         }
 
         public class Convert

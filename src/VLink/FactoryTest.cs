@@ -937,7 +937,7 @@ namespace VLink
                                 // The unit text comes from PubData.FactoryParam.unit, which only
                                 // SaveConfigData sets. The report shows the unit from the last
                                 // save, not the current combo selection.
-                                sheets[k].Rows[i].Columns[j].Value = "'" + factoryLRV.Text + "~" + factoryURV.Text + PubData.GetUintString(PubData.FactoryParam.unit);
+                                sheets[k].Rows[i].Columns[j].Value = "'" + factoryLRV.Text + "~" + factoryURV.Text + PubData.GetUnitString(PubData.FactoryParam.unit);
                             }
                         }
                         else if (value.Contains("工作量程"))
@@ -946,7 +946,7 @@ namespace VLink
                             for (int k = 0; k < sheets.Length; k++)
                             {
                                 DataRow dr = mTestDataTable.Rows[k];
-                                sheets[k].Rows[i].Columns[j].Value = "'" + factoryLRV.Text + "~" + factoryURV.Text + PubData.GetUintString(PubData.FactoryParam.unit);
+                                sheets[k].Rows[i].Columns[j].Value = "'" + factoryLRV.Text + "~" + factoryURV.Text + PubData.GetUnitString(PubData.FactoryParam.unit);
                             }
                         }
                         else if (value.Contains("检测值"))

@@ -851,7 +851,7 @@ namespace VLink
 		/// <summary>
 		/// type matches the curveType item order: 0 P-AD, 1 accuracy, 2 current error, 3 PV error.
 		/// </summary>
-		private void RebuidCurves(int type)
+		private void RebuildCurves(int type)
 		{
 			if (type != 0)
 			{
@@ -882,7 +882,7 @@ namespace VLink
 
 		/// <summary>
 		/// Replacing Items and setting SelectedIndex fires deviationType_SelectedIndexChanged,
-		/// which already redraws once before the final RebuidCurves call below.
+		/// which already redraws once before the final RebuildCurves call below.
 		/// </summary>
 		private void curveType_SelectedIndexChanged(object sender, EventArgs e)
 		{
@@ -932,7 +932,7 @@ namespace VLink
 				this.deviationType.Visible = false;
 				this.deviationLabel.Visible = false;
 			}
-			this.RebuidCurves(this.curveType.SelectedIndex);
+			this.RebuildCurves(this.curveType.SelectedIndex);
 		}
 
 		private void deviationType_SelectedIndexChanged(object sender, EventArgs e)
@@ -1461,7 +1461,7 @@ namespace VLink
 				}
 				this.cb_TAll.Checked = flag;
 			}
-			this.RebuidCurves(this.curveType.SelectedIndex);
+			this.RebuildCurves(this.curveType.SelectedIndex);
 		}
 
 		private void cb_TAll_Click(object sender, EventArgs e)
@@ -1483,7 +1483,7 @@ namespace VLink
 			{
 				this.mCbTemp[i].Checked = this.cb_TAll.Checked;
 			}
-			this.RebuidCurves(this.curveType.SelectedIndex);
+			this.RebuildCurves(this.curveType.SelectedIndex);
 		}
 
 		/// <summary>
@@ -1516,7 +1516,7 @@ namespace VLink
 				}
 				this.cb_CHAll.Checked = flag;
 			}
-			this.RebuidCurves(this.curveType.SelectedIndex);
+			this.RebuildCurves(this.curveType.SelectedIndex);
 		}
 
 		private void cb_CHAll_Click(object sender, EventArgs e)
@@ -1531,7 +1531,7 @@ namespace VLink
 					}
 				}
 			}
-			this.RebuidCurves(this.curveType.SelectedIndex);
+			this.RebuildCurves(this.curveType.SelectedIndex);
 		}
 
 		/// <summary>
@@ -1570,7 +1570,7 @@ namespace VLink
 				this.mCurCalibPressNum = this.mReportData.mCalibPressNum[num];
 				this.mCurTestPressNum = this.mReportData.mTestPressNum[num];
 			}
-			this.RebuidCurves(this.curveType.SelectedIndex);
+			this.RebuildCurves(this.curveType.SelectedIndex);
 		}
 
 		private void configType_SelectedIndexChanged(object sender, EventArgs e)
@@ -1580,7 +1580,7 @@ namespace VLink
 
 		private void showCurveValue_CheckedChanged(object sender, EventArgs e)
 		{
-			this.RebuidCurves(this.curveType.SelectedIndex);
+			this.RebuildCurves(this.curveType.SelectedIndex);
 		}
 
 		private void chGroup_SelectedIndexChanged(object sender, EventArgs e)

@@ -422,12 +422,12 @@ namespace VLink
         /// </summary>
         private int TaskTrimPresGainTime()
         {
-            int totalSenconds = 0;
+            int totalSeconds = 0;
             int secondsPerGroup = 0;
             if (FenvoVel.PubData.Option.trimGain)
             {
                 //设置默认增益;
-                totalSenconds += 2;
+                totalSeconds += 2;
                 //等待压力稳定;
                 secondsPerGroup = 1;
                 //获取压力AD;
@@ -435,15 +435,15 @@ namespace VLink
                 //获取所有AD;
                 secondsPerGroup += (FenvoVel.PubData.Check.presAdcDelay + 1) * FenvoVel.PubData.deviceNum;
                 //两组压力;
-                totalSenconds += secondsPerGroup * 2;
+                totalSeconds += secondsPerGroup * 2;
                 //发送调整增益指令;
-                totalSenconds += 2;
+                totalSeconds += 2;
             }
             // The estimate is stored so the progress display can use it. It is 0 when gain
             // trimming is not enabled.
-            FenvoVel.PubData.Seconds.trimGain = totalSenconds;
-            Log_AppendLog("[用时->调整增益]-> " + totalSenconds.ToString(), true);
-            return totalSenconds;
+            FenvoVel.PubData.Seconds.trimGain = totalSeconds;
+            Log_AppendLog("[用时->调整增益]-> " + totalSeconds.ToString(), true);
+            return totalSeconds;
         }
 
         /// <summary>

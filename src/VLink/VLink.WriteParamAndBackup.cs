@@ -537,7 +537,7 @@ namespace VLink
         {
             ISheet iSheet;
             IRow iRow;
-            int serialNum5, planID, cellIdx = 0;
+            int serialNum, planID, cellIdx = 0;
 
             try
             {
@@ -565,14 +565,14 @@ namespace VLink
                     iRow.CreateCell(cellIdx++).SetCellValue(PubData.DeviceData.devTypeID[devIdx]);
                     // The serial number is bytes 2 to 4 of the long address, read big-endian. For
                     // example, 0x01 0x02 0x03 gives 66051. It is stored as text.
-                    serialNum5 = (PubData.DeviceData.longAddr[devIdx][2] << 16)
+                    serialNum = (PubData.DeviceData.longAddr[devIdx][2] << 16)
                         | (PubData.DeviceData.longAddr[devIdx][3] << 8)
                         | (PubData.DeviceData.longAddr[devIdx][4]);
-                    iRow.CreateCell(cellIdx++).SetCellValue(serialNum5.ToString());
+                    iRow.CreateCell(cellIdx++).SetCellValue(serialNum.ToString());
                     iRow.CreateCell(cellIdx++).SetCellValue(PubData.GetSensorTypeStr(PubData.Param.sensorType));
                     iRow.CreateCell(cellIdx++).SetCellValue(PubData.DeviceData.deviceSN[devIdx]);
                     iRow.CreateCell(cellIdx++).SetCellValue(PubData.DeviceData.tag[devIdx]);
-                    iRow.CreateCell(cellIdx++).SetCellValue(PubData.GetUintString(PubData.Param.unitValue));
+                    iRow.CreateCell(cellIdx++).SetCellValue(PubData.GetUnitString(PubData.Param.unitValue));
                     // The casts to double select the numeric SetCellValue overload, so these cells
                     // are stored as numbers rather than text.
                     iRow.CreateCell(cellIdx++).SetCellValue((double)PubData.Param.URL[planID]);

@@ -60,7 +60,7 @@ namespace VLink
         /// </summary>
         public bool Wait_Cartoon(Object obj)
         {
-            bool bd = false;
+            bool bClosed = false;
             WaitDlg dlg = (WaitDlg)obj;
             if (dlg.label_gif.InvokeRequired)
             {
@@ -76,10 +76,10 @@ namespace VLink
                 if (dlg.waitExit)
                 {
                     dlg.Close();
-                    bd = true;
+                    bClosed = true;
                 }
             }
-            return bd;
+            return bClosed;
         }
 
         public void Wait_Thread(Object obj)
