@@ -50,7 +50,7 @@ namespace FenvoVel
          * 返回值: true  成功
          *         false 失败
          */
-        public static bool SwitchDevChannel(Uart uart, int type, int channelNo, int channelNum = 32)
+        public static bool SwitchDevChannel(Uart uart, int type, int channelNo, int channelNum = SW_CMD_TYPE.SW_CH)
         {
             bool res = false;
 
@@ -154,7 +154,7 @@ namespace FenvoVel
              *         true  成功
              *         false 失败
              */
-            public static bool SwitchDevChannel(Uart uart, int channelNo, int channelNum = 32)
+            public static bool SwitchDevChannel(Uart uart, int channelNo, int channelNum = SW_CMD_TYPE.SW_CH)
             {
                 bool res = false;
                 bool[] SendBuf;
@@ -343,7 +343,7 @@ namespace FenvoVel
              *         true  成功
              *         false 失败
              */
-            public static bool SwitchDevChannel(Uart uart, int channelNo, int channelNum = 32)
+            public static bool SwitchDevChannel(Uart uart, int channelNo, int channelNum = SW_CMD_TYPE.SW_CH)
             {
                 bool res = false;
                 bool[] SendBuf;

@@ -641,7 +641,7 @@ namespace VLink
 
             // The control board must route the channel before the HART command, because the
             // command is addressed by the long address of that channel.
-            if (CtrlBoard.SwitchDevChannel(PubData.DevUart.ctrlBoard, PubData.DevType.ctrlBoard, devIdx, 32))
+            if (CtrlBoard.SwitchDevChannel(PubData.DevUart.ctrlBoard, PubData.DevType.ctrlBoard, devIdx, SW_CMD_TYPE.SW_CH))
             {
                 // A failed command is only logged. A failed channel switch is also raised through
                 // TaskError.
@@ -675,7 +675,7 @@ namespace VLink
             UpdateDataTable(devIdx, null, null, false);
 
             // The channel must be switched before the exit command is sent to its long address.
-            if (CtrlBoard.SwitchDevChannel(PubData.DevUart.ctrlBoard, PubData.DevType.ctrlBoard, devIdx, 32))
+            if (CtrlBoard.SwitchDevChannel(PubData.DevUart.ctrlBoard, PubData.DevType.ctrlBoard, devIdx, SW_CMD_TYPE.SW_CH))
             {
                 if (!HartCmd.Cmd170_ExitCalib(PubData.DeviceData.longAddr[devIdx]))
                 {

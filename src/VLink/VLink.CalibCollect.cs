@@ -486,7 +486,7 @@ namespace VLink {
 							mRunningData.bSwNextChannel = true;
 						}
 
-						FenvoVel.CtrlBoard.SwitchDevChannel(FenvoVel.PubData.DevUart.ctrlBoard, FenvoVel.PubData.DevType.ctrlBoard, mRunningData.devIdx, 32);
+						FenvoVel.CtrlBoard.SwitchDevChannel(FenvoVel.PubData.DevUart.ctrlBoard, FenvoVel.PubData.DevType.ctrlBoard, mRunningData.devIdx, FenvoVel.SW_CMD_TYPE.SW_CH);
 					}
 					break;
 				case 8:   //还原下一个配置号
@@ -533,7 +533,7 @@ namespace VLink {
 							mRunningData.bSwNextChannel = true;
 						}
 
-						FenvoVel.CtrlBoard.SwitchDevChannel(FenvoVel.PubData.DevUart.ctrlBoard, FenvoVel.PubData.DevType.ctrlBoard, mRunningData.devIdx, 32);
+						FenvoVel.CtrlBoard.SwitchDevChannel(FenvoVel.PubData.DevUart.ctrlBoard, FenvoVel.PubData.DevType.ctrlBoard, mRunningData.devIdx, FenvoVel.SW_CMD_TYPE.SW_CH);
 					}
 					break;
 				default:

@@ -56,7 +56,7 @@ namespace VLink
                         WaitUserChangeCh(mRunningData.devIdx);
 
                         //第一个可用发生器通道上电，其余下电
-                        FenvoVel.CtrlBoard.SwitchDevChannel(FenvoVel.PubData.DevUart.ctrlBoard, FenvoVel.PubData.DevType.ctrlBoard, mRunningData.devIdx, 32);
+                        FenvoVel.CtrlBoard.SwitchDevChannel(FenvoVel.PubData.DevUart.ctrlBoard, FenvoVel.PubData.DevType.ctrlBoard, mRunningData.devIdx, FenvoVel.SW_CMD_TYPE.SW_CH);
 
                         break;
                     }
@@ -318,7 +318,7 @@ namespace VLink
 
             WaitUserChangeCh(devIdx);
             Log_AppendLog("[切换通道]->" + (devIdx + 1), true);
-            if (FenvoVel.CtrlBoard.SwitchDevChannel(FenvoVel.PubData.DevUart.ctrlBoard, FenvoVel.PubData.DevType.ctrlBoard, devIdx, 32))
+            if (FenvoVel.CtrlBoard.SwitchDevChannel(FenvoVel.PubData.DevUart.ctrlBoard, FenvoVel.PubData.DevType.ctrlBoard, devIdx, FenvoVel.SW_CMD_TYPE.SW_CH))
             {
                 ret = CurrentCalibScanAfterChangeCh(devIdx);
             }
@@ -494,7 +494,7 @@ namespace VLink
 
             //切通道
             Log_AppendLog("[切换通道]->" + (nextDevIdx + 1), true);
-            if (FenvoVel.CtrlBoard.SwitchDevChannel(FenvoVel.PubData.DevUart.ctrlBoard, FenvoVel.PubData.DevType.ctrlBoard, nextDevIdx, 32))
+            if (FenvoVel.CtrlBoard.SwitchDevChannel(FenvoVel.PubData.DevUart.ctrlBoard, FenvoVel.PubData.DevType.ctrlBoard, nextDevIdx, FenvoVel.SW_CMD_TYPE.SW_CH))
             {
                 mRunningData.bSwNextChannel = false;
                 mRunningData.devIdx = nextDevIdx;
@@ -600,7 +600,7 @@ namespace VLink
             //切通道
             WaitUserChangeCh(devIdx);
             Log_AppendLog("[切换通道]->" + (devIdx + 1), true);
-            if (FenvoVel.CtrlBoard.SwitchDevChannel(FenvoVel.PubData.DevUart.ctrlBoard, FenvoVel.PubData.DevType.ctrlBoard, devIdx, 32))
+            if (FenvoVel.CtrlBoard.SwitchDevChannel(FenvoVel.PubData.DevUart.ctrlBoard, FenvoVel.PubData.DevType.ctrlBoard, devIdx, FenvoVel.SW_CMD_TYPE.SW_CH))
             {
                 UpdateDataTable(devIdx, null, null);
 

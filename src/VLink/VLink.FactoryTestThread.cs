@@ -389,7 +389,7 @@ namespace VLink
 
             #region 第二步.切换通道
             Log_AppendLog("[切换通道]->" + (devIdx + 1).ToString());
-            if (CtrlBoard.SwitchDevChannel(PubData.DevUart.ctrlBoard, PubData.DevType.ctrlBoard, devIdx, 32))
+            if (CtrlBoard.SwitchDevChannel(PubData.DevUart.ctrlBoard, PubData.DevType.ctrlBoard, devIdx, SW_CMD_TYPE.SW_CH))
             {
                 ret = FTestScanAfterChangeCh(devIdx);
             }

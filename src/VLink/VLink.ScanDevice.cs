@@ -169,7 +169,7 @@ namespace VLink
             Log_AppendLog("[切换通道]->" + (devIdx + 1).ToString(), true);
             // Switches the control board to this channel; the value 2 * 16 is passed to the board
             // as given.
-            if (CtrlBoard.SwitchDevChannel(DevUart.ctrlBoard, DevType.ctrlBoard, devIdx, 2 * 16))
+            if (CtrlBoard.SwitchDevChannel(DevUart.ctrlBoard, DevType.ctrlBoard, devIdx, SW_CMD_TYPE.SW_CH))
             {
                 bRes = TaskScanAfterChangeCh(devIdx);
             }

@@ -468,7 +468,7 @@ namespace VLink
                     if (PubData.DeviceData.select[mRunningData.devIdx])
                     {
                         WaitUserChangeCh(mRunningData.devIdx);
-                        CtrlBoard.SwitchDevChannel(PubData.DevUart.ctrlBoard, PubData.DevType.ctrlBoard, mRunningData.devIdx, 32);
+                        CtrlBoard.SwitchDevChannel(PubData.DevUart.ctrlBoard, PubData.DevType.ctrlBoard, mRunningData.devIdx, SW_CMD_TYPE.SW_CH);
                         break;
                     }
                 }
@@ -514,7 +514,7 @@ namespace VLink
 
             // The current channel is switched again on both fresh start and resume, because the
             // operator may have changed the wiring while paused.
-            CtrlBoard.SwitchDevChannel(PubData.DevUart.ctrlBoard, PubData.DevType.ctrlBoard, mRunningData.devIdx, 32);
+            CtrlBoard.SwitchDevChannel(PubData.DevUart.ctrlBoard, PubData.DevType.ctrlBoard, mRunningData.devIdx, SW_CMD_TYPE.SW_CH);
 
             return true;
         }
@@ -615,7 +615,7 @@ namespace VLink
             }
             WaitUserChangeCh(ch);
             Log_AppendLog("[切换通道]->" + (ch + 1).ToString(), true);
-            if (CtrlBoard.SwitchDevChannel(PubData.DevUart.ctrlBoard, PubData.DevType.ctrlBoard, (byte)ch, 32))
+            if (CtrlBoard.SwitchDevChannel(PubData.DevUart.ctrlBoard, PubData.DevType.ctrlBoard, (byte)ch, SW_CMD_TYPE.SW_CH))
             {
                 mRunningData.devIdx = (byte)ch;
                 bSetOk = true;
@@ -638,7 +638,7 @@ namespace VLink
 
             WaitUserChangeCh(ch);
             Log_AppendLog("[切换通道]->" + (ch + 1).ToString(), true);
-            if (CtrlBoard.SwitchDevChannel(PubData.DevUart.ctrlBoard, PubData.DevType.ctrlBoard, (byte)ch, 32))
+            if (CtrlBoard.SwitchDevChannel(PubData.DevUart.ctrlBoard, PubData.DevType.ctrlBoard, (byte)ch, SW_CMD_TYPE.SW_CH))
             {
                 bSwOk = true;
             }
@@ -662,7 +662,7 @@ namespace VLink
             }
             WaitUserChangeCh(next);
             Log_AppendLog("[切换通道]->" + (next + 1).ToString(), true);
-            if (CtrlBoard.SwitchDevChannel(PubData.DevUart.ctrlBoard, PubData.DevType.ctrlBoard, next, 32))
+            if (CtrlBoard.SwitchDevChannel(PubData.DevUart.ctrlBoard, PubData.DevType.ctrlBoard, next, SW_CMD_TYPE.SW_CH))
             {
                 mRunningData.devIdx = next;
                 bSwOk = true;
@@ -847,7 +847,7 @@ namespace VLink
                 //切换通道
                 WaitUserChangeCh(ch);
                 Log_AppendLog("[切换通道]->" + (ch + 1).ToString(), true);
-                if (CtrlBoard.SwitchDevChannel(PubData.DevUart.ctrlBoard, PubData.DevType.ctrlBoard, ch, 32))
+                if (CtrlBoard.SwitchDevChannel(PubData.DevUart.ctrlBoard, PubData.DevType.ctrlBoard, ch, SW_CMD_TYPE.SW_CH))
                 {
                     // devIdx is only moved after the board confirms the switch. On failure the
                     // flag stays set, so the switch is retried on the next cycle.

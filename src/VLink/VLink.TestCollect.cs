@@ -663,7 +663,7 @@ namespace VLink
                             mRunningData.devIdx = (byte)(deviceNum - 1);
                             mRunningData.bSwNextChannel = true;
                         }
-                        SwitchDevChannel(DevUart.ctrlBoard, DevType.ctrlBoard, mRunningData.devIdx, 32);
+                        SwitchDevChannel(DevUart.ctrlBoard, DevType.ctrlBoard, mRunningData.devIdx, FenvoVel.SW_CMD_TYPE.SW_CH);
                     }
                     break;
 
@@ -734,7 +734,7 @@ namespace VLink
                             mRunningData.devIdx = (byte)(deviceNum - 1);
                             mRunningData.bSwNextChannel = true;
                         }
-                        SwitchDevChannel(DevUart.ctrlBoard, DevType.ctrlBoard, mRunningData.devIdx, 32);
+                        SwitchDevChannel(DevUart.ctrlBoard, DevType.ctrlBoard, mRunningData.devIdx, FenvoVel.SW_CMD_TYPE.SW_CH);
                     }
                     break;
 

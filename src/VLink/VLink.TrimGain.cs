@@ -321,7 +321,7 @@ namespace VLink
                                 // the currently switched device.
                                 WaitUserChangeCh(mRunningData.devIdx);
                                 Log_AppendLog("[切换通道]->" + (mRunningData.devIdx + 1).ToString(), true);
-                                if (FenvoVel.CtrlBoard.SwitchDevChannel(FenvoVel.PubData.DevUart.ctrlBoard, FenvoVel.PubData.DevType.ctrlBoard, mRunningData.devIdx, 32))
+                                if (FenvoVel.CtrlBoard.SwitchDevChannel(FenvoVel.PubData.DevUart.ctrlBoard, FenvoVel.PubData.DevType.ctrlBoard, mRunningData.devIdx, FenvoVel.SW_CMD_TYPE.SW_CH))
                                 {
                                     UpdateDataTable(mRunningData.devIdx, null, null, false);
                                     // The device computes the gain from the zero and span ADs
@@ -477,7 +477,7 @@ namespace VLink
             Boolean bRet = false;
             WaitUserChangeCh(devIdx);
             Log_AppendLog("[切换通道]->" + (devIdx + 1).ToString(), true);
-            if (FenvoVel.CtrlBoard.SwitchDevChannel(FenvoVel.PubData.DevUart.ctrlBoard, FenvoVel.PubData.DevType.ctrlBoard, devIdx, 32))
+            if (FenvoVel.CtrlBoard.SwitchDevChannel(FenvoVel.PubData.DevUart.ctrlBoard, FenvoVel.PubData.DevType.ctrlBoard, devIdx, FenvoVel.SW_CMD_TYPE.SW_CH))
             {
                 if (FenvoVel.HartCmd.Cmd170_EnterCalib(FenvoVel.PubData.DeviceData.longAddr[devIdx], FenvoVel.PubData.referCurrent))
                 {

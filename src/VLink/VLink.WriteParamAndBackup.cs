@@ -31,7 +31,7 @@ namespace VLink
             WaitUserChangeCh(devIdx);
             Log_AppendLog("[切换通道]->" + (devIdx + 1), true);
             //切换通道
-            if (CtrlBoard.SwitchDevChannel(PubData.DevUart.ctrlBoard, PubData.DevType.ctrlBoard, devIdx, 32))
+            if (CtrlBoard.SwitchDevChannel(PubData.DevUart.ctrlBoard, PubData.DevType.ctrlBoard, devIdx, SW_CMD_TYPE.SW_CH))
             {
                 // The address argument is the base long address plus the channel index, so each
                 // channel gets its own value. Channel 3 (index 2) gets base + 2.
@@ -234,7 +234,7 @@ namespace VLink
             WaitUserChangeCh(devIdx);
             Log_AppendLog("[切换通道]->" + (devIdx + 1), true);
             //切换通道
-            if (CtrlBoard.SwitchDevChannel(PubData.DevUart.ctrlBoard, PubData.DevType.ctrlBoard, devIdx, 32))
+            if (CtrlBoard.SwitchDevChannel(PubData.DevUart.ctrlBoard, PubData.DevType.ctrlBoard, devIdx, SW_CMD_TYPE.SW_CH))
             {
                 if (PubData.Option.delAoLinear == true)
                 {
@@ -320,7 +320,7 @@ namespace VLink
             WaitUserChangeCh(devIdx);
             Log_AppendLog("[切换通道]->" + (devIdx + 1), true);
             //切换通道
-            if (CtrlBoard.SwitchDevChannel(PubData.DevUart.ctrlBoard, PubData.DevType.ctrlBoard, devIdx, 32))
+            if (CtrlBoard.SwitchDevChannel(PubData.DevUart.ctrlBoard, PubData.DevType.ctrlBoard, devIdx, SW_CMD_TYPE.SW_CH))
             {
                 // Any failure returns false straight away, and the status cell keeps its
                 // in-progress text.
@@ -356,7 +356,7 @@ namespace VLink
             WaitUserChangeCh(devIdx);
             Log_AppendLog("[切换通道]->" + (devIdx + 1), true);
             //切换通道
-            if (CtrlBoard.SwitchDevChannel(PubData.DevUart.ctrlBoard, PubData.DevType.ctrlBoard, devIdx, 32))
+            if (CtrlBoard.SwitchDevChannel(PubData.DevUart.ctrlBoard, PubData.DevType.ctrlBoard, devIdx, SW_CMD_TYPE.SW_CH))
             {
                 // The results of these two clear commands are ignored. Only the reset command
                 // decides whether the task succeeds.

@@ -474,7 +474,7 @@ namespace VLink
                 UpdateDataTable(0, null, null, false);
 
                 //关闭切换板后续通道
-                FenvoVel.CtrlBoard.SwitchDevChannel(FenvoVel.PubData.DevUart.ctrlBoard, FenvoVel.PubData.DevType.ctrlBoard, 0, 32);
+                FenvoVel.CtrlBoard.SwitchDevChannel(FenvoVel.PubData.DevUart.ctrlBoard, FenvoVel.PubData.DevType.ctrlBoard, 0, FenvoVel.SW_CMD_TYPE.SW_CH);
 
                 //更新表格
                 this.mObjParam.UpdateSelectOption();
@@ -509,7 +509,7 @@ namespace VLink
                 FTestUpdateDataTable(0, null, null, false);
 
                 //关闭切换板后续通道
-                FenvoVel.CtrlBoard.SwitchDevChannel(FenvoVel.PubData.DevUart.ctrlBoard, FenvoVel.PubData.DevType.ctrlBoard, 0, 32);
+                FenvoVel.CtrlBoard.SwitchDevChannel(FenvoVel.PubData.DevUart.ctrlBoard, FenvoVel.PubData.DevType.ctrlBoard, 0, FenvoVel.SW_CMD_TYPE.SW_CH);
             }
 
             return ret;
@@ -538,7 +538,7 @@ namespace VLink
                 CurrentCalibUpdateDataTable(0, null, null, false);
 
                 //关闭切换板后续通道
-                FenvoVel.CtrlBoard.SwitchDevChannel(FenvoVel.PubData.DevUart.ctrlBoard, FenvoVel.PubData.DevType.ctrlBoard, 0, 32);
+                FenvoVel.CtrlBoard.SwitchDevChannel(FenvoVel.PubData.DevUart.ctrlBoard, FenvoVel.PubData.DevType.ctrlBoard, 0, FenvoVel.SW_CMD_TYPE.SW_CH);
             }
 
             return ret;
