@@ -372,11 +372,11 @@ namespace VLink
             if (filed == "t_select" && e.RowIndex >= 0 && PubData.DeviceData.online[e.RowIndex])
             {
                 DataRow row = mTestDataTable.Rows[e.RowIndex];
-                if (mRunningData.curState == 0)
+                if (mRunningData.curState == WORK_STATUS_STOP)
                 {
                     PubData.DeviceData.select[e.RowIndex] = !PubData.DeviceData.select[e.RowIndex];
                 }
-                else if (mRunningData.curState == 2 && PubData.DeviceData.select[e.RowIndex])
+                else if (mRunningData.curState == WORK_STATUS_PAUSE && PubData.DeviceData.select[e.RowIndex])
                 {
                     if (DialogResult.Yes == MessageBox.Show("确定取消通道【" + (e.RowIndex + 1).ToString()  + "】吗？取消后本次不能重新添加。","询问", MessageBoxButtons.YesNo, MessageBoxIcon.Question)) 
                     {
@@ -386,7 +386,7 @@ namespace VLink
                 }
                 row[filed] = PubData.DeviceData.select[e.RowIndex];
             }
-            else if (filed == "t_scan" && mRunningData.curState == 0)
+            else if (filed == "t_scan" && mRunningData.curState == WORK_STATUS_STOP)
             {
                 WaitDlg waitDlg = new WaitDlg("扫描CH" + e.RowIndex.ToString() + "...");
                 waitDlg.Wait_Start(waitDlg);
@@ -529,7 +529,7 @@ namespace VLink
 
         private bool FactoryTestStart()
         {
-            if (mRunningData.curState == 0)
+            if (mRunningData.curState == WORK_STATUS_STOP)
             {
                 WaitDlg waitDlg = new WaitDlg("正在启动...");
                 waitDlg.Wait_Start(waitDlg);
@@ -620,7 +620,7 @@ namespace VLink
             logTitle.Text = "运行日志";
             logTitle.BackColor = SystemColors.ActiveCaption;
 
-            mRunningData.curState = 1;
+            mRunningData.curState = WORK_STATUS_START;
             FenvoVel.CtrlBoard.SetAlarmLedStatus(PubData.DevUart.ctrlBoard, PubData.DevType.ctrlBoard, false, false, true, false);
             return true;
         }
@@ -666,7 +666,7 @@ namespace VLink
             if (devIdx == PubData.deviceNum)
             {
                 mRunningData.errCount = 0;
-                mRunningData.curState = 2; //RunningData.STOP;
+                mRunningData.curState = WORK_STATUS_PAUSE;
                 UpdateErrTip("！！！！没有可用通道，暂停！！！！");
                 workTimer.Stop();
                 return false;
@@ -714,7 +714,7 @@ namespace VLink
             FenvoVel.Common.COM_Sleep(500);
             ret = FenvoVel.CtrlBoard.SwitchValveMode(PubData.DevUart.ctrlBoard, PubData.DevType.ctrlBoard, 0); //不知道为什么会卡在这里
             mRunningData.bScanned = false;
-            mRunningData.curState = 0;     //RunningData.STOP;
+            mRunningData.curState = WORK_STATUS_STOP;
             ReportCalcMistake();
             FTestUpdateDataTable(0,null, null, true);
             FTestUpdateDataTable(0, null, null,true); //要test两遍才有用 为什么?

@@ -635,7 +635,7 @@ namespace VLink
             while (!mTaskEnd)
             {
                 // The thread idles unless current calibration is the active work type.
-                if (mWorkType != 1)
+                if (mWorkType != WORK_TYPE_CURRENT_CALIB)
                 {
                     Thread.Sleep(2000);
                     continue;

@@ -49,7 +49,7 @@ namespace VLink
             byte devIdx;
             while (!mTaskEnd)
             {
-                if (mWorkType != 2)
+                if (mWorkType != WORK_TYPE_TEST)
                 {//非工厂调试模式,线程睡眠
                     Thread.Sleep(2000);
                     continue;
@@ -57,7 +57,7 @@ namespace VLink
                 // State 1 is the running state. Each pass handles one step of the current task for
                 // the channel selected by FTestSwitchChannel; the step handlers report through
                 // bSwNextChannel whether the channel may move on.
-                if (mRunningData.curState == 1)
+                if (mRunningData.curState == WORK_STATUS_START)
                 {
                     // If no channel can be switched to, nothing in the task list runs on this
                     // pass; it waits 1 s and tries again.
@@ -258,7 +258,7 @@ namespace VLink
                 }
                 // State 2 with an error set repeats the alarm on every 2 s cycle (lamp on, beep,
                 // lamp off) until the error or the state is cleared.
-                if (mTaskError && mRunningData.curState == 2)
+                if (mTaskError && mRunningData.curState == WORK_STATUS_PAUSE)
                 {
                     CtrlBoard.SetAlarmLedStatus(PubData.DevUart.ctrlBoard, PubData.DevType.ctrlBoard, true, false, false, true);
                     Thread.Sleep(500);

@@ -31,7 +31,7 @@ namespace VLink
         {
             if (tabPane1.SelectedPageIndex == 0)
             {
-                mWorkType = 0;
+                mWorkType = WORK_TYPE_CALIB;
                 hideSubWindows();
                 showSubWindow(mObjParam.paramTitle.Height + mObjParam.paramPanel.Height);
                 
@@ -41,11 +41,11 @@ namespace VLink
             }
             else if (tabPane1.SelectedPageIndex == 1)
             {
-                mWorkType = 1;
+                mWorkType = WORK_TYPE_CURRENT_CALIB;
             }
             else if (tabPane1.SelectedPageIndex == 2)
             {
-                mWorkType = 2;
+                mWorkType = WORK_TYPE_TEST;
                 hideSubWindows();
                 showSubWindow(mObjFactory.factoryTitle.Height + mObjFactory.factoryPanel.Height);
 
@@ -80,11 +80,11 @@ namespace VLink
                 // only be removed, never added back, and its status is set to skipped. While
                 // running (1) the click changes nothing, and the row just re-shows the current
                 // value.
-                if (mRunningData.curState == 0)
+                if (mRunningData.curState == WORK_STATUS_STOP)
                 {
                     PubData.DeviceData.select[e.RowIndex] = !PubData.DeviceData.select[e.RowIndex];
                 }
-                else if (mRunningData.curState == 2)
+                else if (mRunningData.curState == WORK_STATUS_PAUSE)
                 {
                     if (PubData.DeviceData.select[e.RowIndex] == true)
                     {
@@ -98,7 +98,7 @@ namespace VLink
 
                 dataRow[columnName] = PubData.DeviceData.select[e.RowIndex];
             }
-            else if (columnName == "scan" && mRunningData.curState == 0)
+            else if (columnName == "scan" && mRunningData.curState == WORK_STATUS_STOP)
             {
                 WaitDlg waitDlg = new WaitDlg("扫描CH" + e.RowIndex.ToString() + "...");
                 waitDlg.Wait_Start(waitDlg);
@@ -230,12 +230,12 @@ namespace VLink
         /// </summary>
         private void btnGenReport_Click(object sender, EventArgs e)
         {
-            if(mWorkType != 0)
+            if(mWorkType != WORK_TYPE_CALIB)
             {
                 MessageBox.Show("非校准任务下不能生成报告。");
                 return;
             }
-            if(mRunningData.curState != 0)
+            if(mRunningData.curState != WORK_STATUS_STOP)
             {
                 MessageBox.Show("校准未完成，不能生成报告。");
                 return;
@@ -273,7 +273,7 @@ namespace VLink
             mRunningData = new PubData.RunningData();
             mRunningData.bScanned = false;
             mRunningData.bLoadFromFile = false;
-            mRunningData.curState = 0;
+            mRunningData.curState = WORK_STATUS_STOP;
 
             mRunningData.presZeroAdc = new int[PubData.DEVICE_MAX_NUM];
             mRunningData.presSpanAdc = new int[PubData.DEVICE_MAX_NUM];
@@ -362,7 +362,7 @@ namespace VLink
         /// </summary>
         private bool TaskStart()
         {
-            if (mRunningData.curState == 0)
+            if (mRunningData.curState == WORK_STATUS_STOP)
             {
                 WaitDlg waitDlg = new WaitDlg("正在启动...");
                 waitDlg.Wait_Start(waitDlg);
@@ -508,7 +508,7 @@ namespace VLink
 
             logTitle.Text = "运行日志";
             logTitle.BackColor = SystemColors.ActiveCaption;
-            mRunningData.curState = 1;
+            mRunningData.curState = WORK_STATUS_START;
 
             CtrlBoard.SetAlarmLedStatus(PubData.DevUart.ctrlBoard, PubData.DevType.ctrlBoard, false, false, true, false);
 
@@ -522,7 +522,7 @@ namespace VLink
         private void TaskPause()
         {
             mTaskError = false;
-            mRunningData.curState = 2;
+            mRunningData.curState = WORK_STATUS_PAUSE;
             mRunningData.pauseTimestamp = Common.GetTimeStampSeconds();
 
             CtrlBoard.SetAlarmLedStatus(PubData.DevUart.ctrlBoard, PubData.DevType.ctrlBoard, true, false, false, false);
@@ -537,7 +537,7 @@ namespace VLink
             logTitle.Text = "运行日志";
             logTitle.BackColor = SystemColors.ActiveCaption;
 
-            mRunningData.curState = 0;
+            mRunningData.curState = WORK_STATUS_STOP;
 
             CtrlBoard.SetAlarmLedStatus(PubData.DevUart.ctrlBoard, PubData.DevType.ctrlBoard, false, false, false, false);
 
@@ -558,7 +558,7 @@ namespace VLink
             // Errors are only counted while running (curState 1). Three of them in a row turn the
             // run into a pause (curState 2). The counter is reset on pause and again in TaskStart,
             // so a resumed run gets three fresh attempts.
-            if(mRunningData.curState == 1)
+            if(mRunningData.curState == WORK_STATUS_START)
             {
                 ++mRunningData.errCount;
                 mRunningData.lastErrorTime = Common.GetTimeStampSeconds();
@@ -566,7 +566,7 @@ namespace VLink
                 {
                     mRunningData.errCount = 0;
                     
-                    mRunningData.curState = 2;
+                    mRunningData.curState = WORK_STATUS_PAUSE;
 
                     UpdateErrTip(errTip);
 
@@ -748,7 +748,7 @@ namespace VLink
             workTimer.Stop();
 
             mRunningData.bScanned = false;
-            mRunningData.curState = 0;
+            mRunningData.curState = WORK_STATUS_STOP;
 
             mLeftSeconds = 0;
 
@@ -834,7 +834,7 @@ namespace VLink
                 {
                     mRunningData.errCount = 0;
 
-                    mRunningData.curState = 2;
+                    mRunningData.curState = WORK_STATUS_PAUSE;
 
                     UpdateErrTip("！！！！没有可用通道，暂停！！！！");
 

@@ -30,17 +30,17 @@ namespace VLink
             {
                 // Only work type 0 runs the calibration sequence. Any other mode idles this
                 // thread.
-                if (mWorkType != 0)
+                if (mWorkType != WORK_TYPE_CALIB)
                 {
                     Thread.Sleep(2000);
                     continue;
                 }
 
-                if (mRunningData.curState != 1)
+                if (mRunningData.curState != WORK_STATUS_START)
                 {
                     // While in state 2 with an error pending, the alarm LED is pulsed for the 1 s
                     // beep every 2 s until the state changes.
-                    if (mTaskError && (mRunningData.curState == 2))
+                    if (mTaskError && (mRunningData.curState == WORK_STATUS_PAUSE))
                     {
                         FenvoVel.CtrlBoard.SetAlarmLedStatus(FenvoVel.PubData.DevUart.ctrlBoard,
                             FenvoVel.PubData.DevType.ctrlBoard, true, false, false, true);
@@ -71,7 +71,7 @@ namespace VLink
                                 {
                                     // Leaving state 1 (pause or stop) aborts the device loop and
                                     // keeps devIdx, so a resume continues at the same device.
-                                    if (mRunningData.curState != 1)
+                                    if (mRunningData.curState != WORK_STATUS_START)
                                     {
                                         mRunningData.bSwNextChannel = false;
                                         break;
@@ -152,7 +152,7 @@ namespace VLink
                                 
                                 while (mRunningData.devIdx < FenvoVel.PubData.deviceNum)
                                 {
-                                    if (mRunningData.curState != 1)
+                                    if (mRunningData.curState != WORK_STATUS_START)
                                     {
                                         mRunningData.bSwNextChannel = false;
                                         break;
@@ -198,7 +198,7 @@ namespace VLink
                             {
                                 while (mRunningData.devIdx < FenvoVel.PubData.deviceNum)
                                 {
-                                    if (mRunningData.curState != 1)
+                                    if (mRunningData.curState != WORK_STATUS_START)
                                     {
                                         mRunningData.bSwNextChannel = false;
                                         break;
@@ -258,7 +258,7 @@ namespace VLink
 
                                 while (mRunningData.devIdx < FenvoVel.PubData.deviceNum)
                                 {
-                                    if (mRunningData.curState != 1)
+                                    if (mRunningData.curState != WORK_STATUS_START)
                                     {
                                         mRunningData.bSwNextChannel = false;
                                         break;
@@ -309,7 +309,7 @@ namespace VLink
                             {
                                 while (mRunningData.devIdx < FenvoVel.PubData.deviceNum)
                                 {
-                                    if (mRunningData.curState != 1)
+                                    if (mRunningData.curState != WORK_STATUS_START)
                                     {
                                         mRunningData.bSwNextChannel = false;
                                         break;
@@ -358,7 +358,7 @@ namespace VLink
 
                                 while (mRunningData.devIdx < FenvoVel.PubData.deviceNum)
                                 {
-                                    if (mRunningData.curState != 1)
+                                    if (mRunningData.curState != WORK_STATUS_START)
                                     {
                                         mRunningData.bSwNextChannel = false;
                                         break;
@@ -505,7 +505,7 @@ namespace VLink
 
             while (mTaskEnd == false)
             {
-                if ((mRunningData.curState != 1) || mRunningData.bAmmeterManualCtrl)
+                if ((mRunningData.curState != WORK_STATUS_START) || mRunningData.bAmmeterManualCtrl)
                 {
                     Thread.Sleep(2000);
                     continue;
@@ -518,7 +518,7 @@ namespace VLink
 
                     // The live current curve follows only the first device, and only in
                     // calibration work type.
-                    if ((mRunningData.devIdx == 0) && (mWorkType == 0))
+                    if ((mRunningData.devIdx == 0) && (mWorkType == WORK_TYPE_CALIB))
                     {
                         mObjCurve.DrawCurveAO(mRunningData.ammeterAo);
                     }
@@ -572,8 +572,8 @@ namespace VLink
 
             while (mTaskEnd == false)
             {
-                if ((mWorkType == 1/*详情批量上传*/) ||
-                    (mRunningData.curState != 1) || mRunningData.bPresManualCtrl)
+                if ((mWorkType == WORK_TYPE_CURRENT_CALIB) ||
+                    (mRunningData.curState != WORK_STATUS_START) || mRunningData.bPresManualCtrl)
                 {
                     Thread.Sleep(2000);
                     continue;
@@ -621,8 +621,8 @@ namespace VLink
 
             while (mTaskEnd == false)
             {
-                if ((mRunningData.curState != 1) || mRunningData.bTempManualCtrl ||
-                    (FenvoVel.PubData.Option.bStartTempbox == false) || (mWorkType != 0))
+                if ((mRunningData.curState != WORK_STATUS_START) || mRunningData.bTempManualCtrl ||
+                    (FenvoVel.PubData.Option.bStartTempbox == false) || (mWorkType != WORK_TYPE_CALIB))
                 {
                     Thread.Sleep(2000);
                     continue;

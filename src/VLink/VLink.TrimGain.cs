@@ -138,7 +138,7 @@ namespace VLink
                             {
                                 // Leave the loop as soon as the run is no longer in state 1, so a
                                 // pause or stop is honoured between channels.
-                                if (mRunningData.curState != 1)
+                                if (mRunningData.curState != WORK_STATUS_START)
                                 {
                                     mRunningData.bSwNextChannel = false;
                                     break;
@@ -305,7 +305,7 @@ namespace VLink
                             // points, in one call, and resumes at devIdx after a stop.
                             while (mRunningData.devIdx < FenvoVel.PubData.deviceNum)
                             {
-                                if (mRunningData.curState != 1)
+                                if (mRunningData.curState != WORK_STATUS_START)
                                 {
                                     mRunningData.bSwNextChannel = false;
                                     break;
