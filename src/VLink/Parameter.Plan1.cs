@@ -532,12 +532,12 @@ namespace VLink
                         // "差压阀" selects control type 0, and any other text selects type 1.
                         if (row.GetCell(index++).ToString() == "差压阀")
                         {
-                            PubData.Param.ctrlType[mPlan1] = 0;
+                            PubData.Param.ctrlType[mPlan1] = FenvoVel.ControlValve.CT_FA;
                             paramCtrlType1_fa.Checked = true;
                         }
                         else
                         {
-                            PubData.Param.ctrlType[mPlan1] = 1;
+                            PubData.Param.ctrlType[mPlan1] = FenvoVel.ControlValve.CT_BENG;
                             paramCtrlType1_beng.Checked = true;
                         }
                     }

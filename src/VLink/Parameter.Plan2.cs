@@ -115,14 +115,14 @@ namespace VLink
 
                 if(paramCtrlType1_fa.Checked)
                 {
-                    FenvoVel.PubData.Param.ctrlType[mPlan1] = 0;
+                    FenvoVel.PubData.Param.ctrlType[mPlan1] = FenvoVel.ControlValve.CT_FA;
                     // The control type goes to the sheet as text; the load path matches this exact
                     // string to restore valve mode.
                     row.GetCell(cellIdx++).SetCellValue("差压阀");
                 }
                 else
                 {
-                    FenvoVel.PubData.Param.ctrlType[mPlan1] = 1;
+                    FenvoVel.PubData.Param.ctrlType[mPlan1] = FenvoVel.ControlValve.CT_BENG;
                     row.GetCell(cellIdx++).SetCellValue("真空泵");
                 }
                 // calibCurrent is stored as the inverse of the checkbox: checked gives false.
@@ -460,12 +460,12 @@ namespace VLink
                         // mode (ctrlType 1).
                         if( ctrlType == "差压阀")
                         {
-                            FenvoVel.PubData.Param.ctrlType[mPlan2] = 0;
+                            FenvoVel.PubData.Param.ctrlType[mPlan2] = FenvoVel.ControlValve.CT_FA;
                             paramCtrlType2_fa.Checked = true;
                         }
                         else
                         {
-                            FenvoVel.PubData.Param.ctrlType[mPlan2] = 1;
+                            FenvoVel.PubData.Param.ctrlType[mPlan2] = FenvoVel.ControlValve.CT_BENG;
                             paramCtrlType2_beng.Checked = true;
                         }
                     }
@@ -575,12 +575,12 @@ namespace VLink
 
                 if(paramCtrlType2_fa.Checked)
                 {
-                    FenvoVel.PubData.Param.ctrlType[mPlan2] = 0;
+                    FenvoVel.PubData.Param.ctrlType[mPlan2] = FenvoVel.ControlValve.CT_FA;
                     row.GetCell(cellIdx++).SetCellValue("差压阀");
                 }
                 else
                 {
-                    FenvoVel.PubData.Param.ctrlType[mPlan2] = 1;
+                    FenvoVel.PubData.Param.ctrlType[mPlan2] = FenvoVel.ControlValve.CT_BENG;
                     row.GetCell(cellIdx++).SetCellValue("真空泵");
                 }
                 // As for plan 1, a checked box stores false.

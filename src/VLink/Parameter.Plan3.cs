@@ -383,12 +383,12 @@ namespace VLink
                         // 0; any other text, including an empty cell, selects type 1.
                         if (row.GetCell(nColumnIndex++).ToString() == "差压阀")
                         {
-                            PubData.Param.ctrlType[mPlan3] = 0;
+                            PubData.Param.ctrlType[mPlan3] = ControlValve.CT_FA;
                             paramCtrlType3_fa.Checked = true;
                         }
                         else
                         {
-                            PubData.Param.ctrlType[mPlan3] = 1;
+                            PubData.Param.ctrlType[mPlan3] = ControlValve.CT_BENG;
                             paramCtrlType3_beng.Checked = true;
                         }
                     }
@@ -521,12 +521,12 @@ namespace VLink
                 // one of the labels without the other makes every load fall back to type 1.
                 if (paramCtrlType3_fa.Checked)
                 {
-                    PubData.Param.ctrlType[mPlan3] = 0;
+                    PubData.Param.ctrlType[mPlan3] = ControlValve.CT_FA;
                     row.GetCell(nColumnIndex++).SetCellValue("差压阀");
                 }
                 else
                 {
-                    PubData.Param.ctrlType[mPlan3] = 1;
+                    PubData.Param.ctrlType[mPlan3] = ControlValve.CT_BENG;
                     row.GetCell(nColumnIndex++).SetCellValue("真空泵");
                 }
 

@@ -96,12 +96,12 @@ namespace VLink
                         // 1.
                         if (Cur_Row.GetCell(i++).ToString() == "差压阀")
                         {
-                            PubData.Param.ctrlType[mPlan5] = 0;             //差压阀
+                            PubData.Param.ctrlType[mPlan5] = ControlValve.CT_FA;             //差压阀
                             paramCtrlType5_fa.Checked = true;
                         }
                         else
                         {
-                            PubData.Param.ctrlType[mPlan5] = 1;             //真空泵
+                            PubData.Param.ctrlType[mPlan5] = ControlValve.CT_BENG;             //真空泵
                             paramCtrlType5_beng.Checked = true;
                         }
                     }
@@ -218,12 +218,12 @@ namespace VLink
 
                 if (paramCtrlType5_fa.Checked)
                 {
-                    PubData.Param.ctrlType[mPlan5] = 0;             //差压阀
+                    PubData.Param.ctrlType[mPlan5] = ControlValve.CT_FA;             //差压阀
                     row.GetCell(i++).SetCellValue("差压阀");
                 }
                 else
                 {
-                    PubData.Param.ctrlType[mPlan5] = 1;             //真空泵
+                    PubData.Param.ctrlType[mPlan5] = ControlValve.CT_BENG;             //真空泵
                     row.GetCell(i++).SetCellValue("真空泵");
                 }
 

@@ -506,7 +506,7 @@ namespace VLink
             else if (setPressure < 0)
             {
                 Byte planID = PubData.DeviceData.planID[mRunningData.devIdx];
-                if (PubData.Param.ctrlType[planID] == 0)
+                if (PubData.Param.ctrlType[planID] == ControlValve.CT_FA)
                 {
                     setValveMode = -1;
                     setPressure = Math.Abs(setPressure);
@@ -555,7 +555,7 @@ namespace VLink
             Int32 presAdc = mRunningData.presAdc;
             float senPressure = mRunningData.cpcPres;
             Byte planID = PubData.DeviceData.planID[mRunningData.devIdx];
-            if (PubData.Param.ctrlType[planID] == 0)
+            if (PubData.Param.ctrlType[planID] == ControlValve.CT_FA)
             {
                 dstPressure = Math.Abs(dstPressure);
             }
@@ -613,7 +613,7 @@ namespace VLink
             mRunningData.lastLogTimestamp = curTime;
 
             Byte planID = PubData.DeviceData.planID[mRunningData.devIdx];
-            if (PubData.Param.ctrlType[planID] == 0)
+            if (PubData.Param.ctrlType[planID] == ControlValve.CT_FA)
             {
                 // With ctrlType 0, the generator was given the magnitude, so the measured pressure
                 // is compared against the magnitude as well.
