@@ -132,7 +132,7 @@ namespace VLink
             {
                 // This runs on the UI thread after marshalling, so the time is when the point is
                 // drawn, not when the caller measured it.
-                TimeSpan span = (TimeSpan) (DateTime.Now - this.mAoLastDateTime);
+                TimeSpan span = DateTime.Now - this.mAoLastDateTime;
                 this.mAoLastDateTime = DateTime.Now;
                 // The first point after startup or a clear sets the x origin to seconds since
                 // midnight. For example, 09:30:00 gives 34200, which the HH:mm:ss axis labels show
@@ -163,7 +163,7 @@ namespace VLink
             }
             else
             {
-                TimeSpan span = (TimeSpan) (DateTime.Now - this.mPadLastDateTime);
+                TimeSpan span = DateTime.Now - this.mPadLastDateTime;
                 this.mPadLastDateTime = DateTime.Now;
                 if (this.curvePadc.HistoryCount == 0)
                 {
@@ -188,7 +188,7 @@ namespace VLink
             }
             else
             {
-                TimeSpan span = (TimeSpan) (DateTime.Now - this.mTadLastDateTime);
+                TimeSpan span = DateTime.Now - this.mTadLastDateTime;
                 this.mTadLastDateTime = DateTime.Now;
                 if (this.curveTadc.HistoryCount == 0)
                 {
@@ -213,7 +213,7 @@ namespace VLink
             }
             else
             {
-                TimeSpan span = (TimeSpan) (DateTime.Now - this.mTempLastDateTime);
+                TimeSpan span = DateTime.Now - this.mTempLastDateTime;
                 this.mTempLastDateTime = DateTime.Now;
                 if (this.curveTempbox.HistoryCount == 0)
                 {

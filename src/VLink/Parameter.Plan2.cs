@@ -126,7 +126,7 @@ namespace VLink
                     row.GetCell(cellIdx++).SetCellValue("真空泵");
                 }
                 // calibCurrent is stored as the inverse of the checkbox: checked gives false.
-                FenvoVel.PubData.Param.calibCurrent[mPlan1] = (bool)paramCalibCurrent1.Checked ? false : true;
+                FenvoVel.PubData.Param.calibCurrent[mPlan1] = !paramCalibCurrent1.Checked;
                 bSave = true;
             }
             catch (Exception ex)
@@ -584,7 +584,7 @@ namespace VLink
                     row.GetCell(cellIdx++).SetCellValue("真空泵");
                 }
                 // As for plan 1, a checked box stores false.
-                FenvoVel.PubData.Param.calibCurrent[mPlan2] = (bool)paramCalibCurrent2.Checked ? false : true;
+                FenvoVel.PubData.Param.calibCurrent[mPlan2] = !paramCalibCurrent2.Checked;
 
                 bSave = true;
             }

@@ -41,7 +41,7 @@ namespace VLink
                     // point, jump ahead to it.
                     if (mRunningData.tempIdx < CalibProgress.testTempIdx)
                     {
-                        mRunningData.tempIdx = (byte)CalibProgress.testTempIdx;
+                        mRunningData.tempIdx = CalibProgress.testTempIdx;
                         // When the resumed point is the last one and its pressure test is already
                         // done, go straight to step 9 to close out the run.
                         if (((mRunningData.tempIdx + 1) >= Test.tempNum) && (CalibProgress.testPress[mRunningData.tempIdx] == CALIB_PROGRESS_DONE))

@@ -303,8 +303,8 @@ namespace VLink
                 // 0x03 gives 0x010203.
                 int longAddr = (int)(PubData.DeviceData.longAddr[devIdx][2] << 16 | PubData.DeviceData.longAddr[devIdx][3] << 8 | PubData.DeviceData.longAddr[devIdx][4]);
                 byte softVer = (byte)(Hart.mHartFrame.data[7] >> 3);
-                byte extVer = (byte)(Hart.mHartFrame.data[6]);
-                byte betaVer = (byte)(Hart.mHartFrame.data[4]);
+                byte extVer = Hart.mHartFrame.data[6];
+                byte betaVer = Hart.mHartFrame.data[4];
                 Log_AppendLog("通道[" + (devIdx + 1).ToString() + "]->[扫描变送器]->在线,[Ver]->" + softVer.ToString() + "." + extVer.ToString() + "-" + betaVer.ToString());
                 FTestUpdateDataTable(devIdx, "t_status", "在线", false);
 

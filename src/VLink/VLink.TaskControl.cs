@@ -330,7 +330,7 @@ namespace VLink
 
                 if (PubData.Option.calibCurrent || PubData.Option.calibPres)
                 {
-                    if (TempBox.SetTemperature(PubData.DevUart.tempBox, PubData.DevType.tempBox, (float)PubData.Calib.temp[0]) == false)
+                    if (TempBox.SetTemperature(PubData.DevUart.tempBox, PubData.DevType.tempBox, PubData.Calib.temp[0]) == false)
                     {
                         Log_AppendLog("设定温箱温度失败", true);
                         return false;
@@ -338,7 +338,7 @@ namespace VLink
                 }
                 else if (PubData.Option.testCurrent || PubData.Option.testPres)
                 {
-                    if (TempBox.SetTemperature(PubData.DevUart.tempBox, PubData.DevType.tempBox, (float)PubData.Test.temp[0]) == false)
+                    if (TempBox.SetTemperature(PubData.DevUart.tempBox, PubData.DevType.tempBox, PubData.Test.temp[0]) == false)
                     {
                         Log_AppendLog("设定温箱温度失败", true);
                         return false;
@@ -615,9 +615,9 @@ namespace VLink
             }
             WaitUserChangeCh(ch);
             Log_AppendLog("[切换通道]->" + (ch + 1).ToString(), true);
-            if (CtrlBoard.SwitchDevChannel(PubData.DevUart.ctrlBoard, PubData.DevType.ctrlBoard, (byte)ch, SW_CMD_TYPE.SW_CH))
+            if (CtrlBoard.SwitchDevChannel(PubData.DevUart.ctrlBoard, PubData.DevType.ctrlBoard, ch, SW_CMD_TYPE.SW_CH))
             {
-                mRunningData.devIdx = (byte)ch;
+                mRunningData.devIdx = ch;
                 bSetOk = true;
             }
             else
@@ -638,7 +638,7 @@ namespace VLink
 
             WaitUserChangeCh(ch);
             Log_AppendLog("[切换通道]->" + (ch + 1).ToString(), true);
-            if (CtrlBoard.SwitchDevChannel(PubData.DevUart.ctrlBoard, PubData.DevType.ctrlBoard, (byte)ch, SW_CMD_TYPE.SW_CH))
+            if (CtrlBoard.SwitchDevChannel(PubData.DevUart.ctrlBoard, PubData.DevType.ctrlBoard, ch, SW_CMD_TYPE.SW_CH))
             {
                 bSwOk = true;
             }

@@ -455,9 +455,9 @@ namespace VLink
                 fVal = HART_PickFloat(mHartFrame.data, PRESSURE_OFFSET);
                 mRunningData.meterPres = PresUnitConvert(fVal, HartUnit.UNIT_Pa, HartUnit.UNIT_kPa);
                 fVal = HART_PickInt32(mHartFrame.data, SEN_TEMP_OFFSET);
-                mRunningData.sensorTemp = (float)(fVal / CALIB_T_COEFF);
+                mRunningData.sensorTemp = fVal / CALIB_T_COEFF;
                 fVal = HART_PickInt32(mHartFrame.data, CHIP_TEMP_OFFSET);
-                mRunningData.chipTemp = (float)(fVal / CALIB_T_COEFF);
+                mRunningData.chipTemp = fVal / CALIB_T_COEFF;
 
                 str = "CH: " + (mRunningData.devIdx + 1);
                 str += ", P: " + mRunningData.meterPres.ToString("F3");
