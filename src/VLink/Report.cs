@@ -236,7 +236,7 @@ namespace VLink
 			}
 			// Holds a file name only; loadReportData resolves it against the folder of the
 			// workbook the user opened.
-			this.mReportFile = new string[(int)PubData.DEVICE_MAX_NUM];
+			this.mReportFile = new string[PubData.DEVICE_MAX_NUM];
 			this.mReportData = new PubData.CalibReportData();
 			this.mReportData.mDeviceNum = 0;
 			this.mReportData.bPressCalib = false;
@@ -245,23 +245,23 @@ namespace VLink
 			this.mReportData.bCurrentTest = false;
 			// Every per-channel array is sized by DEVICE_MAX_NUM and indexed by channel number,
 			// not by position in a file.
-			this.mReportData.bChSelect = new bool[(int)PubData.DEVICE_MAX_NUM];
-			this.mReportData.mConfigId = new int[(int)PubData.DEVICE_MAX_NUM];
+			this.mReportData.bChSelect = new bool[PubData.DEVICE_MAX_NUM];
+			this.mReportData.mConfigId = new int[PubData.DEVICE_MAX_NUM];
 			this.mReportData.mCalibTempNum = 0;
-			this.mReportData.mCalibTemps = new float[(int)PubData.CALIB_TEMP_NUM];
-			this.mReportData.mCalibPressNum = new int[(int)PubData.DEVICE_MAX_NUM];
-			this.mReportData.mCalibPress = new float[(int)PubData.DEVICE_MAX_NUM, (int)PubData.CALIB_PRES_NUM];
-			this.mReportData.mCalibPAD = new int[(int)PubData.DEVICE_MAX_NUM, (int)PubData.CALIB_TEMP_NUM, (int)PubData.CALIB_PRES_NUM];
+			this.mReportData.mCalibTemps = new float[PubData.CALIB_TEMP_NUM];
+			this.mReportData.mCalibPressNum = new int[PubData.DEVICE_MAX_NUM];
+			this.mReportData.mCalibPress = new float[PubData.DEVICE_MAX_NUM, PubData.CALIB_PRES_NUM];
+			this.mReportData.mCalibPAD = new int[PubData.DEVICE_MAX_NUM, PubData.CALIB_TEMP_NUM, PubData.CALIB_PRES_NUM];
 			this.mReportData.mTestTempNum = 0;
-			this.mReportData.mTestTemps = new float[(int)PubData.CALIB_TEMP_NUM];
-			this.mReportData.mTestPressNum = new int[(int)PubData.DEVICE_MAX_NUM];
-			this.mReportData.mTestPress = new float[(int)PubData.DEVICE_MAX_NUM, (int)PubData.CALIB_PRES_NUM];
-			this.mReportData.mDeviation = new float[(int)PubData.DEVICE_MAX_NUM, (int)PubData.CALIB_TEMP_NUM, (int)PubData.CALIB_PRES_NUM];
-			this.mReportData.mReadPress = new float[(int)PubData.DEVICE_MAX_NUM, (int)PubData.CALIB_PRES_NUM];
-			this.mReportData.mPressDeviation = new float[(int)PubData.DEVICE_MAX_NUM, (int)PubData.CALIB_TEMP_NUM, (int)PubData.CALIB_PRES_NUM];
+			this.mReportData.mTestTemps = new float[PubData.CALIB_TEMP_NUM];
+			this.mReportData.mTestPressNum = new int[PubData.DEVICE_MAX_NUM];
+			this.mReportData.mTestPress = new float[PubData.DEVICE_MAX_NUM, PubData.CALIB_PRES_NUM];
+			this.mReportData.mDeviation = new float[PubData.DEVICE_MAX_NUM, PubData.CALIB_TEMP_NUM, PubData.CALIB_PRES_NUM];
+			this.mReportData.mReadPress = new float[PubData.DEVICE_MAX_NUM, PubData.CALIB_PRES_NUM];
+			this.mReportData.mPressDeviation = new float[PubData.DEVICE_MAX_NUM, PubData.CALIB_TEMP_NUM, PubData.CALIB_PRES_NUM];
 			this.mReportData.mTestCurrentNum = 0;
-			this.mReportData.mTestCurrent = new float[(int)PubData.CALIB_CURRENT_NUM];
-			this.mReportData.mCurrentDeviation = new float[(int)PubData.DEVICE_MAX_NUM, (int)PubData.CALIB_TEMP_NUM, (int)PubData.CALIB_CURRENT_NUM];
+			this.mReportData.mTestCurrent = new float[PubData.CALIB_CURRENT_NUM];
+			this.mReportData.mCurrentDeviation = new float[PubData.DEVICE_MAX_NUM, PubData.CALIB_TEMP_NUM, PubData.CALIB_CURRENT_NUM];
 			// Each assignment fires its SelectedIndexChanged handler. Those handlers redraw, and
 			// with mDeviceNum still 0 the redraw only clears the chart.
 			this.curveType.SelectedIndex = 0;
@@ -298,7 +298,7 @@ namespace VLink
 						// loop's increment lands one past the block. For example, with 7 slots and
 						// 3 temperatures the cursor moves 1 + 3 + 3 + 1 = 8 cells, which is the
 						// count plus 7 slots.
-						num += (int)(PubData.CALIB_TEMP_NUM - this.mReportData.mCalibTempNum) - 1;
+						num += PubData.CALIB_TEMP_NUM - this.mReportData.mCalibTempNum - 1;
 					}
 					else if (row.GetCell(num).ToString().Equals("压力校准点数"))
 					{
@@ -359,7 +359,7 @@ namespace VLink
 							}
 							// Skips the unused pressure slots so the next temperature starts at
 							// its own leading cell.
-							num += (int)(PubData.CALIB_PRES_NUM - this.mReportData.mCalibPressNum[chNo]);
+							num += PubData.CALIB_PRES_NUM - this.mReportData.mCalibPressNum[chNo];
 						}
 						break;
 					}
@@ -442,7 +442,7 @@ namespace VLink
 						}
 						// Same fixed-width skip as the calibration temperature block: the count
 						// plus CALIB_TEMP_NUM slots.
-						num += (int)(PubData.CALIB_TEMP_NUM - this.mReportData.mTestTempNum) - 1;
+						num += PubData.CALIB_TEMP_NUM - this.mReportData.mTestTempNum - 1;
 					}
 					else if (row.GetCell(num).ToString().Equals("电流测试点数"))
 					{
@@ -456,11 +456,11 @@ namespace VLink
 							// Both branches advance the cursor past the count cell and
 							// CALIB_CURRENT_NUM slots, so the 压力测试点数 header is found whether or
 							// not the current test ran.
-							num += (int)(PubData.CALIB_CURRENT_NUM - this.mReportData.mTestCurrentNum) - 1;
+							num += PubData.CALIB_CURRENT_NUM - this.mReportData.mTestCurrentNum - 1;
 						}
 						else
 						{
-							num += (int)PubData.CALIB_CURRENT_NUM;
+							num += PubData.CALIB_CURRENT_NUM;
 						}
 					}
 					else if (row.GetCell(num).ToString().Equals("压力测试点数"))
@@ -656,7 +656,7 @@ namespace VLink
 					sheet = this.mWorkbook.GetSheet("校准结果");
 					// Row 0 is the header, so LastRowNum equals the number of channel rows, and
 					// row i+1 belongs to channel index i.
-					this.mReportData.mDeviceNum = (int)sheet.LastRowNum;
+					this.mReportData.mDeviceNum = sheet.LastRowNum;
 					for (int i = 0; i < this.mReportData.mDeviceNum; i++)
 					{
 						IRow row = sheet.GetRow(i + 1);
@@ -667,7 +667,7 @@ namespace VLink
 					int num = 0;
 					// num stays equal to the cell count if ReportPath is absent. In that case no
 					// file names are filled in and no channel is loaded.
-					while (num < (int)row2.Cells.Count)
+					while (num < row2.Cells.Count)
 					{
 						if (row2.GetCell(num).ToString() == "ReportPath")
 						{
@@ -679,7 +679,7 @@ namespace VLink
 					{
 						if (this.mReportData.bChSelect[i])
 						{
-							if (num < (int)row2.Cells.Count)
+							if (num < row2.Cells.Count)
 							{
 								IRow row = sheet.GetRow(i + 1);
 								// Only the file name is kept, so channel workbooks must sit beside
@@ -708,7 +708,7 @@ namespace VLink
 				sheet = this.mWorkbook.GetSheet("校准任务");
 				row2 = sheet.GetRow(0);
 				IRow row3 = sheet.GetRow(1);
-				for (int i = 0; i < (int)row2.Cells.Count; i++)
+				for (int i = 0; i < row2.Cells.Count; i++)
 				{
 					// The four task flags are read before any channel is loaded, because
 					// loadCalibData and loadTestData branch on them.
@@ -994,7 +994,7 @@ namespace VLink
 				this.Curve1.Series.Clear();
 				return;
 			}
-			for (int i = 0; i < (int)PubData.CALIB_TEMP_NUM; i++)
+			for (int i = 0; i < PubData.CALIB_TEMP_NUM; i++)
 			{
 				if (i < this.mReportData.mCalibTempNum)
 				{
@@ -1101,7 +1101,7 @@ namespace VLink
 				this.Curve1.Series.Clear();
 				return;
 			}
-			for (int i = 0; i < (int)PubData.CALIB_TEMP_NUM; i++)
+			for (int i = 0; i < PubData.CALIB_TEMP_NUM; i++)
 			{
 				if (i < this.mReportData.mTestTempNum)
 				{
@@ -1213,7 +1213,7 @@ namespace VLink
 				this.Curve1.Series.Clear();
 				return;
 			}
-			for (int i = 0; i < (int)PubData.CALIB_TEMP_NUM; i++)
+			for (int i = 0; i < PubData.CALIB_TEMP_NUM; i++)
 			{
 				if (i < this.mReportData.mTestTempNum)
 				{
@@ -1328,7 +1328,7 @@ namespace VLink
 				this.Curve1.Series.Clear();
 				return;
 			}
-			for (int i = 0; i < (int)PubData.CALIB_TEMP_NUM; i++)
+			for (int i = 0; i < PubData.CALIB_TEMP_NUM; i++)
 			{
 				if (i < this.mReportData.mTestTempNum)
 				{

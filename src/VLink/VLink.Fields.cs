@@ -145,20 +145,20 @@ namespace VLink
         /// thread sees the same copies.
         /// </summary>
         private static byte[] mCalibDataBuf = new byte[250];
-        public static float[] calibTemp = new float[(int)PubData.CALIB_TEMP_NUM];
+        public static float[] calibTemp = new float[PubData.CALIB_TEMP_NUM];
 
-        public static int[] senTempAdc = new int[(int)PubData.CALIB_TEMP_NUM];
-        public static int[] chipTemp = new int[(int)PubData.CALIB_TEMP_NUM];
-        public static int[] CalibPress = new int[(int)PubData.CALIB_PRES_NUM];
+        public static int[] senTempAdc = new int[PubData.CALIB_TEMP_NUM];
+        public static int[] chipTemp = new int[PubData.CALIB_TEMP_NUM];
+        public static int[] CalibPress = new int[PubData.CALIB_PRES_NUM];
         /// <summary>
         /// Indexed as [temperature point, pressure point].
         /// </summary>
-        public static int[,] pressureAdc = new int[(int)PubData.CALIB_TEMP_NUM, (int)PubData.CALIB_PRES_NUM];
-        public static int[] CalibCurrent = new int[(int)PubData.CALIB_CURRENT_NUM];
+        public static int[,] pressureAdc = new int[PubData.CALIB_TEMP_NUM, PubData.CALIB_PRES_NUM];
+        public static int[] CalibCurrent = new int[PubData.CALIB_CURRENT_NUM];
         /// <summary>
         /// Indexed as [temperature point, current point].
         /// </summary>
-        public static float[,] realCurrent = new float[(int)PubData.CALIB_TEMP_NUM, (int)PubData.CALIB_CURRENT_NUM];
+        public static float[,] realCurrent = new float[PubData.CALIB_TEMP_NUM, PubData.CALIB_CURRENT_NUM];
 
         /// <summary>
         /// 测试项
