@@ -1048,7 +1048,7 @@ namespace VLink
 									{
 										num3 = num4;
 									}
-									series.Points.AddXY((double)this.mReportData.mCalibPress[num5, l], (double)num4);
+									series.Points.AddXY(this.mReportData.mCalibPress[num5, l], num4);
 								}
 								series.IsValueShownAsLabel = this.showCurveValue.Checked;
 								this.Curve1.Series.Add(series);
@@ -1064,8 +1064,8 @@ namespace VLink
 			// all channels share the same points.
 			if (num != -1 && this.mCurCalibPressNum > 0)
 			{
-				this.Curve1.ChartAreas[0].AxisX.Minimum = (double)this.mReportData.mCalibPress[num, 0];
-				this.Curve1.ChartAreas[0].AxisX.Maximum = (double)this.mReportData.mCalibPress[num, this.mCurCalibPressNum - 1];
+				this.Curve1.ChartAreas[0].AxisX.Minimum = this.mReportData.mCalibPress[num, 0];
+				this.Curve1.ChartAreas[0].AxisX.Maximum = this.mReportData.mCalibPress[num, this.mCurCalibPressNum - 1];
 				// Widens the axis by 1 when minimum and maximum are equal, so the chart always has
 				// a non-zero range.
 				if (this.Curve1.ChartAreas[0].AxisX.Minimum == this.Curve1.ChartAreas[0].AxisX.Maximum)
@@ -1078,8 +1078,8 @@ namespace VLink
 			{
 				num2 = num3;
 			}
-			this.Curve1.ChartAreas[0].AxisY.Minimum = (double)num2;
-			this.Curve1.ChartAreas[0].AxisY.Maximum = (double)num3;
+			this.Curve1.ChartAreas[0].AxisY.Minimum = num2;
+			this.Curve1.ChartAreas[0].AxisY.Maximum = num3;
 			if (this.Curve1.ChartAreas[0].AxisY.Minimum == this.Curve1.ChartAreas[0].AxisY.Maximum)
 			{
 				Axis axisY = this.Curve1.ChartAreas[0].AxisY;
@@ -1145,7 +1145,7 @@ namespace VLink
 							series.LabelFormat = "N3";
 							for (int l = 0; l < this.mCurTestPressNum; l++)
 							{
-								series.Points.AddXY((double)this.mReportData.mTestPress[num4, l], (double)this.mReportData.mDeviation[num4, k, l]);
+								series.Points.AddXY(this.mReportData.mTestPress[num4, l], this.mReportData.mDeviation[num4, k, l]);
 							}
 							series.IsValueShownAsLabel = this.showCurveValue.Checked;
 							this.Curve1.Series.Add(series);
@@ -1172,17 +1172,17 @@ namespace VLink
 			// when no channel is checked.
 			for (int m = 0; num != -1 && m < this.mCurTestPressNum; m++)
 			{
-				series2.Points.AddXY((double)this.mReportData.mTestPress[num, m], 0.0);
-				series3.Points.AddXY((double)this.mReportData.mTestPress[num, m], (double)num3);
-				series4.Points.AddXY((double)this.mReportData.mTestPress[num, m], (double)num3 * -1.0);
+				series2.Points.AddXY(this.mReportData.mTestPress[num, m], 0.0);
+				series3.Points.AddXY(this.mReportData.mTestPress[num, m], num3);
+				series4.Points.AddXY(this.mReportData.mTestPress[num, m], num3 * -1.0);
 			}
 			this.Curve1.Series.Add(series2);
 			this.Curve1.Series.Add(series3);
 			this.Curve1.Series.Add(series4);
 			if (num != -1 && this.mCurTestPressNum > 0)
 			{
-				this.Curve1.ChartAreas[0].AxisX.Minimum = (double)this.mReportData.mTestPress[num, 0];
-				this.Curve1.ChartAreas[0].AxisX.Maximum = (double)this.mReportData.mTestPress[num, this.mCurTestPressNum - 1];
+				this.Curve1.ChartAreas[0].AxisX.Minimum = this.mReportData.mTestPress[num, 0];
+				this.Curve1.ChartAreas[0].AxisX.Maximum = this.mReportData.mTestPress[num, this.mCurTestPressNum - 1];
 				if (this.Curve1.ChartAreas[0].AxisX.Minimum == this.Curve1.ChartAreas[0].AxisX.Maximum)
 				{
 					Axis axisX = this.Curve1.ChartAreas[0].AxisX;
@@ -1191,8 +1191,8 @@ namespace VLink
 			}
 			// The Y axis spans twice the spec. A spec of 0.075 gives an axis from -0.15 to 0.15.
 			num2 *= 2f;
-			this.Curve1.ChartAreas[0].AxisY.Minimum = (double)num2 * -1.0;
-			this.Curve1.ChartAreas[0].AxisY.Maximum = (double)num2;
+			this.Curve1.ChartAreas[0].AxisY.Minimum = num2 * -1.0;
+			this.Curve1.ChartAreas[0].AxisY.Maximum = num2;
 			if (this.Curve1.ChartAreas[0].AxisY.Minimum == this.Curve1.ChartAreas[0].AxisY.Maximum)
 			{
 				Axis axisY = this.Curve1.ChartAreas[0].AxisY;
@@ -1255,7 +1255,7 @@ namespace VLink
 							{
 								// Errors are stored in mA and are scaled to µA to match the limit
 								// units. For example, 0.004 mA plots as 4.
-								series.Points.AddXY((double)this.mReportData.mTestCurrent[l], (double)(this.mReportData.mCurrentDeviation[num3, k, l] * 1000f));
+								series.Points.AddXY(this.mReportData.mTestCurrent[l], this.mReportData.mCurrentDeviation[num3, k, l] * 1000f);
 							}
 							series.IsValueShownAsLabel = this.showCurveValue.Checked;
 							this.Curve1.Series.Add(series);
@@ -1278,9 +1278,9 @@ namespace VLink
 			series4.BorderWidth = 3;
 			for (int m = 0; m < this.mReportData.mTestCurrentNum; m++)
 			{
-				series2.Points.AddXY((double)this.mReportData.mTestCurrent[m], 0.0);
-				series3.Points.AddXY((double)this.mReportData.mTestCurrent[m], (double)num2);
-				series4.Points.AddXY((double)this.mReportData.mTestCurrent[m], (double)num2 * -1.0);
+				series2.Points.AddXY(this.mReportData.mTestCurrent[m], 0.0);
+				series3.Points.AddXY(this.mReportData.mTestCurrent[m], num2);
+				series4.Points.AddXY(this.mReportData.mTestCurrent[m], num2 * -1.0);
 			}
 			this.Curve1.Series.Add(series2);
 			this.Curve1.Series.Add(series3);
@@ -1291,13 +1291,13 @@ namespace VLink
 				// axis to whole mA, so 4.02 to 19.98 becomes 4 to 20.
 				if (this.mReportData.mTestCurrent[0] < this.mReportData.mTestCurrent[this.mReportData.mTestCurrentNum - 1])
 				{
-					this.Curve1.ChartAreas[0].AxisX.Minimum = Math.Floor((double)this.mReportData.mTestCurrent[0]);
-					this.Curve1.ChartAreas[0].AxisX.Maximum = Math.Ceiling((double)this.mReportData.mTestCurrent[this.mReportData.mTestCurrentNum - 1]);
+					this.Curve1.ChartAreas[0].AxisX.Minimum = Math.Floor(this.mReportData.mTestCurrent[0]);
+					this.Curve1.ChartAreas[0].AxisX.Maximum = Math.Ceiling(this.mReportData.mTestCurrent[this.mReportData.mTestCurrentNum - 1]);
 				}
 				else
 				{
-					this.Curve1.ChartAreas[0].AxisX.Minimum = Math.Floor((double)this.mReportData.mTestCurrent[this.mReportData.mTestCurrentNum - 1]);
-					this.Curve1.ChartAreas[0].AxisX.Maximum = Math.Ceiling((double)this.mReportData.mTestCurrent[0]);
+					this.Curve1.ChartAreas[0].AxisX.Minimum = Math.Floor(this.mReportData.mTestCurrent[this.mReportData.mTestCurrentNum - 1]);
+					this.Curve1.ChartAreas[0].AxisX.Maximum = Math.Ceiling(this.mReportData.mTestCurrent[0]);
 				}
 				if (this.Curve1.ChartAreas[0].AxisX.Minimum == this.Curve1.ChartAreas[0].AxisX.Maximum)
 				{
@@ -1306,8 +1306,8 @@ namespace VLink
 				}
 			}
 			num *= 2f;
-			this.Curve1.ChartAreas[0].AxisY.Minimum = (double)num * -1.0;
-			this.Curve1.ChartAreas[0].AxisY.Maximum = (double)num;
+			this.Curve1.ChartAreas[0].AxisY.Minimum = num * -1.0;
+			this.Curve1.ChartAreas[0].AxisY.Maximum = num;
 			if (this.Curve1.ChartAreas[0].AxisY.Minimum == this.Curve1.ChartAreas[0].AxisY.Maximum)
 			{
 				Axis axisY = this.Curve1.ChartAreas[0].AxisY;
@@ -1372,7 +1372,7 @@ namespace VLink
 							series.LabelFormat = "N3";
 							for (int l = 0; l < this.mCurTestPressNum; l++)
 							{
-								series.Points.AddXY((double)this.mReportData.mTestPress[num4, l], (double)this.mReportData.mPressDeviation[num4, k, l]);
+								series.Points.AddXY(this.mReportData.mTestPress[num4, l], this.mReportData.mPressDeviation[num4, k, l]);
 							}
 							series.IsValueShownAsLabel = this.showCurveValue.Checked;
 							this.Curve1.Series.Add(series);
@@ -1395,17 +1395,17 @@ namespace VLink
 			series4.BorderWidth = 3;
 			for (int m = 0; num != -1 && m < this.mCurTestPressNum; m++)
 			{
-				series2.Points.AddXY((double)this.mReportData.mTestPress[num, m], 0.0);
-				series3.Points.AddXY((double)this.mReportData.mTestPress[num, m], (double)num3);
-				series4.Points.AddXY((double)this.mReportData.mTestPress[num, m], (double)num3 * -1.0);
+				series2.Points.AddXY(this.mReportData.mTestPress[num, m], 0.0);
+				series3.Points.AddXY(this.mReportData.mTestPress[num, m], num3);
+				series4.Points.AddXY(this.mReportData.mTestPress[num, m], num3 * -1.0);
 			}
 			this.Curve1.Series.Add(series2);
 			this.Curve1.Series.Add(series3);
 			this.Curve1.Series.Add(series4);
 			if (num != -1 && this.mCurTestPressNum > 0)
 			{
-				this.Curve1.ChartAreas[0].AxisX.Minimum = (double)this.mReportData.mTestPress[num, 0];
-				this.Curve1.ChartAreas[0].AxisX.Maximum = (double)this.mReportData.mTestPress[num, this.mCurTestPressNum - 1];
+				this.Curve1.ChartAreas[0].AxisX.Minimum = this.mReportData.mTestPress[num, 0];
+				this.Curve1.ChartAreas[0].AxisX.Maximum = this.mReportData.mTestPress[num, this.mCurTestPressNum - 1];
 				if (this.Curve1.ChartAreas[0].AxisX.Minimum == this.Curve1.ChartAreas[0].AxisX.Maximum)
 				{
 					Axis axisX = this.Curve1.ChartAreas[0].AxisX;
@@ -1413,8 +1413,8 @@ namespace VLink
 				}
 			}
 			num2 *= 2f;
-			this.Curve1.ChartAreas[0].AxisY.Minimum = (double)num2 * -1.0;
-			this.Curve1.ChartAreas[0].AxisY.Maximum = (double)num2;
+			this.Curve1.ChartAreas[0].AxisY.Minimum = num2 * -1.0;
+			this.Curve1.ChartAreas[0].AxisY.Maximum = num2;
 			if (this.Curve1.ChartAreas[0].AxisY.Minimum == this.Curve1.ChartAreas[0].AxisY.Maximum)
 			{
 				Axis axisY = this.Curve1.ChartAreas[0].AxisY;

@@ -120,7 +120,7 @@ namespace VLink
                         {
                             if (t < PubData.Calib.tempNum && a < PubData.Calib.currentNum)
                             {
-                                iRow.CreateCell(cellIdx++).SetCellValue((double)data.calibCurrent[t, a]);
+                                iRow.CreateCell(cellIdx++).SetCellValue(data.calibCurrent[t, a]);
                             }
                             else
                             {
@@ -172,10 +172,10 @@ namespace VLink
                 double error = (double)meterCurrent - setCurrent;
                 int cellIdx = 0;
                 iRow.CreateCell(cellIdx++).SetCellValue(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
-                iRow.CreateCell(cellIdx++).SetCellValue((double)boxTemp);
-                iRow.CreateCell(cellIdx++).SetCellValue((double)chipTemp);
-                iRow.CreateCell(cellIdx++).SetCellValue((double)setCurrent);
-                iRow.CreateCell(cellIdx++).SetCellValue((double)meterCurrent);
+                iRow.CreateCell(cellIdx++).SetCellValue(boxTemp);
+                iRow.CreateCell(cellIdx++).SetCellValue(chipTemp);
+                iRow.CreateCell(cellIdx++).SetCellValue(setCurrent);
+                iRow.CreateCell(cellIdx++).SetCellValue(meterCurrent);
                 iRow.CreateCell(cellIdx++).SetCellValue(Math.Round(error, 4));
                 // Accuracy is the error as a percent of the 16 mA span.
                 iRow.CreateCell(cellIdx++).SetCellValue(Math.Round(error * 100 / 16, 3));
@@ -207,14 +207,14 @@ namespace VLink
                 IRow iRow = iSheet.CreateRow(iSheet.LastRowNum + 1);
                 int cellIdx = 0;
                 iRow.CreateCell(cellIdx++).SetCellValue(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
-                iRow.CreateCell(cellIdx++).SetCellValue((double)boxTemp);
-                iRow.CreateCell(cellIdx++).SetCellValue((double)senTemp);
-                iRow.CreateCell(cellIdx++).SetCellValue((double)setPress);
-                iRow.CreateCell(cellIdx++).SetCellValue((double)cpcPress);
-                iRow.CreateCell(cellIdx++).SetCellValue((double)readPress);
+                iRow.CreateCell(cellIdx++).SetCellValue(boxTemp);
+                iRow.CreateCell(cellIdx++).SetCellValue(senTemp);
+                iRow.CreateCell(cellIdx++).SetCellValue(setPress);
+                iRow.CreateCell(cellIdx++).SetCellValue(cpcPress);
+                iRow.CreateCell(cellIdx++).SetCellValue(readPress);
                 iRow.CreateCell(cellIdx++).SetCellValue(Math.Round(theoryCurrent, 4));
-                iRow.CreateCell(cellIdx++).SetCellValue((double)readCurrent);
-                iRow.CreateCell(cellIdx++).SetCellValue((double)measCurrent);
+                iRow.CreateCell(cellIdx++).SetCellValue(readCurrent);
+                iRow.CreateCell(cellIdx++).SetCellValue(measCurrent);
                 iRow.CreateCell(cellIdx++).SetCellValue(currErr);
                 iRow.CreateCell(cellIdx++).SetCellValue(pressErr);
                 iRow.CreateCell(cellIdx++).SetCellValue(currErr + pressErr);

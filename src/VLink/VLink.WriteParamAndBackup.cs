@@ -575,23 +575,23 @@ namespace VLink
                     iRow.CreateCell(cellIdx++).SetCellValue(PubData.GetUnitString(PubData.Param.unitValue));
                     // The casts to double select the numeric SetCellValue overload, so these cells
                     // are stored as numbers rather than text.
-                    iRow.CreateCell(cellIdx++).SetCellValue((double)PubData.Param.URL[planID]);
-                    iRow.CreateCell(cellIdx++).SetCellValue((double)PubData.Param.LRL[planID]);
-                    iRow.CreateCell(cellIdx++).SetCellValue((double)PubData.Param.URV[planID]);
-                    iRow.CreateCell(cellIdx++).SetCellValue((double)PubData.Param.LRV[planID]);
-                    iRow.CreateCell(cellIdx++).SetCellValue((double)PubData.Param.URL_Gain[planID]);
-                    iRow.CreateCell(cellIdx++).SetCellValue((double)PubData.Param.LRL_Gain[planID]);
-                    iRow.CreateCell(cellIdx++).SetCellValue((double)PubData.DeviceData.gain[devIdx]);
+                    iRow.CreateCell(cellIdx++).SetCellValue(PubData.Param.URL[planID]);
+                    iRow.CreateCell(cellIdx++).SetCellValue(PubData.Param.LRL[planID]);
+                    iRow.CreateCell(cellIdx++).SetCellValue(PubData.Param.URV[planID]);
+                    iRow.CreateCell(cellIdx++).SetCellValue(PubData.Param.LRV[planID]);
+                    iRow.CreateCell(cellIdx++).SetCellValue(PubData.Param.URL_Gain[planID]);
+                    iRow.CreateCell(cellIdx++).SetCellValue(PubData.Param.LRL_Gain[planID]);
+                    iRow.CreateCell(cellIdx++).SetCellValue(PubData.DeviceData.gain[devIdx]);
                     iRow.CreateCell(cellIdx++).SetCellValue(PubData.GetDisplayModeStr(PubData.Param.displayMode));
                     iRow.CreateCell(cellIdx++).SetCellValue(PubData.GetDisplayDotStr(PubData.Param.dotNum));
                     iRow.CreateCell(cellIdx++).SetCellValue(PubData.GetAlarmModeStr(PubData.Param.alarmMode));
                     iRow.CreateCell(cellIdx++).SetCellValue(PubData.GetTranCodeStr(PubData.Param.transFun));
-                    iRow.CreateCell(cellIdx++).SetCellValue((double)PubData.Param.cutOffPercent);
-                    iRow.CreateCell(cellIdx++).SetCellValue((double)PubData.Param.damp);
-                    iRow.CreateCell(cellIdx++).SetCellValue((double)PubData.Param.density);
-                    iRow.CreateCell(cellIdx++).SetCellValue((double)PubData.Param.height);
-                    iRow.CreateCell(cellIdx++).SetCellValue((double)PubData.Param.filterNum);
-                    iRow.CreateCell(cellIdx++).SetCellValue((double)PubData.Param.jumpVal);
+                    iRow.CreateCell(cellIdx++).SetCellValue(PubData.Param.cutOffPercent);
+                    iRow.CreateCell(cellIdx++).SetCellValue(PubData.Param.damp);
+                    iRow.CreateCell(cellIdx++).SetCellValue(PubData.Param.density);
+                    iRow.CreateCell(cellIdx++).SetCellValue(PubData.Param.height);
+                    iRow.CreateCell(cellIdx++).SetCellValue(PubData.Param.filterNum);
+                    iRow.CreateCell(cellIdx++).SetCellValue(PubData.Param.jumpVal);
                     // The column order here must match the header names in mDevParam.
                     iRow.CreateCell(cellIdx++).SetCellValue(mRunningData.reportPath[devIdx]);
                     iRow.CreateCell(cellIdx++).SetCellValue("");
