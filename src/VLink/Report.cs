@@ -982,13 +982,13 @@ namespace VLink
 		/// </summary>
 		public void RebuildPADCurve()
 		{
-			int num = -1;
+			int firstCh = -1;
 			// Starting value for the running minimum, so the first reading always replaces it. The
 			// running maximum starts at 0, so the Y axis always includes 0 when all readings are
 			// positive.
-			float num2 = 8388607f;
-			float num3 = 0f;
-			int num4 = 0;
+			float minPad = 8388607f;
+			float maxPad = 0f;
+			int pad = 0;
 			if (this.mReportData.mDeviceNum == 0 || this.mCurCalibPressNum == 0)
 			{
 				this.Curve1.Series.Clear();
@@ -1015,10 +1015,10 @@ namespace VLink
 				{
 					if (this.mCbDevice[j].Checked)
 					{
-						int num5 = j + this.chGroup.SelectedIndex * 32;
-						if (num == -1)
+						int ch = j + this.chGroup.SelectedIndex * 32;
+						if (firstCh == -1)
 						{
-							num = num5;
+							firstCh = ch;
 						}
 						for (int k = 0; k < this.mReportData.mCalibTempNum; k++)
 						{
@@ -1029,7 +1029,7 @@ namespace VLink
 								Series series = new Series(string.Concat(new string[]
 								{
 									"S",
-									(num5 + 1).ToString(),
+									(ch + 1).ToString(),
 									"_T",
 									(k + 1).ToString()
 								}));
@@ -1039,16 +1039,16 @@ namespace VLink
 								series.MarkerSize = 5;
 								for (int l = 0; l < this.mCurCalibPressNum; l++)
 								{
-									num4 = this.mReportData.mCalibPAD[num5, k, l];
-									if (num4 < num2)
+									pad = this.mReportData.mCalibPAD[ch, k, l];
+									if (pad < minPad)
 									{
-										num2 = num4;
+										minPad = pad;
 									}
-									if (num4 > num3)
+									if (pad > maxPad)
 									{
-										num3 = num4;
+										maxPad = pad;
 									}
-									series.Points.AddXY(this.mReportData.mCalibPress[num5, l], num4);
+									series.Points.AddXY(this.mReportData.mCalibPress[ch, l], pad);
 								}
 								series.IsValueShownAsLabel = this.showCurveValue.Checked;
 								this.Curve1.Series.Add(series);
@@ -1062,10 +1062,10 @@ namespace VLink
 			}
 			// The X range comes from the first checked channel's sorted pressures, so it assumes
 			// all channels share the same points.
-			if (num != -1 && this.mCurCalibPressNum > 0)
+			if (firstCh != -1 && this.mCurCalibPressNum > 0)
 			{
-				this.Curve1.ChartAreas[0].AxisX.Minimum = this.mReportData.mCalibPress[num, 0];
-				this.Curve1.ChartAreas[0].AxisX.Maximum = this.mReportData.mCalibPress[num, this.mCurCalibPressNum - 1];
+				this.Curve1.ChartAreas[0].AxisX.Minimum = this.mReportData.mCalibPress[firstCh, 0];
+				this.Curve1.ChartAreas[0].AxisX.Maximum = this.mReportData.mCalibPress[firstCh, this.mCurCalibPressNum - 1];
 				// Widens the axis by 1 when minimum and maximum are equal, so the chart always has
 				// a non-zero range.
 				if (this.Curve1.ChartAreas[0].AxisX.Minimum == this.Curve1.ChartAreas[0].AxisX.Maximum)
@@ -1074,12 +1074,12 @@ namespace VLink
 					axisX.Maximum = axisX.Maximum + 1.0;
 				}
 			}
-			if (num2 > num3)
+			if (minPad > maxPad)
 			{
-				num2 = num3;
+				minPad = maxPad;
 			}
-			this.Curve1.ChartAreas[0].AxisY.Minimum = num2;
-			this.Curve1.ChartAreas[0].AxisY.Maximum = num3;
+			this.Curve1.ChartAreas[0].AxisY.Minimum = minPad;
+			this.Curve1.ChartAreas[0].AxisY.Maximum = maxPad;
 			if (this.Curve1.ChartAreas[0].AxisY.Minimum == this.Curve1.ChartAreas[0].AxisY.Maximum)
 			{
 				Axis axisY = this.Curve1.ChartAreas[0].AxisY;
@@ -1093,9 +1093,9 @@ namespace VLink
 		/// </summary>
 		private void RebuildDeviationCurve()
 		{
-			int num = -1;
-			float num2 = 0f;
-			float num3 = 0f;
+			int firstCh = -1;
+			float yLimit = 0f;
+			float spec = 0f;
 			if (this.mReportData.mDeviceNum == 0 || this.mCurTestPressNum == 0)
 			{
 				this.Curve1.Series.Clear();
@@ -1113,8 +1113,8 @@ namespace VLink
 					this.mCbTemp[i].Visible = false;
 				}
 			}
-			float.TryParse(this.deviationType.Text, out num3);
-			num2 = num3;
+			float.TryParse(this.deviationType.Text, out spec);
+			yLimit = spec;
 			this.Curve1.Series.Clear();
 			this.Curve1.ChartAreas[0].AxisY.LabelStyle.Format = "N3";
 			this.Curve1.ChartAreas[0].AxisX.LabelStyle.Format = "N3";
@@ -1122,10 +1122,10 @@ namespace VLink
 			{
 				if (this.mCbDevice[j].Checked)
 				{
-					int num4 = j + this.chGroup.SelectedIndex * 32;
-					if (num == -1)
+					int ch = j + this.chGroup.SelectedIndex * 32;
+					if (firstCh == -1)
 					{
-						num = num4;
+						firstCh = ch;
 					}
 					for (int k = 0; k < this.mReportData.mTestTempNum; k++)
 					{
@@ -1134,7 +1134,7 @@ namespace VLink
 							Series series = new Series(string.Concat(new string[]
 							{
 								"S",
-								(num4 + 1).ToString(),
+								(ch + 1).ToString(),
 								"_T",
 								(k + 1).ToString()
 							}));
@@ -1145,7 +1145,7 @@ namespace VLink
 							series.LabelFormat = "N3";
 							for (int l = 0; l < this.mCurTestPressNum; l++)
 							{
-								series.Points.AddXY(this.mReportData.mTestPress[num4, l], this.mReportData.mDeviation[num4, k, l]);
+								series.Points.AddXY(this.mReportData.mTestPress[ch, l], this.mReportData.mDeviation[ch, k, l]);
 							}
 							series.IsValueShownAsLabel = this.showCurveValue.Checked;
 							this.Curve1.Series.Add(series);
@@ -1170,19 +1170,19 @@ namespace VLink
 			series4.BorderWidth = 3;
 			// The limit lines follow the first checked channel's pressure points and are empty
 			// when no channel is checked.
-			for (int m = 0; num != -1 && m < this.mCurTestPressNum; m++)
+			for (int m = 0; firstCh != -1 && m < this.mCurTestPressNum; m++)
 			{
-				series2.Points.AddXY(this.mReportData.mTestPress[num, m], 0.0);
-				series3.Points.AddXY(this.mReportData.mTestPress[num, m], num3);
-				series4.Points.AddXY(this.mReportData.mTestPress[num, m], num3 * -1.0);
+				series2.Points.AddXY(this.mReportData.mTestPress[firstCh, m], 0.0);
+				series3.Points.AddXY(this.mReportData.mTestPress[firstCh, m], spec);
+				series4.Points.AddXY(this.mReportData.mTestPress[firstCh, m], spec * -1.0);
 			}
 			this.Curve1.Series.Add(series2);
 			this.Curve1.Series.Add(series3);
 			this.Curve1.Series.Add(series4);
-			if (num != -1 && this.mCurTestPressNum > 0)
+			if (firstCh != -1 && this.mCurTestPressNum > 0)
 			{
-				this.Curve1.ChartAreas[0].AxisX.Minimum = this.mReportData.mTestPress[num, 0];
-				this.Curve1.ChartAreas[0].AxisX.Maximum = this.mReportData.mTestPress[num, this.mCurTestPressNum - 1];
+				this.Curve1.ChartAreas[0].AxisX.Minimum = this.mReportData.mTestPress[firstCh, 0];
+				this.Curve1.ChartAreas[0].AxisX.Maximum = this.mReportData.mTestPress[firstCh, this.mCurTestPressNum - 1];
 				if (this.Curve1.ChartAreas[0].AxisX.Minimum == this.Curve1.ChartAreas[0].AxisX.Maximum)
 				{
 					Axis axisX = this.Curve1.ChartAreas[0].AxisX;
@@ -1190,9 +1190,9 @@ namespace VLink
 				}
 			}
 			// The Y axis spans twice the spec. A spec of 0.075 gives an axis from -0.15 to 0.15.
-			num2 *= 2f;
-			this.Curve1.ChartAreas[0].AxisY.Minimum = num2 * -1.0;
-			this.Curve1.ChartAreas[0].AxisY.Maximum = num2;
+			yLimit *= 2f;
+			this.Curve1.ChartAreas[0].AxisY.Minimum = yLimit * -1.0;
+			this.Curve1.ChartAreas[0].AxisY.Maximum = yLimit;
 			if (this.Curve1.ChartAreas[0].AxisY.Minimum == this.Curve1.ChartAreas[0].AxisY.Maximum)
 			{
 				Axis axisY = this.Curve1.ChartAreas[0].AxisY;
@@ -1206,8 +1206,8 @@ namespace VLink
 		/// </summary>
 		public void RebuildAoCurve()
 		{
-			float num = 0f;
-			float num2 = 0f;
+			float yLimit = 0f;
+			float spec = 0f;
 			if (this.mReportData.mDeviceNum == 0)
 			{
 				this.Curve1.Series.Clear();
@@ -1225,8 +1225,8 @@ namespace VLink
 					this.mCbTemp[i].Visible = false;
 				}
 			}
-			float.TryParse(this.deviationType.Text, out num2);
-			num = num2;
+			float.TryParse(this.deviationType.Text, out spec);
+			yLimit = spec;
 			this.Curve1.Series.Clear();
 			this.Curve1.ChartAreas[0].AxisY.LabelStyle.Format = "N1";
 			this.Curve1.ChartAreas[0].AxisX.LabelStyle.Format = "N4";
@@ -1234,7 +1234,7 @@ namespace VLink
 			{
 				if (this.mCbDevice[j].Checked)
 				{
-					int num3 = j + this.chGroup.SelectedIndex * 32;
+					int ch = j + this.chGroup.SelectedIndex * 32;
 					for (int k = 0; k < this.mReportData.mTestTempNum; k++)
 					{
 						if (this.mCbTemp[k].Checked)
@@ -1242,7 +1242,7 @@ namespace VLink
 							Series series = new Series(string.Concat(new string[]
 							{
 								"S",
-								(num3 + 1).ToString(),
+								(ch + 1).ToString(),
 								"_T",
 								(k + 1).ToString()
 							}));
@@ -1255,7 +1255,7 @@ namespace VLink
 							{
 								// Errors are stored in mA and are scaled to µA to match the limit
 								// units. For example, 0.004 mA plots as 4.
-								series.Points.AddXY(this.mReportData.mTestCurrent[l], this.mReportData.mCurrentDeviation[num3, k, l] * 1000f);
+								series.Points.AddXY(this.mReportData.mTestCurrent[l], this.mReportData.mCurrentDeviation[ch, k, l] * 1000f);
 							}
 							series.IsValueShownAsLabel = this.showCurveValue.Checked;
 							this.Curve1.Series.Add(series);
@@ -1279,8 +1279,8 @@ namespace VLink
 			for (int m = 0; m < this.mReportData.mTestCurrentNum; m++)
 			{
 				series2.Points.AddXY(this.mReportData.mTestCurrent[m], 0.0);
-				series3.Points.AddXY(this.mReportData.mTestCurrent[m], num2);
-				series4.Points.AddXY(this.mReportData.mTestCurrent[m], num2 * -1.0);
+				series3.Points.AddXY(this.mReportData.mTestCurrent[m], spec);
+				series4.Points.AddXY(this.mReportData.mTestCurrent[m], spec * -1.0);
 			}
 			this.Curve1.Series.Add(series2);
 			this.Curve1.Series.Add(series3);
@@ -1305,9 +1305,9 @@ namespace VLink
 					axisX.Maximum = axisX.Maximum + 1.0;
 				}
 			}
-			num *= 2f;
-			this.Curve1.ChartAreas[0].AxisY.Minimum = num * -1.0;
-			this.Curve1.ChartAreas[0].AxisY.Maximum = num;
+			yLimit *= 2f;
+			this.Curve1.ChartAreas[0].AxisY.Minimum = yLimit * -1.0;
+			this.Curve1.ChartAreas[0].AxisY.Maximum = yLimit;
 			if (this.Curve1.ChartAreas[0].AxisY.Minimum == this.Curve1.ChartAreas[0].AxisY.Maximum)
 			{
 				Axis axisY = this.Curve1.ChartAreas[0].AxisY;
@@ -1320,9 +1320,9 @@ namespace VLink
 		/// </summary>
 		private void RebuildPvCurve()
 		{
-			int num = -1;
-			float num2 = 0f;
-			float num3 = 0f;
+			int firstCh = -1;
+			float yLimit = 0f;
+			float spec = 0f;
 			if (this.mReportData.mDeviceNum == 0 || this.mCurTestPressNum == 0)
 			{
 				this.Curve1.Series.Clear();
@@ -1340,8 +1340,8 @@ namespace VLink
 					this.mCbTemp[i].Visible = false;
 				}
 			}
-			float.TryParse(this.deviationType.Text, out num3);
-			num2 = num3;
+			float.TryParse(this.deviationType.Text, out spec);
+			yLimit = spec;
 			this.Curve1.Series.Clear();
 			this.Curve1.ChartAreas[0].AxisY.LabelStyle.Format = "N3";
 			this.Curve1.ChartAreas[0].AxisX.LabelStyle.Format = "N3";
@@ -1349,10 +1349,10 @@ namespace VLink
 			{
 				if (this.mCbDevice[j].Checked)
 				{
-					int num4 = j + this.chGroup.SelectedIndex * 32;
-					if (num == -1)
+					int ch = j + this.chGroup.SelectedIndex * 32;
+					if (firstCh == -1)
 					{
-						num = num4;
+						firstCh = ch;
 					}
 					for (int k = 0; k < this.mReportData.mTestTempNum; k++)
 					{
@@ -1361,7 +1361,7 @@ namespace VLink
 							Series series = new Series(string.Concat(new string[]
 							{
 								"S",
-								(num4 + 1).ToString(),
+								(ch + 1).ToString(),
 								"_T",
 								(k + 1).ToString()
 							}));
@@ -1372,7 +1372,7 @@ namespace VLink
 							series.LabelFormat = "N3";
 							for (int l = 0; l < this.mCurTestPressNum; l++)
 							{
-								series.Points.AddXY(this.mReportData.mTestPress[num4, l], this.mReportData.mPressDeviation[num4, k, l]);
+								series.Points.AddXY(this.mReportData.mTestPress[ch, l], this.mReportData.mPressDeviation[ch, k, l]);
 							}
 							series.IsValueShownAsLabel = this.showCurveValue.Checked;
 							this.Curve1.Series.Add(series);
@@ -1393,28 +1393,28 @@ namespace VLink
 			series4.ChartType = SeriesChartType.Line;
 			series4.Color = Color.Red;
 			series4.BorderWidth = 3;
-			for (int m = 0; num != -1 && m < this.mCurTestPressNum; m++)
+			for (int m = 0; firstCh != -1 && m < this.mCurTestPressNum; m++)
 			{
-				series2.Points.AddXY(this.mReportData.mTestPress[num, m], 0.0);
-				series3.Points.AddXY(this.mReportData.mTestPress[num, m], num3);
-				series4.Points.AddXY(this.mReportData.mTestPress[num, m], num3 * -1.0);
+				series2.Points.AddXY(this.mReportData.mTestPress[firstCh, m], 0.0);
+				series3.Points.AddXY(this.mReportData.mTestPress[firstCh, m], spec);
+				series4.Points.AddXY(this.mReportData.mTestPress[firstCh, m], spec * -1.0);
 			}
 			this.Curve1.Series.Add(series2);
 			this.Curve1.Series.Add(series3);
 			this.Curve1.Series.Add(series4);
-			if (num != -1 && this.mCurTestPressNum > 0)
+			if (firstCh != -1 && this.mCurTestPressNum > 0)
 			{
-				this.Curve1.ChartAreas[0].AxisX.Minimum = this.mReportData.mTestPress[num, 0];
-				this.Curve1.ChartAreas[0].AxisX.Maximum = this.mReportData.mTestPress[num, this.mCurTestPressNum - 1];
+				this.Curve1.ChartAreas[0].AxisX.Minimum = this.mReportData.mTestPress[firstCh, 0];
+				this.Curve1.ChartAreas[0].AxisX.Maximum = this.mReportData.mTestPress[firstCh, this.mCurTestPressNum - 1];
 				if (this.Curve1.ChartAreas[0].AxisX.Minimum == this.Curve1.ChartAreas[0].AxisX.Maximum)
 				{
 					Axis axisX = this.Curve1.ChartAreas[0].AxisX;
 					axisX.Maximum = axisX.Maximum + 1.0;
 				}
 			}
-			num2 *= 2f;
-			this.Curve1.ChartAreas[0].AxisY.Minimum = num2 * -1.0;
-			this.Curve1.ChartAreas[0].AxisY.Maximum = num2;
+			yLimit *= 2f;
+			this.Curve1.ChartAreas[0].AxisY.Minimum = yLimit * -1.0;
+			this.Curve1.ChartAreas[0].AxisY.Maximum = yLimit;
 			if (this.Curve1.ChartAreas[0].AxisY.Minimum == this.Curve1.ChartAreas[0].AxisY.Maximum)
 			{
 				Axis axisY = this.Curve1.ChartAreas[0].AxisY;
