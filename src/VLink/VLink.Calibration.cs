@@ -33,7 +33,7 @@ namespace VLink
 
             switch (mRunningData.curStep)
             {
-                case 0://等待启动
+                case STEP_SET_BOX_TEMP://等待启动
                     // Resumes from saved progress: temperature points already finished are
                     // skipped, and completeTempNum is kept in step with tempIdx.
                     if (mRunningData.tempIdx < PubData.CalibProgress.calibTempIdx)
@@ -46,7 +46,7 @@ namespace VLink
                         if (mRunningData.tempIdx >= PubData.Calib.tempNum)
                         {
                             mRunningData.tempIdx--;
-                            mRunningData.curStep = 9;
+                            mRunningData.curStep = STEP_COMPLETE;
                             break;
                         }
                     }
@@ -99,10 +99,10 @@ namespace VLink
                         CalibSetTempBox(PubData.Calib.temp[mRunningData.tempIdx]);
                     }
                     break;
-                case 1:
+                case STEP_SET_REFER_CURRENT:
                     mRunningData.curStep++;
                     break;
-                case 2:
+                case STEP_WAIT_BOX_TEMP:
                     if (!mRunningData.tempBoxSteady && PubData.Option.bStartTempbox)
                     {
                         CalibWaitTempBox(PubData.Calib.temp[mRunningData.tempIdx]);
@@ -112,7 +112,7 @@ namespace VLink
                         mRunningData.curStep++;
                     }
                     break;
-                case 3:
+                case STEP_WAIT_REFER_TEMP:
                     // Current calibration is skipped for a temperature point whose progress is
                     // already marked done.
                     if (PubData.Option.calibCurrent && (PubData.CalibProgress.calibCurrent[mRunningData.tempIdx] != PubData.CALIB_PROGRESS_DONE))
@@ -124,7 +124,7 @@ namespace VLink
                         mRunningData.curStep++;
                     }
                     break;
-                case 4:
+                case STEP_SET_CURRENT:
                     if (PubData.Option.calibCurrent && (PubData.CalibProgress.calibCurrent[mRunningData.tempIdx] != PubData.CALIB_PROGRESS_DONE))
                     {
                         // If the channel's plan has current calibration turned off, the channel is
@@ -148,7 +148,7 @@ namespace VLink
                         Log_AppendLog("[电流校准]--------------------未选择或已完成--------------------");
                     }
                     break;
-                case 5:
+                case STEP_COLLECT_CURRENT:
                     if (PubData.Option.calibCurrent && (PubData.CalibProgress.calibCurrent[mRunningData.tempIdx] != PubData.CALIB_PROGRESS_DONE))
                     {
                     if (mRunningData.bAmmeterManualCtrl)
@@ -180,7 +180,7 @@ namespace VLink
                             if (mRunningData.currentIdx + 1 < PubData.Calib.currentNum)
                             {
                                 mRunningData.currentIdx++;
-                                mRunningData.curStep = 4;
+                                mRunningData.curStep = STEP_SET_CURRENT;
                             }
                             else
                             {
@@ -207,7 +207,7 @@ namespace VLink
                             if (mRunningData.currentIdx + 1 < PubData.Calib.currentNum)
                             {
                                 mRunningData.currentIdx++;
-                                mRunningData.curStep = 4;
+                                mRunningData.curStep = STEP_SET_CURRENT;
                             }
                             else
                             {
@@ -222,7 +222,7 @@ namespace VLink
                     }
 
                     break;
-                case 6:
+                case STEP_WAIT_SENSOR_TEMP:
                     if (PubData.Option.calibPres && (PubData.CalibProgress.calibPress[mRunningData.tempIdx] != PubData.CALIB_PROGRESS_DONE))
                     {
                         CalibWaitSensorTemp();
@@ -232,7 +232,7 @@ namespace VLink
                         mRunningData.curStep++;
                     }
                     break;
-                case 7:
+                case STEP_SET_PRESSURE:
                     if (PubData.Option.calibPres && (PubData.CalibProgress.calibPress[mRunningData.tempIdx] != PubData.CALIB_PROGRESS_DONE))
                     {
                         int planIdx = PubData.DeviceData.planID[mRunningData.devIdx];
@@ -294,7 +294,7 @@ namespace VLink
                         mRunningData.curStep++;
                     }
                     break;
-                case 8:
+                case STEP_COLLECT_PRESSURE:
                     {
                         int planIdx = PubData.DeviceData.planID[mRunningData.devIdx];
                         if (PubData.Option.calibPres && (PubData.CalibProgress.calibPress[mRunningData.tempIdx] != PubData.CALIB_PROGRESS_DONE))
@@ -317,13 +317,13 @@ namespace VLink
                         }
                     }
                     break;
-                case 9://结束
+                case STEP_COMPLETE://结束
                     // Resets the per-temperature indices before moving to the next temperature
                     // point. The log line shows tempIdx after the increment, which is the 1-based
                     // number of the point just finished.
                     mRunningData.currentIdx = 0;
                     mRunningData.presIdx = 0;
-                    mRunningData.curStep = 0;
+                    mRunningData.curStep = STEP_SET_BOX_TEMP;
                     mRunningData.tempIdx++;
                     PubData.Calib.completeTempNum++;
                     Log_AppendLog("[校准]->[T" + mRunningData.tempIdx.ToString() + "]-------------------完成--------------------");

@@ -27,36 +27,36 @@ namespace VLink
             switch (mRunningData.curStep)
             {
                 // Step 0 always moves on to step 1 once the default gains have been written.
-                case 0:
+                case STEP_SET_DEF_GAIN:
                     {
                         mRunningData.curStep++;
                         break;
                     }
                 // When the loop in step 1 reaches the last channel, step 2 is skipped. Channels
                 // only pass through step 1 this way when their plan has no pressure points.
-                case 1:
+                case STEP_SET_PRES_LRL:
                     {
                         if (bIsLastCh)
                         {
-                            mRunningData.curStep = 3;
+                            mRunningData.curStep = STEP_SET_PRES_URL;
                         }
                         break;
                     }
 
                 // Same as step 1, for the high pressure: step 4 is skipped and the gain write in
                 // step 5 follows.
-                case 3:
+                case STEP_SET_PRES_URL:
                     {
                         if (bIsLastCh)
                         {
-                            mRunningData.curStep = 5;
+                            mRunningData.curStep = STEP_SET_PRES_GAIN;
                         }
                         break;
                     }
                 // Collection steps. After the last channel, the step advances and the pressure is
                 // released before the next stage.
-                case 2:
-                case 4:
+                case STEP_READ_PRES_LRL_AD:
+                case STEP_READ_PRES_URL_AD:
                     {
                         if (bIsLastCh)
                         {
@@ -88,10 +88,10 @@ namespace VLink
                     }
                 // All steps are finished. Move to the next task and clear the per-task indices so
                 // it starts at its first temperature, current and pressure point.
-                case 5:
+                case STEP_SET_PRES_GAIN:
                     {
                         mRunningData.curTask++;
-                        mRunningData.curStep = 0;
+                        mRunningData.curStep = STEP_SET_DEF_GAIN;
                         mRunningData.tempIdx = 0;
                         mRunningData.currentIdx = 0;
                         mRunningData.presIdx = 0;
@@ -124,7 +124,7 @@ namespace VLink
             {
                 switch (mRunningData.curStep)
                 {
-                    case 0:
+                    case STEP_SET_DEF_GAIN:
                         {
                             FenvoVel.PubData.CalibProgress.calcGain = FenvoVel.PubData.CALIB_PROGRESS_DOING;
                             FenvoVel.PubData.CalibProgress.calcGainStart = FenvoVel.Common.GetTimeStampSeconds();
@@ -172,7 +172,7 @@ namespace VLink
                             }
                             break;
                         }
-                    case 1:
+                    case STEP_SET_PRES_LRL:
                         {
                             // The plan can differ per channel from here on, so it is refreshed on
                             // every call.
@@ -229,7 +229,7 @@ namespace VLink
                             }
                             break;
                         }
-                    case 2:
+                    case STEP_READ_PRES_LRL_AD:
                         {
                             mRunningData.planIdx = FenvoVel.PubData.DeviceData.planID[mRunningData.devIdx];
                             // The current AD is shown in mV, at the gain stored for this channel,
@@ -244,7 +244,7 @@ namespace VLink
                             }
                             break;
                         }
-                    case 3:
+                    case STEP_SET_PRES_URL:
                         {
                             // Mirrors step 1 for the high (URL) reference pressure.
                             mRunningData.planIdx = FenvoVel.PubData.DeviceData.planID[mRunningData.devIdx];
@@ -288,7 +288,7 @@ namespace VLink
                             }
                             break;
                         }
-                    case 4:
+                    case STEP_READ_PRES_URL_AD:
                         {
                             mRunningData.planIdx = FenvoVel.PubData.DeviceData.planID[mRunningData.devIdx];
                             // Mirrors step 2 for the high-pressure sample, stored under "span".
@@ -299,7 +299,7 @@ namespace VLink
                             }
                             break;
                         }
-                    case 5://设置增益
+                    case STEP_SET_PRES_GAIN://设置增益
                         {
                             // Writes the computed gain to every selected channel with pressure
                             // points, in one call, and resumes at devIdx after a stop.
