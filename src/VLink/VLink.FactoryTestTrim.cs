@@ -30,13 +30,13 @@ namespace VLink
 
             switch (mRunningData.curStep)
             {
-                case 0:
+                case FTEST_STEP_SET:
                     CurrentTrimFixCurrent(devIdx, 4);
                     break;
-                case 1:             // 等待电流稳定
+                case FTEST_STEP_WAIT:             // 等待电流稳定
                     CurrentTrimWaitCurrent();
                     break;
-                case 2:
+                case FTEST_STEP_DO:
                     //压力没有采集，还是使用的电流稳定后的数据和电流值。
                     if (HartCmd.Cmd45_4mATrim(PubData.DeviceData.longAddr[devIdx], mRunningData.currentAvg))
                     {
@@ -50,7 +50,7 @@ namespace VLink
                         Log_AppendLog("通道[" + (devIdx + 1) + "]->[4mA微调]->失败", true);
                     }
                     break;
-                case 3:             //微调后检查
+                case FTEST_STEP_CHECK:             //微调后检查
                     // After retryNum checks the step leaves fixed-current mode and reports
                     // success. A failed exit keeps curStep at 3, so it is tried again.
                     if (mRunningData.retryNum < PubData.FactoryParam.retryNum)
@@ -64,7 +64,7 @@ namespace VLink
                         {
                             Log_AppendLog("通道[" + (devIdx + 1) + "]->退出固定电流成功", true);
                             mRunningData.totalCnt = 0;
-                            mRunningData.curStep = 0;
+                            mRunningData.curStep = FTEST_STEP_SET;
                             bRet = true;
                         }
                         else
@@ -92,13 +92,13 @@ namespace VLink
 
             switch (mRunningData.curStep)
             {
-                case 0:
+                case FTEST_STEP_SET:
                     CurrentTrimFixCurrent(devIdx, 20);
                     break;
-                case 1:             // 等待电流稳定
+                case FTEST_STEP_WAIT:             // 等待电流稳定
                     CurrentTrimWaitCurrent();
                     break;
-                case 2:
+                case FTEST_STEP_DO:
                     //压力没有采集，还是使用的电流稳定后的数据和电流值。
                     if (HartCmd.Cmd46_20mATrim(PubData.DeviceData.longAddr[devIdx], mRunningData.currentAvg))
                     {
@@ -112,7 +112,7 @@ namespace VLink
                         Log_AppendLog("通道[" + (devIdx + 1) + "]->[20mA微调]->失败", true);
                     }
                     break;
-                case 3:             //微调后检查
+                case FTEST_STEP_CHECK:             //微调后检查
                     if (mRunningData.retryNum < PubData.FactoryParam.retryNum)
                     {
                         bRet = CurrentTrimCheck(devIdx, 20);
@@ -124,7 +124,7 @@ namespace VLink
                         {
                             Log_AppendLog("通道[" + (devIdx + 1) + "]->退出固定电流成功", true);
                             mRunningData.totalCnt = 0;
-                            mRunningData.curStep = 0;
+                            mRunningData.curStep = FTEST_STEP_SET;
                             bRet = true;
                         }
                         else
@@ -234,7 +234,7 @@ namespace VLink
                 {
                     Log_AppendLog("通道[" + (devIdx + 1) + "]->微调完成", true);
                     mRunningData.totalCnt = 0;
-                    mRunningData.curStep = 0;
+                    mRunningData.curStep = FTEST_STEP_SET;
                     bRet = true;
                 }
                 else
@@ -243,7 +243,7 @@ namespace VLink
                     mRunningData.retryNum++;    // 重试次数加1
                     // This goes back to step 1 to wait for stability again, not to step 0, so the
                     // pressure or fixed current already set is kept for the retry.
-                    mRunningData.curStep = 1;   // 返回第1步，继续调整
+                    mRunningData.curStep = FTEST_STEP_WAIT;   // 返回第1步，继续调整
                     mRunningData.lastTimestamp = Common.GetTimeStampSeconds();
                     Log_AppendLog("通道[" + (devIdx + 1) + "]->微调后偏差太大，重试：" + mRunningData.retryNum.ToString(), true);
                 }
@@ -269,7 +269,7 @@ namespace VLink
 
             switch (mRunningData.curStep)
             {
-                case 0:
+                case FTEST_STEP_SET:
                     Log_AppendLog("[PV调零]->设置压力0.000", true);
                     if (mRunningData.bPresManualCtrl)
                     {
@@ -314,13 +314,13 @@ namespace VLink
                         SensorTrimSetPressure(0);
                     }
                     break;
-                case 1:             // 等待压力和电流稳定
+                case FTEST_STEP_WAIT:             // 等待压力和电流稳定
                     if (TestWaitPress(0))
                     {
                         mRunningData.curStep++;
                     }
                     break;
-                case 2:         // 执行调整
+                case FTEST_STEP_DO:         // 执行调整
                             //需要按传感器发送隐藏命令微调，即下位机确定。
                     //微调命令
                     if (HartCmd.Cmd43_PVZero(PubData.DeviceData.longAddr[devIdx]))
@@ -335,7 +335,7 @@ namespace VLink
                         Log_AppendLog("通道[" + (devIdx + 1) + "]->[PV调零]->失败", true);
                     }
                     break;
-                case 3:             //微调后调整结果
+                case FTEST_STEP_CHECK:             //微调后调整结果
                     if (mRunningData.retryNum < PubData.FactoryParam.retryNum)
                     {
                         // Expected output at zero pressure, mapped linearly onto the 4–20 mA span.
@@ -353,7 +353,7 @@ namespace VLink
                         Log_AppendLog("通道[" + (devIdx + 1) + "]->[PV调零]完成", true);
                         mRunningData.totalCnt = 0;
                         mRunningData.retryNum = 0;
-                        mRunningData.curStep = 1;
+                        mRunningData.curStep = FTEST_STEP_WAIT;
                         bRet = true;
                     }
                     break;
@@ -379,7 +379,7 @@ namespace VLink
 
             switch (mRunningData.curStep)
             {
-                case 0:
+                case FTEST_STEP_SET:
                     Log_AppendLog("[低点微调]->设置压力" + PubData.FactoryParam.trimLowerVal, true);
                     if (mRunningData.bPresManualCtrl)
                     {
@@ -419,13 +419,13 @@ namespace VLink
                         SensorTrimSetPressure(PubData.FactoryParam.trimLowerVal);
                     }
                     break;
-                case 1:             // 等待压力和电流稳定
+                case FTEST_STEP_WAIT:             // 等待压力和电流稳定
                     if (TestWaitPress(PubData.FactoryParam.trimLowerVal))
                     {
                         mRunningData.curStep++;
                     }
                     break;
-                case 2:             // 执行调整
+                case FTEST_STEP_DO:             // 执行调整
                     // Devices with the MFR_ZENTANIA_ID use their own trim commands. Other devices
                     // get the averaged reference pressure through Cmd131 or Cmd130.
                     if (PubData.DeviceData.identifyID[devIdx] == PubData.MFR_ZENTANIA_ID)
@@ -489,7 +489,7 @@ namespace VLink
                         }
                     }
                     break;
-                case 3:         //微调后调整结果
+                case FTEST_STEP_CHECK:         //微调后调整结果
                     if (mRunningData.retryNum < PubData.FactoryParam.retryNum)
                     {
                         // Expected output at the low trim point on the 4–20 mA span. With testLRV
@@ -504,7 +504,7 @@ namespace VLink
                         Log_AppendLog("通道[" + (devIdx + 1) + "]->[低点微调]完成", true);
                         mRunningData.totalCnt = 0;
                         mRunningData.retryNum = 0;
-                        mRunningData.curStep = 1;
+                        mRunningData.curStep = FTEST_STEP_WAIT;
                         bRet = true;
                     }
                     break;
@@ -530,7 +530,7 @@ namespace VLink
 
             switch (mRunningData.curStep)
             {
-                case 0:
+                case FTEST_STEP_SET:
                     Log_AppendLog("[高点微调]->设置压力" + PubData.FactoryParam.trimUpperVal, true);
                     if (mRunningData.bPresManualCtrl)
                     {
@@ -570,13 +570,13 @@ namespace VLink
                         SensorTrimSetPressure(PubData.FactoryParam.trimUpperVal);
                     }
                     break;
-                case 1:             // 等待压力和电流稳定
+                case FTEST_STEP_WAIT:             // 等待压力和电流稳定
                     if (TestWaitPress(PubData.FactoryParam.trimUpperVal))
                     {
                         mRunningData.curStep++;
                     }
                     break;
-                case 2:             // 执行调整
+                case FTEST_STEP_DO:             // 执行调整
                     if (PubData.DeviceData.identifyID[devIdx] == PubData.MFR_ZENTANIA_ID)
                     {
                         if (PubData.FactoryParam.trimURL)
@@ -628,7 +628,7 @@ namespace VLink
                         }
                     }
                     break;
-                case 3:         //微调后调整结果
+                case FTEST_STEP_CHECK:         //微调后调整结果
                     if (mRunningData.retryNum < PubData.FactoryParam.retryNum)
                     {
                         // Expected output at the high trim point. With testLRV 0, testURV 100 and
@@ -643,7 +643,7 @@ namespace VLink
                         Log_AppendLog("通道[" + (devIdx + 1) + "]->[高点微调]完成", true);
                         mRunningData.totalCnt = 0;
                         mRunningData.retryNum = 0;
-                        mRunningData.curStep = 1;
+                        mRunningData.curStep = FTEST_STEP_WAIT;
                         bRet = true;
                     }
                     break;
