@@ -853,13 +853,13 @@ namespace VLink
 		/// </summary>
 		private void RebuildCurves(int type)
 		{
-			if (type != 0)
+			if (type != CURVE_PAD)
 			{
-				if (type != 1)
+				if (type != CURVE_DEVIATION)
 				{
-					if (type != 2)
+					if (type != CURVE_AO_DEVIATION)
 					{
-						if (type == 3)
+						if (type == CURVE_PV_DEVIATION)
 						{
 							this.RebuildPvCurve();
 						}
@@ -886,7 +886,7 @@ namespace VLink
 		/// </summary>
 		private void curveType_SelectedIndexChanged(object sender, EventArgs e)
 		{
-			if (this.curveType.SelectedIndex == 2)
+			if (this.curveType.SelectedIndex == CURVE_AO_DEVIATION)
 			{
 				// The current-error limits are in µA. The default index 3 selects "4".
 				this.deviationLabel.Text = "误差(uA):";
@@ -907,7 +907,7 @@ namespace VLink
 				this.deviationType.Visible = true;
 				this.deviationLabel.Visible = true;
 			}
-			else if (this.curveType.SelectedIndex == 1 || this.curveType.SelectedIndex == 3)
+			else if (this.curveType.SelectedIndex == CURVE_DEVIATION || this.curveType.SelectedIndex == CURVE_PV_DEVIATION)
 			{
 				// Accuracy and PV limits are in %FS. The default index 2 selects "0.075".
 				this.deviationLabel.Text = "规格(%FS):";
@@ -937,17 +937,17 @@ namespace VLink
 
 		private void deviationType_SelectedIndexChanged(object sender, EventArgs e)
 		{
-			if (this.curveType.SelectedIndex == 1)
+			if (this.curveType.SelectedIndex == CURVE_DEVIATION)
 			{
 				this.RebuildDeviationCurve();
 				return;
 			}
-			if (this.curveType.SelectedIndex == 2)
+			if (this.curveType.SelectedIndex == CURVE_AO_DEVIATION)
 			{
 				this.RebuildAoCurve();
 				return;
 			}
-			if (this.curveType.SelectedIndex == 3)
+			if (this.curveType.SelectedIndex == CURVE_PV_DEVIATION)
 			{
 				this.RebuildPvCurve();
 			}
@@ -959,17 +959,17 @@ namespace VLink
 		/// </summary>
 		private void deviationType_TextUpdate(object sender, EventArgs e)
 		{
-			if (this.curveType.SelectedIndex == 1)
+			if (this.curveType.SelectedIndex == CURVE_DEVIATION)
 			{
 				this.RebuildDeviationCurve();
 				return;
 			}
-			if (this.curveType.SelectedIndex == 2)
+			if (this.curveType.SelectedIndex == CURVE_AO_DEVIATION)
 			{
 				this.RebuildAoCurve();
 				return;
 			}
-			if (this.curveType.SelectedIndex == 3)
+			if (this.curveType.SelectedIndex == CURVE_PV_DEVIATION)
 			{
 				this.RebuildPvCurve();
 			}
@@ -1437,7 +1437,7 @@ namespace VLink
 			else
 			{
 				int num;
-				if (this.curveType.SelectedIndex == 0)
+				if (this.curveType.SelectedIndex == CURVE_PAD)
 				{
 					num = this.mReportData.mCalibTempNum;
 				}
@@ -1467,7 +1467,7 @@ namespace VLink
 		private void cb_TAll_Click(object sender, EventArgs e)
 		{
 			int num;
-			if (this.curveType.SelectedIndex == 0)
+			if (this.curveType.SelectedIndex == CURVE_PAD)
 			{
 				num = this.mReportData.mCalibTempNum;
 			}
