@@ -203,7 +203,7 @@ namespace VLink
                             };
 
             NPOI.SS.UserModel.ISheet paramInfoSheet;
-            NPOI.SS.UserModel.ISheet[] cfgInfoSheet = new NPOI.SS.UserModel.ISheet[5];
+            NPOI.SS.UserModel.ISheet[] cfgInfoSheet = new NPOI.SS.UserModel.ISheet[CALIB_PLAN_NUM];
             NPOI.SS.UserModel.IRow row1, cfgFields;
             string str_temp;
             int i, j;
@@ -340,7 +340,7 @@ namespace VLink
                     ckOptTestPres.Checked = row1.GetCell(offset++).BooleanCellValue;
                 }
           
-                for (i = 0; i < 5; ++i)
+                for (i = 0; i < CALIB_PLAN_NUM; ++i)
                 {
                     cfgInfoSheet[i] = workbook.GetSheet("配置" + (i + 1).ToString());
                 }
@@ -358,7 +358,7 @@ namespace VLink
                         cfgFields.CreateCell(i).SetCellValue(mCfgFieldHead[i]);
                     }
 
-                    for (int k = 0; k < 5; ++k)
+                    for (int k = 0; k < CALIB_PLAN_NUM; ++k)
                     {
                         offset = 0;
                         i = 0;
@@ -387,7 +387,7 @@ namespace VLink
 
                     // After the new sheet is put at index 1, the five old plan sheets sit from
                     // index 2 onward; removing index 2 five times drops them all.
-                    for (i = 0; i < 5; ++i)
+                    for (i = 0; i < CALIB_PLAN_NUM; ++i)
                     {
                         workbook.RemoveSheetAt(2);
                     }
@@ -402,7 +402,7 @@ namespace VLink
                 for (i = cfgFields.Cells.Count; i < mCfgFieldHead.Length; ++i)
                 {
                     cfgFields.CreateCell(i).SetCellValue(mCfgFieldHead[i]);
-                    for (j = 0; j < 5; ++j)
+                    for (j = 0; j < CALIB_PLAN_NUM; ++j)
                     {
                         row1 = paramInfoSheet.GetRow(j + 1);
                         row1.CreateCell(i).SetCellValue("20");
