@@ -14,7 +14,6 @@ namespace VLink {
 		bool CalibCollectCurrent() {
 			bool ret = false;
 			long delta;
-			float setCurrent = FenvoVel.PubData.Calib.current[mRunningData.currentIdx];
 			uint curTimestamp = FenvoVel.Common.GetTimeStampSeconds();
 
 			//等待电流输出稳定再收集
@@ -398,7 +397,6 @@ namespace VLink {
 		/// current point, so the whole sequence moves on together.
 		/// </summary>
 		void TaskCalibrationSwChannelCB(bool bIsLastCh) {
-			int plan_id = FenvoVel.PubData.DeviceData.planID[mRunningData.devIdx];
 
 			switch (mRunningData.curStep) {
 				case 1:

@@ -552,7 +552,6 @@ namespace VLink
         private bool TrimGainPresSteadyCheck(float dstPressure)
         {
             bool bRtn = false;
-            Int32 presAdc = mRunningData.presAdc;
             float senPressure = mRunningData.cpcPres;
             Byte planID = PubData.DeviceData.planID[mRunningData.devIdx];
             if (PubData.Param.ctrlType[planID] == ControlValve.CT_FA)

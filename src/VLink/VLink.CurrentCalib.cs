@@ -255,7 +255,6 @@ namespace VLink
                 FenvoVel.PubData.DeviceData.longAddr[devIdx][2] = FenvoVel.Hart.mHartFrame.data[9];
                 FenvoVel.PubData.DeviceData.longAddr[devIdx][3] = FenvoVel.Hart.mHartFrame.data[10];
                 FenvoVel.PubData.DeviceData.longAddr[devIdx][4] = FenvoVel.Hart.mHartFrame.data[11];
-                int devSN = (FenvoVel.PubData.DeviceData.longAddr[devIdx][2] << 16) | (FenvoVel.PubData.DeviceData.longAddr[devIdx][3] << 8) | FenvoVel.PubData.DeviceData.longAddr[devIdx][4];
 
                 byte verMajor = FenvoVel.Hart.mHartFrame.data[5];
                 byte verMinor = FenvoVel.Hart.mHartFrame.data[6];

@@ -299,9 +299,6 @@ namespace VLink
                 PubData.DeviceData.longAddr[devIdx][2] = Hart.mHartFrame.data[9];
                 PubData.DeviceData.longAddr[devIdx][3] = Hart.mHartFrame.data[10];
                 PubData.DeviceData.longAddr[devIdx][4] = Hart.mHartFrame.data[11];
-                // Combines the three unique-ID bytes into one number. For example, 0x01, 0x02,
-                // 0x03 gives 0x010203.
-                int longAddr = (int)(PubData.DeviceData.longAddr[devIdx][2] << 16 | PubData.DeviceData.longAddr[devIdx][3] << 8 | PubData.DeviceData.longAddr[devIdx][4]);
                 byte softVer = (byte)(Hart.mHartFrame.data[7] >> 3);
                 byte extVer = Hart.mHartFrame.data[6];
                 byte betaVer = Hart.mHartFrame.data[4];

@@ -536,7 +536,6 @@ namespace VLink
         //测试-切换通道行为
         void TaskTestSwChannelCB(bool bIsLastCh)
         {
-            int planIdx = DeviceData.planID[mRunningData.devIdx];
 
             switch (mRunningData.curStep)
             {

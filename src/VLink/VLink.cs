@@ -630,7 +630,6 @@ namespace VLink
         /*开始被按下工作*/
         private void barOptStart_ItemClick(object sender, DevExpress.XtraBars.ItemClickEventArgs e)
         {
-            int hour, minute;
             bool ret = true;
 
             // Start during a busy run is ignored. Start during a pause skips all the setup below
@@ -741,8 +740,6 @@ namespace VLink
                     mLeftSeconds = calcWorkTotalTime();
                     mUsedSeconds = 0;
                     progressBarControl1.Position = 0;
-                    hour = mLeftSeconds / 3600;
-                    minute = (mLeftSeconds - hour * 3600) / 60;
                     this.barStatusTime.Caption = "用时: 0时0分";
 
                     //更新按钮
