@@ -31,25 +31,25 @@ namespace VLink
 
         private void btnLogin_Click(object sender, EventArgs e)
         {
-            if (userType.SelectedIndex == 1 && password.Text == "zentania")
+            if (userType.SelectedIndex == 1 && password.Text == System.Configuration.ConfigurationManager.AppSettings["AdminPassword2"])
             {
                 mRet = true;
                 Dispose();
                 Close();
             }
-            else if (userType.SelectedIndex == 1 && password.Text == "111111")
+            else if (userType.SelectedIndex == 1 && password.Text == System.Configuration.ConfigurationManager.AppSettings["AdminPassword"])
             {
                 mRet = true;
                 Dispose();
                 Close();
             }
-            else if (userType.SelectedIndex == 0 && password.Text == "222222")
+            else if (userType.SelectedIndex == 0 && password.Text == System.Configuration.ConfigurationManager.AppSettings["UserPassword"])
             {
                 mRet = true;
                 Dispose();
                 Close();
             }
-            else if (userType.SelectedIndex == 2 && password.Text == "666666")
+            else if (userType.SelectedIndex == 2 && password.Text == System.Configuration.ConfigurationManager.AppSettings["DemoPassword"])
             {
                 // Only index 2, the third entry, turns on simulation; the other roles leave it
                 // false.

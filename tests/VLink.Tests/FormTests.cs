@@ -113,6 +113,37 @@ namespace VLink.Tests
             Assert.True(login.IsDisposed);
         }
 
+        // Settings are read once per application domain, so a changed one is tried in a new domain.
+        [Fact]
+        public void LoginTakesTheRolePasswordsFromTheSettings()
+        {
+            string config = Path.Combine(mDir, "changed.config");
+            File.WriteAllText(config, File.ReadAllText(AppDomain.CurrentDomain.SetupInformation.ConfigurationFile)
+                .Replace("key=\"UserPassword\" value=\"222222\"", "key=\"UserPassword\" value=\"333333\""));
+            AppDomain domain = AppDomain.CreateDomain("login", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory, ConfigurationFile = config });
+            try
+            {
+                domain.DoCallBack(LogInAsUserWith333333);
+                Assert.Equal(true, domain.GetData("mRet"));
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+            }
+        }
+
+        private static void LogInAsUserWith333333()
+        {
+            using (new Dialogs())
+            {
+                Login login = new Login();
+                Find<ComboBox>(login, "userType").SelectedIndex = 0;
+                Find<TextBox>(login, "password").Text = "333333";
+                typeof(Login).GetMethod("btnLogin_Click", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(login, new object[] { null, EventArgs.Empty });
+                AppDomain.CurrentDomain.SetData("mRet", login.mRet);
+            }
+        }
+
         [Fact]
         public void LoginRefusesAnotherRolesPasswordAndStaysOpen()
         {
