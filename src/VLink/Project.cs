@@ -31,10 +31,9 @@ namespace VLink
         /// </summary>
         private static string mRunDir = System.Windows.Forms.Application.StartupPath + "\\";
         /// <summary>
-        /// Relative name, so it is resolved against the process working directory, not against
-        /// mRunDir.
+        /// Kept in mRunDir beside the project folders, whatever the process working directory is.
         /// </summary>
-        private static string mFileName = "projects.xlsx";
+        private static string mFileName = mRunDir + "projects.xlsx";
         private System.Data.DataTable mProjects;
 
         private NPOI.SS.UserModel.IWorkbook mIWorkbook;
@@ -126,8 +125,9 @@ namespace VLink
 
         /// <summary>
         /// Appends the project to the sheet, then rewrites the whole list file and adds the grid
-        /// row. It then creates the folder and seeds it from the 默认 folder. Any exception returns
-        /// false, but steps already done stay done.
+        /// row. It then creates the folder and seeds it from the 默认 folder. A name already listed
+        /// returns false, since both would share one folder. Any exception returns false, but steps
+        /// already done stay done.
         /// </summary>
         private bool CreateProject(string desc, string name)
         {
@@ -135,6 +135,12 @@ namespace VLink
 
             try
             {
+                foreach (DataRow row in mProjects.Rows)
+                {
+                    if (row[0].ToString().Equals(name, StringComparison.OrdinalIgnoreCase))
+                        return false;
+                }
+
                 var prjSheets = mIWorkbook.GetSheet("项目");
 
                 // With only the heading present, LastRowNum is 0 and the new row goes to index 1.
@@ -205,8 +211,7 @@ namespace VLink
                 return;
             }
 
-            // Duplicate names are not checked before this call. Only a failure inside
-            // CreateProject reports here.
+            // A duplicate name, like any other failure inside CreateProject, reports here.
             if (!CreateProject(prjDesc.Text, prjName.Text))
             {
                 MessageBox.Show("创建失败, 请检查项目名称是否重复.", "提示");
@@ -242,22 +247,24 @@ namespace VLink
             }
 
             String prjName = projectList.CurrentRow.Cells[0].Value.ToString();
+            // The grid may be sorted by a heading, so the row's place in mProjects is looked up.
+            int prjIdx = mProjects.Rows.IndexOf(((DataRowView)projectList.CurrentRow.DataBoundItem).Row);
 
             if (DialogResult.Yes != MessageBox.Show("确定删除项目【" + prjName + "】吗？(注：删除项目时将一起删除该项目下的所有文件)", "询问", MessageBoxButtons.YesNo, MessageBoxIcon.Question))
                 return;
 
             var prjSheets = mIWorkbook.GetSheet("项目");
-            // Grid index i is sheet row i + 1, and shifting the rows below it up by one overwrites
+            // Table index i is sheet row i + 1, and shifting the rows below it up by one overwrites
             // it. For example, with index 2 on sheet row 3, rows 4 to LastRowNum move to 3 to
             // LastRowNum - 1.
-            if((projectList.CurrentRow.Index + 1) < prjSheets.LastRowNum)
+            if((prjIdx + 1) < prjSheets.LastRowNum)
             {
-                prjSheets.ShiftRows(projectList.CurrentRow.Index + 2, prjSheets.LastRowNum, -1);   //表格替代删除
+                prjSheets.ShiftRows(prjIdx + 2, prjSheets.LastRowNum, -1);   //表格替代删除
             }
             else
             {
                 // Deleting the last row shifts the range just past it.
-                prjSheets.ShiftRows(projectList.CurrentRow.Index + 2, projectList.CurrentRow.Index + 2, -1);   //表格替代删除
+                prjSheets.ShiftRows(prjIdx + 2, prjIdx + 2, -1);   //表格替代删除
             }            
 
             var fileStream = new System.IO.FileStream(mFileName, System.IO.FileMode.Create);
@@ -270,7 +277,7 @@ namespace VLink
                 System.IO.Directory.Delete(mRunDir + prjName, true);
             }
 
-            mProjects.Rows.RemoveAt(this.projectList.CurrentRow.Index);
+            mProjects.Rows.RemoveAt(prjIdx);
 
             if (projectList.Rows.Count > 0)
             {

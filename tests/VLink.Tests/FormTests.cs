@@ -11,8 +11,9 @@ namespace VLink.Tests
 {
     /// <summary>
     /// The main window's own forms, driven through their buttons. The project list (projects.xlsx)
-    /// is read from the working directory, so each test runs in a fresh one; project folders are
-    /// made beside the program and removed afterwards.
+    /// and the project folders are kept beside the program, whatever the working directory: each
+    /// test runs in a fresh working directory elsewhere, starts without a list and removes the list
+    /// and its folders afterwards.
     /// </summary>
     public class FormTests : IDisposable
     {
@@ -24,12 +25,14 @@ namespace VLink.Tests
         {
             Directory.CreateDirectory(mDir);
             Directory.SetCurrentDirectory(mDir);
+            File.Delete(ProjectList);
         }
 
         public void Dispose()
         {
             Directory.SetCurrentDirectory(mOldDir);
             Directory.Delete(mDir, true);
+            File.Delete(ProjectList);
             foreach (string dir in new[] { PrjDir, PrjDir + "B" })
             {
                 if (Directory.Exists(dir)) Directory.Delete(dir, true);
@@ -37,6 +40,7 @@ namespace VLink.Tests
         }
 
         private string PrjDir => Path.Combine(Application.StartupPath, mPrjName);
+        private static string ProjectList => Path.Combine(Application.StartupPath, "projects.xlsx");
 
         private static T Find<T>(Control form, string name) where T : Control
         {
@@ -45,7 +49,7 @@ namespace VLink.Tests
 
         private static string[] ListedProjects()
         {
-            using (FileStream fs = new FileStream("projects.xlsx", FileMode.Open, FileAccess.Read))
+            using (FileStream fs = new FileStream(ProjectList, FileMode.Open, FileAccess.Read))
             {
                 ISheet sheet = new XSSFWorkbook(fs).GetSheet("项目");
                 return Enumerable.Range(1, sheet.LastRowNum).Select(i => sheet.GetRow(i).GetCell(0).ToString()).ToArray();
@@ -84,8 +88,22 @@ namespace VLink.Tests
                 Assert.Equal(new[] { "默认", mPrjName }, ListedProjects());
                 Assert.True(Directory.Exists(PrjDir));
 
+                Find<TextBox>(prj, "prjName").Text = mPrjName;
+                Find<Button>(prj, "btnCreate").PerformClick();
+                Assert.Equal("创建失败, 请检查项目名称是否重复.", d.Seen.Last());
+                Assert.Equal(new[] { "默认", mPrjName }, ListedProjects());
+
+                // Sorted by name, the grid's order is not the list's: the chosen row still goes.
+                Find<TextBox>(prj, "prjName").Text = mPrjName + "B";
+                Find<Button>(prj, "btnCreate").PerformClick();
                 DataGridView list = Find<DataGridView>(prj, "projectList");
-                list.CurrentCell = list.Rows[1].Cells[0];
+                list.Sort(list.Columns[0], System.ComponentModel.ListSortDirection.Descending);
+                list.CurrentCell = list.Rows.Cast<DataGridViewRow>().First(r => r.Cells[0].Value.Equals(mPrjName + "B")).Cells[0];
+                Find<Button>(prj, "btnDelete").PerformClick();
+                Assert.Equal(new[] { "默认", mPrjName }, ListedProjects());
+                Assert.True(Directory.Exists(PrjDir));
+
+                list.CurrentCell = list.Rows.Cast<DataGridViewRow>().First(r => r.Cells[0].Value.Equals(mPrjName)).Cells[0];
                 Find<Button>(prj, "btnDelete").PerformClick();
                 Assert.Equal(new[] { "默认" }, ListedProjects());
                 Assert.False(Directory.Exists(PrjDir));
@@ -170,7 +188,7 @@ namespace VLink.Tests
             row.CreateCell(0).SetCellValue(mPrjName);
             row.CreateCell(1).SetCellValue("");
             row.CreateCell(2).SetCellValue("");
-            using (FileStream fs = new FileStream("projects.xlsx", FileMode.Create))
+            using (FileStream fs = new FileStream(ProjectList, FileMode.Create))
             {
                 wb.Write(fs);
             }
