@@ -386,14 +386,17 @@ namespace VLink
             IRow rowSheet, rowData;
             int rowStart = 0;
 
-            FileStream fs = new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
-            // The stream is closed right away because XSSFWorkbook has read the whole file by this
-            // point. FileShare.ReadWrite lets a file that is still open elsewhere be read.
-            IWorkbook workbook = new XSSFWorkbook(fs);		//xls版本不同，实现方法也不同
-            fs.Close();
-
             try
             {
+                IWorkbook workbook;
+                // The stream is closed once XSSFWorkbook has read the whole file, and also when the
+                // file is no workbook. FileShare.ReadWrite lets a file that is still open elsewhere
+                // be read.
+                using (FileStream fs = new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+                {
+                    workbook = new XSSFWorkbook(fs);		//xls版本不同，实现方法也不同
+                }
+
                 sheet = workbook.GetSheet("校准任务");
                 rowSheet = sheet.GetRow(0);
                 for (int i=0; i< rowSheet.Cells.Count; i++)

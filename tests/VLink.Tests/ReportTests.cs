@@ -228,6 +228,9 @@ namespace VLink.Tests
                 string results = (string)Get(Get(form, "mObjFactory"), "mTestReportPath");
 
                 Assert.False((bool)Call(form, "loadTestData", results));
+                string notAWorkbook = Path.Combine(mDir, "bad.xlsx");
+                File.WriteAllText(notAWorkbook, "not a workbook");
+                Assert.False((bool)Call(form, "loadTestData", notAWorkbook));
             using (global::VLink.Report report = new global::VLink.Report(mDir))
                 Assert.False((bool)Call(report, "loadReportData", results));
             });
