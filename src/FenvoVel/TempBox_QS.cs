@@ -16,6 +16,10 @@ namespace FenvoVel
         /// leftover bytes from a longer earlier reply stay past the new data.
         /// </summary>
         public static byte[] mRecvBuf = new byte[1024];      //接收数据
+        /// <summary>
+        /// The last setpoint given to SetTemp, which Start sends again; 25 until one is given.
+        /// </summary>
+        private static float mSetTemp = 25;
 
         public static bool Init(Uart uart)
         {
@@ -39,9 +43,9 @@ namespace FenvoVel
 
             try
             {
-                // Start is the G (set) command with a fixed 25 degree setpoint; SetTemp sends the
-                // same frame with the caller's value.
-                uart.Send("STX,0,1,G,25,0,0,0,3,0,0,0,0,0,END");
+                // Start is the G (set) command with the setpoint last given to SetTemp, which sends
+                // the same frame.
+                uart.Send("STX,0,1,G," + mSetTemp.ToString("F1", CultureInfo.InvariantCulture) + ",0,0,0,3,0,0,0,0,0,END");
                 string str;
                 int iLen = uart.Receive(TempBox_QS.mRecvBuf, TempBox_QS.mRecvBuf.Length);
                 if (iLen >= 13)
@@ -179,6 +183,7 @@ namespace FenvoVel
         public static bool SetTemp(Uart uart, float temp)
         {
             bool bRet = false;
+            mSetTemp = temp;
 
             uart.mSerialPort.ReadTimeout = 500;
 
