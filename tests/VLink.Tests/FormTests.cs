@@ -1,6 +1,8 @@
 using System;
+using System.Configuration;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using FenvoVel;
 using NPOI.SS.UserModel;
@@ -131,34 +133,30 @@ namespace VLink.Tests
             Assert.True(login.IsDisposed);
         }
 
-        // Settings are read once per application domain, so a changed one is tried in a new domain.
+        // Mono reads the settings once per process and RefreshSection reloads nothing, so the
+        // test changes the copy it holds, and restores it.
         [Fact]
         public void LoginTakesTheRolePasswordsFromTheSettings()
         {
-            string config = Path.Combine(mDir, "changed.config");
-            File.WriteAllText(config, File.ReadAllText(AppDomain.CurrentDomain.SetupInformation.ConfigurationFile)
-                .Replace("key=\"UserPassword\" value=\"222222\"", "key=\"UserPassword\" value=\"333333\""));
-            AppDomain domain = AppDomain.CreateDomain("login", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory, ConfigurationFile = config });
+            object system = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            Configuration settings = (Configuration)system.GetType().GetProperty("Configuration", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(system);
+            KeyValueConfigurationElement user = settings.AppSettings.Settings["UserPassword"];
+            user.Value = "333333";
             try
             {
-                domain.DoCallBack(LogInAsUserWith333333);
-                Assert.Equal(true, domain.GetData("mRet"));
+                using (new Dialogs())
+                {
+                    Login login = new Login();
+                    login.Show();
+                    Find<ComboBox>(login, "userType").SelectedIndex = 0;
+                    Find<TextBox>(login, "password").Text = "333333";
+                    Find<Button>(login, "btnLogin").PerformClick();
+                    Assert.True(login.mRet);
+                }
             }
             finally
             {
-                AppDomain.Unload(domain);
-            }
-        }
-
-        private static void LogInAsUserWith333333()
-        {
-            using (new Dialogs())
-            {
-                Login login = new Login();
-                Find<ComboBox>(login, "userType").SelectedIndex = 0;
-                Find<TextBox>(login, "password").Text = "333333";
-                typeof(Login).GetMethod("btnLogin_Click", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(login, new object[] { null, EventArgs.Empty });
-                AppDomain.CurrentDomain.SetData("mRet", login.mRet);
+                user.Value = "222222";
             }
         }
 
