@@ -134,13 +134,14 @@ namespace VLink.Tests
         }
 
         // Mono reads the settings once per process and RefreshSection reloads nothing, so the
-        // test changes the copy it holds, and restores it.
+        // test changes the copy it holds, and restores the given value.
         [Fact]
         public void LoginTakesTheRolePasswordsFromTheSettings()
         {
             object system = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
             Configuration settings = (Configuration)system.GetType().GetProperty("Configuration", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(system);
             KeyValueConfigurationElement user = settings.AppSettings.Settings["UserPassword"];
+            string given = user.Value;
             user.Value = "333333";
             try
             {
@@ -156,7 +157,7 @@ namespace VLink.Tests
             }
             finally
             {
-                user.Value = "222222";
+                user.Value = given;
             }
         }
 
